@@ -1,0 +1,7 @@
+namespace TlOslFtn
+{
+    /// <summary>
+    /// Choice between finite-iteration and quasi-static approximation.
+    /// </summary>
+    public enum INTApproxModel { imFI,imQSA }
+}

@@ -1,0 +1,7 @@
+namespace TlOslFtn
+{
+    /// <summary>
+    /// Material model: OTOR or INT.
+    /// </summary>
+    public enum MaterialModel { mmOTOR, mmINT }
+}

@@ -1,0 +1,7 @@
+namespace TlOslFtn
+{
+    /// <summary>
+    /// Recombination centre model; only the default member.
+    /// </summary>
+    public enum RCModel { rmDf }
+}

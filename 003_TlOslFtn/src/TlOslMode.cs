@@ -1,0 +1,7 @@
+namespace TlOslFtn
+{
+    /// <summary>
+    /// Selects heating, light stimulation, both or neither.
+    /// </summary>
+    public enum TlOslMode { TlOnly, OslOnly, TlOslBoth, TlOslNone }
+}

@@ -1,0 +1,7 @@
+namespace TlOslFtn
+{
+    /// <summary>
+    /// Trap model; only the default member.
+    /// </summary>
+    public enum TrapModel { tmDf }
+}
