@@ -59,11 +59,11 @@ namespace Optimize
 			lbTolerate.Text = "Dev=" + originalErr.ToString("F7") + 
 				",   FOM=" + Math.Round(composer.getFOMvalue()*1000)/1000 + "%";
 			
-			if(composer.material.materialModel == MaterialModel.OrderOfTrap)
+			if(composer.material.materialModel == MaterialModel.Otor)
 			{
 				numTrap = composer.material.otorList.Count;
 			}
-			else if(composer.material.materialModel == MaterialModel.Interaction)
+			else if(composer.material.materialModel == MaterialModel.Int)
 			{
 				numTrap = composer.material.intModel.trapParamList.Count;
 			}
@@ -110,7 +110,7 @@ namespace Optimize
 			// 8 extra columns cap a trap at 8 model parameters; more would index past the array.
 			isFixedArray = new bool[numTrap+1, numExp+8];
             //設定
-			if(composer.material.materialModel == MaterialModel.OrderOfTrap)
+			if(composer.material.materialModel == MaterialModel.Otor)
 			{
 				int numInstParam = composer.instrument.paramArray.Length;
 				for(int i=0; i<numInstParam; i++) 
@@ -130,7 +130,7 @@ namespace Optimize
 					}
 				}
 			}
-			else if(composer.material.materialModel == MaterialModel.Interaction)
+			else if(composer.material.materialModel == MaterialModel.Int)
 			{
 				int numInstParam = composer.instrument.paramArray.Length;
 				for(int i=0; i<numInstParam; i++) 
@@ -155,7 +155,7 @@ namespace Optimize
       // 恢复isFixed设置
 		private void resetParametersFixedAttribute()
 		{
-			if(composer.material.materialModel == MaterialModel.OrderOfTrap)
+			if(composer.material.materialModel == MaterialModel.Otor)
 			{
 				int numInstParam = composer.instrument.paramArray.Length;
 				for(int i=0; i<numInstParam; i++) 
@@ -175,7 +175,7 @@ namespace Optimize
 					}
 				}
 			}
-			else if(composer.material.materialModel == MaterialModel.Interaction)
+			else if(composer.material.materialModel == MaterialModel.Int)
 			{
 				int numInstParam = composer.instrument.paramArray.Length;
 				for(int i=0; i<numInstParam; i++) 
@@ -424,7 +424,7 @@ namespace Optimize
             int numAllInstParams = composer.instrument.paramArray.Length;
             for (int numTargetPeak = 0; numTargetPeak < numTrap + 1; numTargetPeak++)
             {
-                if (composer.material.materialModel == MaterialModel.OrderOfTrap)
+                if (composer.material.materialModel == MaterialModel.Otor)
                 {
                     // Trap 0's parameter count is taken for every trap, so all traps must have the
                     // same length.
@@ -479,7 +479,7 @@ namespace Optimize
                     }
                 }
                 else
-                    if (composer.material.materialModel == MaterialModel.Interaction)
+                    if (composer.material.materialModel == MaterialModel.Int)
                     {
                         int numModParams = composer.material.intModel.trapParamList[0].param.Length;
                         for (int numFixedParam = 0; numFixedParam < numTrap + 1; numFixedParam++)
@@ -575,7 +575,7 @@ namespace Optimize
             double randomThreshold = 5.0 / composer.unknowns.Length;
             for (int numTargetPeak = 0; numTargetPeak < numTrap + 1; numTargetPeak++)
             {
-                if (composer.material.materialModel == MaterialModel.OrderOfTrap)
+                if (composer.material.materialModel == MaterialModel.Otor)
                 {
                     int numModParams = composer.material.otorList[0].param.Length;
                     for (int numFixedParam = 0; numFixedParam < numTrap + 1; numFixedParam++)
@@ -602,7 +602,7 @@ namespace Optimize
                     }
                 }
                 else
-                    if (composer.material.materialModel == MaterialModel.Interaction)
+                    if (composer.material.materialModel == MaterialModel.Int)
                     {
                         int numModParams = composer.material.intModel.trapParamList[0].param.Length;
                         for (int numFixedParam = 0; numFixedParam < numTrap + 1; numFixedParam++)

@@ -152,7 +152,7 @@ namespace TlOslData
 
 			// Add GlowData to current treatments
 			bool makeNewTreatment = true;
-			if ( glowData.tlOslMode == TlOslMode.Tl ) {
+			if ( glowData.tlOslMode == TlOslMode.TL ) {
 				for ( int i = 0; i < treatmentList.Count; i++ ) {
 					Treatment t = treatmentList[i];
 					// Only TL glow data joins an existing treatment, and only when both
@@ -273,9 +273,9 @@ namespace TlOslData
 
 			for ( int i = 0; i < this.treatmentList.Count; i++ ) {
 				Treatment t = this.treatmentList[i];
-				if      ( t.tlOslMode == TlOslMode.Tl ) containTL  = true;
-				else if ( t.tlOslMode == TlOslMode.Osl ) containOSL = true;
-				else if ( t.tlOslMode == TlOslMode.Mix ) {
+				if      ( t.tlOslMode == TlOslMode.TL ) containTL  = true;
+				else if ( t.tlOslMode == TlOslMode.OSL ) containOSL = true;
+				else if ( t.tlOslMode == TlOslMode.TLOSL ) {
 					containTL  = true;
 					containOSL = true;
 					break;
@@ -286,13 +286,13 @@ namespace TlOslData
 				this.tlOslMode = TlOslMode.None;
 			}
 			else if ( containTL && !containOSL ) {
-				this.tlOslMode = TlOslMode.Tl;
+				this.tlOslMode = TlOslMode.TL;
 			}
 			else if ( !containTL && containOSL ) {
-				this.tlOslMode = TlOslMode.Osl;
+				this.tlOslMode = TlOslMode.OSL;
 			}
 			else {
-				this.tlOslMode = TlOslMode.Mix;
+				this.tlOslMode = TlOslMode.TLOSL;
 			}
 		}
 

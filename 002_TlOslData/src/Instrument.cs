@@ -6,6 +6,11 @@ namespace TlOslData
 {
   public class Instrument
   {
+    /// <summary>
+    /// Slots of paramArray that are read by name.
+    /// </summary>
+    public enum INDEX { NOISE = 0, CONST = 1, V0 = 3 }
+
     public Parameter[] paramArray;
     public Instrument()
     {
@@ -49,8 +54,8 @@ namespace TlOslData
     public int getNumParametersConsiderTlOslMode(TlOslMode tlOslMode)
     {
       // CW and LM each fit three instrument parameters, all other modes four.
-      if (tlOslMode == TlOslMode.CW)  return 3;
-      if (tlOslMode == TlOslMode.LM)  return 3;
+      if (tlOslMode == TlOslMode.TL)  return 3;
+      if (tlOslMode == TlOslMode.OSL)  return 3;
       else                            return 4;
     }
 
@@ -59,9 +64,9 @@ namespace TlOslData
       // Index 3 exists only in modes other than CW and LM; Isothermal contributes no unknown
       // parameters at all.
       if (index >= 4 || index < 0) return false;  //outof range
-      if (tlOslMode == TlOslMode.CW && index == 3) return false;
-      if (tlOslMode == TlOslMode.LM && index == 2) return false;
-      if (tlOslMode == TlOslMode.Isothermal) return false;
+      if (tlOslMode == TlOslMode.TL && index == 3) return false;
+      if (tlOslMode == TlOslMode.OSL && index == 2) return false;
+      if (tlOslMode == TlOslMode.None) return false;
       return true;
     }
 
@@ -69,7 +74,7 @@ namespace TlOslData
     {
       // LM skips the glow parameter, so its third fitted slot (order 2) maps to light efficiency
       // at index 3.
-      if (tlOslMode == TlOslMode.LM && order == 2) return 3;
+      if (tlOslMode == TlOslMode.OSL && order == 2) return 3;
       return order;
     }
 

@@ -144,8 +144,8 @@ namespace TlOslData
             // 1), matching isContainedUnknownParameter and getIndex. Any other mode, including
             // Simul, gives 0.
             if (tlOslMode == TlOslMode.TL) return getNumParameters() - 1;//OTORのパラメータが１つ少ない
-            if (tlOslMode == TlOslMode.Mixed) return getNumParameters() - 2; //OTORのパラメータが２つ少ない
-            if (tlOslMode == TlOslMode.OSL) return getNumParameters(); //Bでは，現在のパラメータをすべて格納する
+            if (tlOslMode == TlOslMode.OSL) return getNumParameters() - 2; //OTORのパラメータが２つ少ない
+            if (tlOslMode == TlOslMode.TLOSL) return getNumParameters(); //Bでは，現在のパラメータをすべて格納する
             return 0;
         }
 
@@ -163,8 +163,8 @@ namespace TlOslData
 
             //既知パラメータの除外
             if (tlOslMode == TlOslMode.TL && index == 2) return false;
-            if (tlOslMode == TlOslMode.Mixed && (index == 0 || index == 1)) return false;
-            if (tlOslMode == TlOslMode.Simul) return false;
+            if (tlOslMode == TlOslMode.OSL && (index == 0 || index == 1)) return false;
+            if (tlOslMode == TlOslMode.None) return false;
 
             return true; //既知パラメータでないので，当然含まれている
         }
@@ -181,7 +181,7 @@ namespace TlOslData
             // In TL mode the orders skip index 2, so orders 0,1,2 map to indices 0,1,3. In Mixed
             // mode every order is shifted by 2.
             if (tlOslMode == TlOslMode.TL && order >= 2) return order + 1;
-            if (tlOslMode == TlOslMode.Mixed) return order + 2;
+            if (tlOslMode == TlOslMode.OSL) return order + 2;
             return order;
         }
 
@@ -706,10 +706,10 @@ namespace TlOslData
             // nodes there are. With GA (5 parameters), 5 nodes means OSL, 4 means TL and 3 means
             // Mixed. Any other count keeps Simul, which getIndex maps straight through, so more
             // than 8 nodes would run past the end of param.
-            TlOslMode tlOslMode = TlOslMode.Simul;
+            TlOslMode tlOslMode = TlOslMode.None;
             if (nodeList.Count == this.getNumParameters())
             {
-                tlOslMode = TlOslMode.OSL;
+                tlOslMode = TlOslMode.TLOSL;
             }
             else if (nodeList.Count == this.getNumParameters() - 1)
             {
@@ -717,7 +717,7 @@ namespace TlOslData
             }
             else if (nodeList.Count == this.getNumParameters() - 2)
             {
-                tlOslMode = TlOslMode.Mixed;
+                tlOslMode = TlOslMode.OSL;
             }
 
             for (int i = 0; i < nodeList.Count; i++)

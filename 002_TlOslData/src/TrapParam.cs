@@ -54,8 +54,8 @@ namespace TlOslData
 		{
 			OTOR otor2 = new OTOR(otor);
 
-			if (otor2.kineticModel != OTORKineticModel.GeneralOrder)
-				otor2.changeKineticModel(OTORKineticModel.GeneralOrder, new Parameter(1.0E10));
+			if (otor2.kineticModel != OTORKineticModel.GOK)
+				otor2.changeKineticModel(OTORKineticModel.GOK, new Parameter(1.0E10));
 
 			this.param[0] = new Parameter(otor2.param[0]);
 			this.param[1] = new Parameter(otor2.param[1]);
@@ -97,11 +97,11 @@ namespace TlOslData
 
 		public int getNumParametersConsiderTlOslMode(TlOslMode tlOslMode)
 		{
-			if (tlOslMode == TlOslMode.PhotoIonized_CW)
+			if (tlOslMode == TlOslMode.TL)
 				return this.getNumParameters() - 1;
-			else if (tlOslMode == TlOslMode.PhotoIonized_LM)
+			else if (tlOslMode == TlOslMode.OSL)
 				return this.getNumParameters() - 2;
-			else if (tlOslMode == TlOslMode.PhotoIonized_Pulse)
+			else if (tlOslMode == TlOslMode.TLOSL)
 				return this.getNumParameters();
 			else
 				return 0;
@@ -115,11 +115,11 @@ namespace TlOslData
 		{
 			if (index >= this.getNumParameters())
 				return false;
-			if (tlOslMode == TlOslMode.PhotoIonized_CW && index == 2)
+			if (tlOslMode == TlOslMode.TL && index == 2)
 				return false;
-			if (tlOslMode == TlOslMode.PhotoIonized_LM && (index == 0 || index == 1))
+			if (tlOslMode == TlOslMode.OSL && (index == 0 || index == 1))
 				return false;
-			if (tlOslMode == TlOslMode.TL)
+			if (tlOslMode == TlOslMode.None)
 				return false;
 
 			return true;
@@ -131,9 +131,9 @@ namespace TlOslData
 		/// </summary>
 		public int getIndex(int order, TlOslMode tlOslMode)
 		{
-			if (tlOslMode == TlOslMode.PhotoIonized_CW && order >= 2)
+			if (tlOslMode == TlOslMode.TL && order >= 2)
 				return order + 1;
-			if (tlOslMode == TlOslMode.PhotoIonized_LM)
+			if (tlOslMode == TlOslMode.OSL)
 				return order + 2;
 			return order;
 		}

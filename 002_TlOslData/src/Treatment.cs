@@ -32,7 +32,7 @@ namespace TlOslData {
                 else if ((tempData != null) && (stimLightData != null))
                     return TlOslMode.TLOSL;
                 else
-                    return TlOslMode.ETC;
+                    return TlOslMode.None;
             }
         }
 
@@ -74,7 +74,7 @@ namespace TlOslData {
 			double v0 = instrument.paramArray[(int)Instrument.INDEX.V0].val;
 
 			// 분석 수행 ... 
-			if (material.materialModel == MaterialModel.OTOR) { 
+			if (material.materialModel == MaterialModel.Otor) { 
                 int index;
 				OTOR rc;
 				double n0Val;
@@ -90,7 +90,7 @@ namespace TlOslData {
                     peak = rc.createPeakFtn(n0Val, v0, tempData, stimLightData);
                     otorPeakList.Add(peak);
 				}
-			} else if(material.materialModel == MaterialModel.INTERACTION) {
+			} else if(material.materialModel == MaterialModel.Int) {
 				IntModel m = material.intModel;
                 intGlow = m.creatIntGlowFtn(exposure.n0ValArray, exposure.m0ValArray, exposure.nc0ValArray, v0, 
                     tempData, stimLightData);
@@ -107,7 +107,7 @@ namespace TlOslData {
 			double v0 = instrument.paramArray[(int)Instrument.INDEX.V0].val;
 			
 			// 분석 수행 ... 
-			if(material.materialModel == MaterialModel.OTOR) {
+			if(material.materialModel == MaterialModel.Otor) {
                 int index;
                 OTOR rc;
 				double n0Val;
@@ -121,7 +121,7 @@ namespace TlOslData {
 					
                     rc.adjustPeakFtn(otorPeakList[index], n0Val, v0);
 				}
-			} else if(material.materialModel == MaterialModel.INTERACTION) {
+			} else if(material.materialModel == MaterialModel.Int) {
 				IntModel m = material.intModel;
                 m.adjustIntGlowFtn(intGlow, exposure.n0ValArray, exposure.m0ValArray, exposure.nc0ValArray, v0);
 			}
@@ -134,10 +134,10 @@ namespace TlOslData {
 		public double getTLValue(double time) {
 			double result = 0.0;
 			
-			if(material.materialModel == MaterialModel.OTOR) {
+			if(material.materialModel == MaterialModel.Otor) {
 				for(int i = 0; i < otorPeakList.Count; i++)
 					result += otorPeakList[i].getValue(time);
-			} else if(material.materialModel == MaterialModel.INTERACTION) 
+			} else if(material.materialModel == MaterialModel.Int) 
 				result = intGlow.getValue(time);
 			
 			return result;
@@ -325,14 +325,14 @@ namespace TlOslData {
 					XmlElement ps = doc.CreateElement("ps");
 					ps.InnerText = "Fit Value";
 					peakdataE2.AppendChild(ps);
-					if (material.materialModel == MaterialModel.OTOR) {
+					if (material.materialModel == MaterialModel.Otor) {
 						XmlElement[] peakE = new XmlElement[otorPeakList.Count];
 						for (int i = 0; i < otorPeakList.Count; i++) {
 							peakE[i] = doc.CreateElement("peak");
 							peakE[i].InnerText = "Peak " + (i + 1);
 							peakdataE2.AppendChild(peakE[i]);
 						}
-					} else if (material.materialModel == MaterialModel.INTERACTION) {
+					} else if (material.materialModel == MaterialModel.Int) {
 						XmlElement[] electronE = new XmlElement[intGlow.trapList.Count];
 						for (int i = 0; i < intGlow.trapList.Count; i++) {
 							electronE[i] = doc.CreateElement("peak");
@@ -384,7 +384,7 @@ namespace TlOslData {
 						ps = doc.CreateElement("ps");
 						ps.InnerText = "" + getTLDValue(time);
 						peakdataE2.AppendChild(ps);
-						if (material.materialModel == MaterialModel.OTOR) {
+						if (material.materialModel == MaterialModel.Otor) {
 							XmlElement[] peakE = new XmlElement[otorPeakList.Count];
 							for (int j = 0; j < otorPeakList.Count; j++) {
 								OTORPeak p = (OTORPeak)otorPeakList[j];
@@ -392,7 +392,7 @@ namespace TlOslData {
 								peakE[j].InnerText = "" + (peakConst * p.getValue(time));
 								peakdataE2.AppendChild(peakE[j]);
 							}
-						} else if(material.materialModel == MaterialModel.INTERACTION) {
+						} else if(material.materialModel == MaterialModel.Int) {
 							XmlElement[] electronE = new XmlElement[intGlow.trapList.Count];
 							for (int j = 0; j < intGlow.trapList.Count; j++) {
 								// Interaction columns are written in a fixed order: electron trap
@@ -519,7 +519,7 @@ namespace TlOslData {
 
             // When densities are drawn, the intensity axis grid is switched off so that only the
             // density grid shows.
-            if ((material.materialModel == MaterialModel.INTERACTION) && showEachTrapGraph) {
+            if ((material.materialModel == MaterialModel.Int) && showEachTrapGraph) {
 				yAxisDensity = g2D.createAxis(2);
 				yAxisDensity.setTitleText("Density");
 				yAxisDensity.isDrawMinorGrid = false;
@@ -580,7 +580,7 @@ namespace TlOslData {
 			}
 			
 			// fit해서 구해진 glow curve plot
-			if (material.materialModel == MaterialModel.OTOR) { // 위의 GlowData 개수 + 각 otor peak(glow curve) +  + tempSet
+			if (material.materialModel == MaterialModel.Otor) { // 위의 GlowData 개수 + 각 otor peak(glow curve) +  + tempSet
                 if (otorPeakList.Count > 0) {
                     // sample수가 보통 150개. 따라서 150개는 보장해준다
                     numPair = (gLen > 0) ? ((GlowData)(glowDataList[0])).numData : 150;
@@ -668,7 +668,7 @@ namespace TlOslData {
                         }
                     }
                 }
-            } else if (material.materialModel == MaterialModel.INTERACTION) {
+            } else if (material.materialModel == MaterialModel.Int) {
                 // sample수가 보통 150개. 따라서 150개는 보장해준다
                 numPair = (gLen > 0) ? ((GlowData)(glowDataList[0])).numData : 150;
                 numPair = Math.Max(numPair, 150);
@@ -796,7 +796,7 @@ namespace TlOslData {
 				if ((tlOslMode == TlOslMode.TL) || (tlOslMode == TlOslMode.TLOSL)) {
                     // A linear ramp needs only its two end points: T0 at time 0 and T0 + beta *
                     // measureTime at the end. Example: T0 300 K, beta 2 K/s, 200 s ends at 700 K.
-                    if (tempData.getHeatingMethod() == HeatingMethod.LINEAR) { // linear
+                    if (tempData.getHeatingMethod() == HeatingMethod.Linear) { // linear
 						dArray = new double[4];
 						dArray[0] = 0.0;
 						dArray[1] = (double)tempData.getTemp0();

@@ -66,10 +66,10 @@ namespace TlOslFtn
         {
             get
             {
-                if (__tempData != null && __stimLightData == null) return TlOslMode.TlOnly;
-                if (__tempData == null && __stimLightData != null) return TlOslMode.OslOnly;
-                if (__tempData != null && __stimLightData != null) return TlOslMode.TlOslBoth;
-                return TlOslMode.TlOslNone;
+                if (__tempData != null && __stimLightData == null) return TlOslMode.TL;
+                if (__tempData == null && __stimLightData != null) return TlOslMode.OSL;
+                if (__tempData != null && __stimLightData != null) return TlOslMode.TLOSL;
+                return TlOslMode.None;
             }
         }
 
@@ -487,7 +487,7 @@ namespace TlOslFtn
 
             XmlElement glowDataElement = doc.CreateElement("glowData");
 
-            if (tlOslMode == TlOslMode.TlOnly)
+            if (tlOslMode == TlOslMode.TL)
             {
                 glowDataElement.SetAttribute("heatingMethod", "" + __tempData.getHeatingMethod());
 
@@ -547,7 +547,7 @@ namespace TlOslFtn
                     }
                 }
             }
-            else if (tlOslMode == TlOslMode.OslOnly)
+            else if (tlOslMode == TlOslMode.OSL)
             {
                 glowDataElement.SetAttribute("heatingMethod", "" + HeatingMethod.None);
                 glowDataElement.SetAttribute("dataType", "time:stim:glow");
@@ -570,7 +570,7 @@ namespace TlOslFtn
                     glowDataElement.AppendChild(dataElement);
                 }
             }
-            else if (tlOslMode == TlOslMode.TlOslBoth)
+            else if (tlOslMode == TlOslMode.TLOSL)
             {
                 glowDataElement.SetAttribute("heatingMethod", "" + __tempData.getHeatingMethod());
                 glowDataElement.SetAttribute("dataType", "time:temp:stim:glow");
@@ -636,11 +636,11 @@ namespace TlOslFtn
             xAxis.setLabelFont(new Font("Helvetica", 9, FontStyle.Regular));
 
             yAxis = g2D.createAxis(AxisPosition.AxisLoc.LEFT);
-            if (tlOslMode == TlOslMode.TlOnly)
+            if (tlOslMode == TlOslMode.TL)
                 yAxis.setTitleText("TL Intensity");
-            else if (tlOslMode == TlOslMode.TlOslBoth)
+            else if (tlOslMode == TlOslMode.TLOSL)
                 yAxis.setTitleText("TL/OSL Intensity");
-            else if (tlOslMode == TlOslMode.OslOnly)
+            else if (tlOslMode == TlOslMode.OSL)
                 yAxis.setTitleText("OSL Intensity");
             else
                 yAxis.setTitleText("TL/OSL Intensity");
@@ -652,7 +652,7 @@ namespace TlOslFtn
             // them only under the same flag.
             if (showTempStimLightGraph)
             {
-                if (tlOslMode == TlOslMode.TlOnly || tlOslMode == TlOslMode.TlOslBoth)
+                if (tlOslMode == TlOslMode.TL || tlOslMode == TlOslMode.TLOSL)
                 {
                     yAxisTemp = g2D.createAxis(AxisPosition.AxisLoc.RIGHT);
                     yAxisTemp.setTitleText("Temperature (K)");
@@ -660,7 +660,7 @@ namespace TlOslFtn
                     yAxisTemp.setLabelColor(Color.Red);
                     yAxisTemp.setLabelFont(new Font("Helvetica", 9, FontStyle.Regular));
                 }
-                if (tlOslMode == TlOslMode.OslOnly || tlOslMode == TlOslMode.TlOslBoth)
+                if (tlOslMode == TlOslMode.OSL || tlOslMode == TlOslMode.TLOSL)
                 {
                     yAxisStim = g2D.createAxis(AxisPosition.AxisLoc.RIGHT);
                     yAxisStim.setTitleText("Stimulation Light Intensity");
@@ -705,7 +705,7 @@ namespace TlOslFtn
 
             if (showTempStimLightGraph == true)
             {
-                if (tlOslMode == TlOslMode.TlOnly || tlOslMode == TlOslMode.TlOslBoth)
+                if (tlOslMode == TlOslMode.TL || tlOslMode == TlOslMode.TLOSL)
                 {
                     if (__tempData.getHeatingMethod() == HeatingMethod.Linear)
                     {
@@ -749,7 +749,7 @@ namespace TlOslFtn
                     }
                 }
 
-                if (tlOslMode == TlOslMode.OslOnly || tlOslMode == TlOslMode.TlOslBoth)
+                if (tlOslMode == TlOslMode.OSL || tlOslMode == TlOslMode.TLOSL)
                 {
                     n = stimLightData.getDataList().Count;
 

@@ -3,5 +3,5 @@ namespace TlOslFtn
     /// <summary>
     /// Choice between finite-iteration and quasi-static approximation.
     /// </summary>
-    public enum INTApproxModel { imFI,imQSA }
+    public enum INTApproxModel { FI, QSA }
 }

@@ -3,5 +3,5 @@ namespace TlOslFtn
     /// <summary>
     /// Material model: OTOR or INT.
     /// </summary>
-    public enum MaterialModel { mmOTOR, mmINT }
+    public enum MaterialModel { Otor, Int }
 }

@@ -1,7 +1,7 @@
 namespace TlOslFtn
 {
     /// <summary>
-    /// Kinetic models; mFI and mFI2 name finite iteration methods.
+    /// Kinetic models; FI_sca and FI2 name finite iteration methods.
     /// </summary>
-    public enum OTORKineticModel { m1OK, m2OK, mGOK, mGA, mFI, mGA2, mMOK, mFI2 }
+    public enum OTORKineticModel { OK1, OK2, GOK, GA, FI_sca, GA2, MOK, FI2 }
 }

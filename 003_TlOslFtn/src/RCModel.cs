@@ -3,5 +3,5 @@ namespace TlOslFtn
     /// <summary>
     /// Recombination centre model; only the default member.
     /// </summary>
-    public enum RCModel { rmDf }
+    public enum RCModel { StdModel }
 }

@@ -3,5 +3,5 @@ namespace TlOslFtn
     /// <summary>
     /// Selects heating, light stimulation, both or neither.
     /// </summary>
-    public enum TlOslMode { TlOnly, OslOnly, TlOslBoth, TlOslNone }
+    public enum TlOslMode { TL, OSL, TLOSL, None }
 }

@@ -3,5 +3,5 @@ namespace TlOslFtn
     /// <summary>
     /// Trap model; only the default member.
     /// </summary>
-    public enum TrapModel { tmDf }
+    public enum TrapModel { TrapModel_STD }
 }

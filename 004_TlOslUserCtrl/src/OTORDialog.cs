@@ -56,14 +56,14 @@ namespace TlOslUserCtrl
 			InitializeComponent();
 
 			cbKineticModel.Items.AddRange(new object[] {
-                                                        OTOR.getKineticModelStr(OTORKineticModel.FirstOrder),
-                                                        OTOR.getKineticModelStr(OTORKineticModel.QuasiSecondOrder),
-                                                        OTOR.getKineticModelStr(OTORKineticModel.Polanyi),
-                                                        OTOR.getKineticModelStr(OTORKineticModel.FractionalOrder),
-                                                        OTOR.getKineticModelStr(OTORKineticModel.BriefPolanyi2),
-                                                        OTOR.getKineticModelStr(OTORKineticModel.BriefFractionalOrder2),
-                                                        OTOR.getKineticModelStr(OTORKineticModel.RetrappingPolanyi),
-                                                        OTOR.getKineticModelStr(OTORKineticModel.FractionalOrder2)});
+                                                        OTOR.getKineticModelStr(OTORKineticModel.OK1),
+                                                        OTOR.getKineticModelStr(OTORKineticModel.OK2),
+                                                        OTOR.getKineticModelStr(OTORKineticModel.GOK),
+                                                        OTOR.getKineticModelStr(OTORKineticModel.MOK),
+                                                        OTOR.getKineticModelStr(OTORKineticModel.GA),
+                                                        OTOR.getKineticModelStr(OTORKineticModel.GA2),
+                                                        OTOR.getKineticModelStr(OTORKineticModel.FI_sca),
+                                                        OTOR.getKineticModelStr(OTORKineticModel.FI2)});
         }
 
         /// <summary>
@@ -395,9 +395,9 @@ namespace TlOslUserCtrl
                 // Switching into RetrappingPolanyi or FractionalOrder2 from a model that is
                 // neither seeds param[6] from the trap's current exposure n0 and tags it "m0".
                 // Switching between those two models does not re-seed it.
-                if (pre_kineticModel != OTORKineticModel.RetrappingPolanyi && pre_kineticModel != OTORKineticModel.FractionalOrder2 &&
-                    (cbKineticModel.SelectedItem == OTOR.getKineticModelStr(OTORKineticModel.RetrappingPolanyi) ||
-                    cbKineticModel.SelectedItem == OTOR.getKineticModelStr(OTORKineticModel.FractionalOrder2)))
+                if (pre_kineticModel != OTORKineticModel.FI_sca && pre_kineticModel != OTORKineticModel.FI2 &&
+                    (cbKineticModel.SelectedItem == OTOR.getKineticModelStr(OTORKineticModel.FI_sca) ||
+                    cbKineticModel.SelectedItem == OTOR.getKineticModelStr(OTORKineticModel.FI2)))
                 {
                     // adjustValueSlider sets SelectedItem with this flag cleared, so the seeding
                     // runs only for a pick the user makes in the combo box.

@@ -76,7 +76,7 @@ namespace TlOslUserCtrl
 			// Windows Form 디자이너 지원에 필요합니다.
 			//
 			InitializeComponent();
-            this.cbRCModel.Items.AddRange(new object[] { RCParam.getRCModelStr(RCModel.FERMI_DIRACII)});
+            this.cbRCModel.Items.AddRange(new object[] { RCParam.getRCModelStr(RCModel.StdModel)});
 		}   
 
         private void RCDialog_Load(object sender, System.EventArgs e)

@@ -94,7 +94,7 @@ namespace TlOslUserCtrl
             editingTempProtocol = new TempProtocol(tempProtocol);
             tbGlowDescription.Text = glowData.Tag;
 
-            if(glowData.tempData != null && glowData.tempData.getHeatingMethod() == HeatingMethod.Temp)
+            if(glowData.tempData != null && glowData.tempData.getHeatingMethod() == HeatingMethod.Linear)
             {
                 // A rate that comes with the data is shown read-only; otherwise the protocol's
                 // rate is offered in red for the user to confirm.

@@ -107,7 +107,7 @@ namespace TlOslUserCtrl
         {
             if (composer__ == null)
                 return;
-            if (composer__.material.materialModel == MaterialModel.NEUTRAL)
+            if (composer__.material.materialModel == MaterialModel.Otor)
             {
                 lbExp.Text = "Exposure (n0)";
                 // The row count assumes every exposure has getNumberOfParam() n0 entries; the fill
@@ -147,7 +147,7 @@ namespace TlOslUserCtrl
                 else
                     tbExposure.Cont = null;
             }
-            else if (composer__.material.materialModel == MaterialModel.NON_NEUTRAL)
+            else if (composer__.material.materialModel == MaterialModel.Int)
             {
                 lbExp.Text = "Exposure (n0, m0, nc0)";
                 int allsize = 0;
@@ -274,7 +274,7 @@ namespace TlOslUserCtrl
             bool finded = false;
             // The row index is mapped back to an exposure and list position by walking the lists
             // in the same order redrawTable filled them, so both methods must change together.
-            if (composer__.material.materialModel== MaterialModel.NEUTRAL)
+            if (composer__.material.materialModel== MaterialModel.Otor)
             {
                  // Clicks on the tag column or on headers carry nothing to edit.
                  if (col < 1)
@@ -308,7 +308,7 @@ namespace TlOslUserCtrl
                 }
             }
        
-            else if (composer__.material.materialModel == MaterialModel.NON_NEUTRAL)
+            else if (composer__.material.materialModel == MaterialModel.Int)
             {
                 int cate = 0;
                 if (col < 1)

@@ -80,31 +80,31 @@ namespace TlOslUserCtrl
 				lbAddTrap.Visible=				true;
 				// OTOR has no separate recombination-centre table, so adding an RC is offered only
 				// for the internal model.
-				if(material.materialModel==MaterialModel.otor)lbAddRC.Visible=	false;
-				else if(material.materialModel==MaterialModel.internalModel)lbAddRC.Visible=true;
+				if(material.materialModel==MaterialModel.Otor)lbAddRC.Visible=	false;
+				else if(material.materialModel==MaterialModel.Int)lbAddRC.Visible=true;
 			}
 
-			if(material.materialModel==MaterialModel.otor){
+			if(material.materialModel==MaterialModel.Otor){
 				tbTrap.Width=									330;
 				// Nine columns are needed: the model name plus up to eight parameters. Heads in
 				// modes with fewer parameters are padded with "" to keep nine.
 				tbTrap.ColWidth=				new float[9]{5.5f,1f,1f,1f,1f,1f,1f,1f,1f};
-				if(composer__.tlOslMode==TlOslMode.TlOsl||composer__.tlOslMode==TlOslMode.Osl){
+				if(composer__.tlOslMode==TlOslMode.TLOSL||composer__.tlOslMode==TlOslMode.None){
 					// The head order must match the order getIndex gives for the mode, or the
 					// labels will not line up with the Fix and unknown numbers from redrawTable.
 					tbTrap.Head=					new string[9]{"Model","E","s","σ","R","N","A","mo","nc"};
 				}
-				else if(composer__.tlOslMode==TlOslMode.NonTl){
+				else if(composer__.tlOslMode==TlOslMode.TL){
 					tbTrap.Head=					new string[9]{"Model","E","s","R","N","A","mo","nc",""};
 				}
-				else if(composer__.tlOslMode==TlOslMode.NonTlDirect){
+				else if(composer__.tlOslMode==TlOslMode.OSL){
 					tbTrap.Head=					new string[9]{"Model","σ","R","N","A","mo","nc","",""};
 				}
 				tbRC.Visible=						false;
 
 				lbMaterialModel.Text=			"OTOR M.";
 			}
-			else if(material.materialModel==MaterialModel.internalModel){
+			else if(material.materialModel==MaterialModel.Int){
 				// The model switch link is hidden once the internal model is shown. This method
 				// never makes it visible again.
 				lbChangeModel.Visible=false;
@@ -112,13 +112,13 @@ namespace TlOslUserCtrl
 				// Six columns are needed: the model name plus up to five trap parameters. Modes
 				// with fewer parameters pad the head with "".
 				tbTrap.ColWidth=				new float[6]{3.2f,1f,1f,1f,1f,1f};
-				if(composer__.tlOslMode==TlOslMode.TlOsl||composer__.tlOslMode==TlOslMode.Osl){
+				if(composer__.tlOslMode==TlOslMode.TLOSL||composer__.tlOslMode==TlOslMode.None){
 					tbTrap.Head=					new string[6]{"Model","E","s","σ","An","N"};
 				}
-				else if(composer__.tlOslMode==TlOslMode.NonTl){
+				else if(composer__.tlOslMode==TlOslMode.TL){
 					tbTrap.Head=					new string[6]{"Model","E","s","An","N",""};
 				}
-				else if(composer__.tlOslMode==TlOslMode.NonTlDirect){
+				else if(composer__.tlOslMode==TlOslMode.OSL){
 					tbTrap.Head=					new string[6]{"Model","σ","An","N","",""};
 				}
 				tbRC.Visible=					true;
@@ -135,7 +135,7 @@ namespace TlOslUserCtrl
 		{
 			if(composer__==null)return;
 
-			if(material.materialModel==MaterialModel.otor){
+			if(material.materialModel==MaterialModel.Otor){
 				int						n=material.otorList.Count;
 				// Height allows one header row plus n data rows, each lspace high, with 15 above
 				// for the title line and 10 of margin. For n=2 that is 15+3*15+10=70.
@@ -163,7 +163,7 @@ namespace TlOslUserCtrl
 				}
 				else tbTrap.Cont=			null;
 			}
-			else if(material.materialModel==MaterialModel.internalModel){
+			else if(material.materialModel==MaterialModel.Int){
 				int						nTrap=material.intModel.trapParamList.Count;
 				int						nRC=material.intModel.rcParamList.Count;
 				int						maxNarrays=Math.Max(nTrap, nRC);
@@ -362,19 +362,19 @@ namespace TlOslUserCtrl
 		//. GUI event response
 		private void lbAddTrap_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
-			if(material.materialModel==MaterialModel.otor){
+			if(material.materialModel==MaterialModel.Otor){
 				addOTORDialog();
 			}
-			else if(material.materialModel==MaterialModel.internalModel){
+			else if(material.materialModel==MaterialModel.Int){
 				addTrapDialog();
 			}
 		}
 		
 		private void lbAddRC_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
-			if(material.materialModel==MaterialModel.otor){
+			if(material.materialModel==MaterialModel.Otor){
 			}
-			else if(material.materialModel==MaterialModel.internalModel){
+			else if(material.materialModel==MaterialModel.Int){
 				addRCDialog();
 			}	
 		}
@@ -412,7 +412,7 @@ namespace TlOslUserCtrl
 		{
 			int				j=e.Col;
 			int				i=e.Row;
-			if(material.materialModel==MaterialModel.otor){
+			if(material.materialModel==MaterialModel.Otor){
 				if(i>=0){
 					OTOR		otor=material.otorList[i];			
 					// np comes from getNumParameters and ignores the mode, while redrawTable fills
@@ -435,7 +435,7 @@ namespace TlOslUserCtrl
 					}
 				}
 			}
-			else if(material.materialModel==MaterialModel.internalModel){
+			else if(material.materialModel==MaterialModel.Int){
 				if(i>=0){
 					TrapParam		trapParam=material.intModel.trapParamList[i];			
 					int			np=trapParam.getNumParametersConsiderTlOslMode(composer__.tlOslMode);
@@ -459,9 +459,9 @@ namespace TlOslUserCtrl
 		{
 			int				j=e.Col;
 			int				i=e.Row;
-			if(material.materialModel==MaterialModel.otor){
+			if(material.materialModel==MaterialModel.Otor){
 			}
-			else if(material.materialModel==MaterialModel.internalModel){
+			else if(material.materialModel==MaterialModel.Int){
 				if(i>=0){
 					RCParam			rcParam=material.intModel.rcParamList[i];			
 					int			np=rcParam.getNumParameters();

@@ -54,7 +54,7 @@ namespace TlOslUserCtrl
         public TrapParamDialog()
         {
             InitializeComponent();
-            cbTrapModel.Items.AddRange(new object[] { TlOslData.TrapParam.getTrapModelStr(TrapModel.FIRST_ORDER) });
+            cbTrapModel.Items.AddRange(new object[] { TlOslData.TrapParam.getTrapModelStr(TrapModel.TrapModel_STD) });
             
         }
 

@@ -119,6 +119,7 @@ namespace TlOslUserCtrl
 			this.graph.DataBackgroundColor = System.Drawing.Color.White;
 			this.graph.Size = new System.Drawing.Size(300, 384);
 			this.graph.TabIndex = 2;
+			this.graph.ContextMenu = this.cmGraph;
 			this.graph.MouseDown += new System.Windows.Forms.MouseEventHandler(this.graph_MouseDown);
 			this.graph.MouseMove += new System.Windows.Forms.MouseEventHandler(this.graph_MouseMove);
 			this.graph.MouseUp += new System.Windows.Forms.MouseEventHandler(this.graph_MouseUp);
@@ -204,7 +205,7 @@ namespace TlOslUserCtrl
 									cont[j] [1] = (((int)(gd.stimLightData.getStimLight(mT[j])*10+0.5))/10.0)+"";
 									cont[j] [2] = TLint[j]+"";
 							}
-							else if(gd.tlOslMode == TlOslMode.ELSE)
+							else if(gd.tlOslMode == TlOslMode.TLOSL)
 							{
 								tb.ColWidth = new float[]{1.2f, 1.5f, 1.5f, 1.5f};
 								tb.Head = new string[4]{"sec","K","S","I"};
@@ -475,6 +476,17 @@ namespace TlOslUserCtrl
 
 		private void  tcData_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
+			if (e.Button != MouseButtons.Right)
+				return;
+			for (int i = 0; i < tcData.TabCount; i++)
+			{
+				if (tcData.GetTabRect(i).Contains(e.Location))
+				{
+					tcData.SelectedIndex = i;
+					OnRightClickOnTab(e);
+					break;
+				}
+			}
 		}
 
 		protected virtual void OnRightClickOnTab(MouseEventArgs e)

@@ -589,10 +589,10 @@ namespace TolAnal
                 String s              = openFileDialog.FileName;
                 switch (openFileDialog.FilterIndex) {
                     case 1 :
-                        // The .tld reader returns its own temperature protocol through out. It is
+                        // The .tld reader returns its own temperature protocol through ref. It is
                         // reset so a leftover value cannot count as found.
                         tempProtocol  = null;
-                        glowData      = TLFileUtil.readXmlTLDataFile(new Exposure(), s, out tempProtocol);
+                        glowData      = TLFileUtil.readXmlTLDataFile(new Exposure(), s, ref tempProtocol);
                         isTLDfile     = true;
                     break;
                     default :
@@ -619,9 +619,9 @@ namespace TolAnal
 						switch (openFileDialog.FilterIndex) {
 							case 1 :
 							if ( tempProtocol != null )
-								glowData      = TLFileUtil.readXmlTLDataFile(glowDialog.exposure, s, out tempProtocol);
+								glowData      = TLFileUtil.readXmlTLDataFile(glowDialog.exposure, s, ref tempProtocol);
 							else
-								glowData      = TLFileUtil.readXmlTLDataFile(glowDialog.exposure, s, out registry.tempProtocol);
+								glowData      = TLFileUtil.readXmlTLDataFile(glowDialog.exposure, s, ref registry.tempProtocol);
 							break;
 							default :
 								glowData      = TLFileUtil.readTxtTLDataFile(glowDialog.exposure, s, registry.tempProtocol,
@@ -850,7 +850,7 @@ namespace TolAnal
             Exposure exposure  = new Exposure(1);
             exposure.n0List[0] = new Parameter(n0 );
 
-			TlOslData.OTOR trueOTOR  = new OTOR( OTORKineticModel.OTOR );
+			TlOslData.OTOR trueOTOR  = new OTOR( OTORKineticModel.FI_sca );
             trueOTOR.param[0].val    = 1.3; // E
             trueOTOR.param[1].val    = 1e+12; // s
             trueOTOR.param[2].val    = 0.001; // sigma
@@ -1209,7 +1209,7 @@ namespace TolAnal
 
 		private void tmiAutoGenerate2_Click(object sender, System.EventArgs e) {
             Parameter n0          = new Parameter(1e9);
-            OTOR trueOTOR        = new OTOR( OTORKineticModel.OTOR );
+            OTOR trueOTOR        = new OTOR( OTORKineticModel.FI_sca );
             TempData tempData     = new TempData( 5.0, 300.0, 60.0 );
             OTORPeak peak         = trueOTOR.createPeakFtn( n0.val, (new Parameter(1.0)).val, tempData, null );
             trueOTOR.param[4].val = 1e+10; // N
@@ -1718,6 +1718,7 @@ namespace TolAnal
             this.tmiPlotTempStimLightGraph.Name = "tmiPlotTempStimLightGraph";
             this.tmiPlotTempStimLightGraph.Size = new System.Drawing.Size(236, 22);
             this.tmiPlotTempStimLightGraph.Text = "Plot Temp/Stim. Light  Graph";
+            this.tmiPlotTempStimLightGraph.Click += new System.EventHandler(this.tmiPlotTempStimLightGraph_Click);
             // tmiAnalysis
             this.tmiAnalysis.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.tmiDeconvolution,
@@ -1729,6 +1730,7 @@ namespace TolAnal
             this.tmiAnalysis.Name = "tmiAnalysis";
             this.tmiAnalysis.Size = new System.Drawing.Size(62, 20);
             this.tmiAnalysis.Text = "&Analysis";
+            this.tmiAnalysis.DropDownOpening += new System.EventHandler(this.miAnalysis_Popup);
             // tmiDeconvolution
             this.tmiDeconvolution.Name = "tmiDeconvolution";
             this.tmiDeconvolution.Size = new System.Drawing.Size(229, 22);

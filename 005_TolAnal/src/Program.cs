@@ -7,11 +7,11 @@ namespace TolAnal {
         /// 해당 응용 프로그램의 주 진입점입니다.
         /// </summary>
         [STAThread]
-        static void Main() {
+        static void Main(string[] args) {
             // Visual styles have to be enabled before any form is created.
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(new MainForm());
+            Application.Run(new MainForm(args));
         }
     }
 }

@@ -39,7 +39,7 @@ namespace TolAnal {
 
         public static GlowData readTxtTLDataFile(Exposure exposure, string FileName,
                 TempProtocol tempProtocol,
-                ref bool isDefinedBeta, ref bool isCase3, bool obeyTlOslAutomatic) {
+                out bool isDefinedBeta, out bool isCase3, bool obeyTlOslAutomatic) {
             isDefinedBeta = false;
             isCase3 = false;
             TempProtocol myTempProtocol = new TempProtocol(tempProtocol);

@@ -149,9 +149,9 @@ namespace TolAnal {
                 optimaProtocol.Tolerance = Convert.ToDouble(optimalKey.GetValue("Tolerance"));
                 // An unknown or missing method name leaves the current method unchanged.
                 switch ((string)optimalKey.GetValue("Optimization Method")) {
-                    case "Simplex": optimaProtocol.optimaMethod = OptimaMethod.SIMPLEX; break;
-                    case "Hessian": optimaProtocol.optimaMethod = OptimaMethod.HESSIAN; break;
-                    case "Both": optimaProtocol.optimaMethod = OptimaMethod.BOTH; break;
+                    case "Simplex": optimaProtocol.optimaMethod = OptimaMethod.Simplex; break;
+                    case "Hessian": optimaProtocol.optimaMethod = OptimaMethod.Hessian; break;
+                    case "Both": optimaProtocol.optimaMethod = OptimaMethod.Both; break;
                     default: break;
                 }
 
