@@ -1,0 +1,134 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using TlOslFtn;
+using TlOslData;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// Drives the program's forms from a test: private members by reflection, and modal dialogs
+    /// answered from inside their own message loop.
+    /// </summary>
+    static class Ui
+    {
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+        public static T Get<T>(object o, string name)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, Any | BindingFlags.DeclaredOnly);
+                if (f != null) return (T)f.GetValue(o);
+                PropertyInfo p = t.GetProperty(name, Any | BindingFlags.DeclaredOnly);
+                if (p != null) return (T)p.GetValue(o);
+            }
+            throw new MissingMemberException(o.GetType().Name, name);
+        }
+
+        public static object Call(object o, string name, params object[] args)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                MethodInfo m = t.GetMethods(Any | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args.Length);
+                if (m != null)
+                {
+                    try { return m.Invoke(o, args); }
+                    catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+                }
+            }
+            throw new MissingMethodException(o.GetType().Name, name);
+        }
+
+        /// <summary>Clicks a menu item or control event handler the way the form wires it.</summary>
+        public static void Click(object form, string handler)
+        {
+            Call(form, handler, form, EventArgs.Empty);
+        }
+
+        /// <summary>Runs act on each modal form as it opens, in order, within its modal loop.</summary>
+        public static void Answer(params Action<Form>[] acts)
+        {
+            int next = 0;
+            Form last = null;
+            Timer timer = new Timer();
+            timer.Interval = 50;
+            timer.Tick += delegate
+            {
+                Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Modal && x.Visible);
+                if (f == null || f == last) return;
+                last = f;
+                if (next == acts.Length - 1) timer.Stop();
+                acts[next++](f);
+            };
+            timer.Start();
+        }
+
+        /// <summary>Presses the button whose text reads label ("Yes", "&amp;No", "OK"...).</summary>
+        public static Action<Form> Press(string label)
+        {
+            return f => Controls(f).OfType<Button>().First(b => b.Text.Replace("&", "") == label).PerformClick();
+        }
+
+        /// <summary>Answers an open or save file dialog with a path and a filter index.</summary>
+        public static Action<Form> File(FileDialog dialog, string path, int filterIndex)
+        {
+            return f =>
+            {
+                Get<ComboBox>(dialog, "fileTypeComboBox").SelectedIndex = filterIndex - 1;
+                Get<ComboBox>(dialog, "fileNameComboBox").Text = path;
+                Call(dialog, "OnClickOpenSaveButton", dialog, EventArgs.Empty);
+            };
+        }
+
+        public static System.Collections.Generic.IEnumerable<Control> Controls(Control c)
+        {
+            foreach (Control child in c.Controls)
+            {
+                yield return child;
+                foreach (Control grand in Controls(child)) yield return grand;
+            }
+        }
+
+        /// <summary>A new MainForm, shown, with the given command line.</summary>
+        public static Form MainForm(params string[] args)
+        {
+            Form form = (Form)Activator.CreateInstance(typeof(TolAnal.AboutDialog).Assembly.GetType("TolAnal.MainForm"), new object[] { args });
+            form.Show();
+            Application.DoEvents();
+            return form;
+        }
+
+        public static Composer Composer(Form mainForm)
+        {
+            return Get<Composer>(mainForm, "composer");
+        }
+
+        public static string TempFile(string name, string text = null)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "tolanal-tests");
+            Directory.CreateDirectory(dir);
+            string path = Path.Combine(dir, name);
+            if (text != null) System.IO.File.WriteAllText(path, text);
+            else if (System.IO.File.Exists(path)) System.IO.File.Delete(path);
+            return path;
+        }
+
+        /// <summary>A TL glow curve in the text format of one temperature and one intensity a line.</summary>
+        public static string GlowText()
+        {
+            System.Text.StringBuilder sb = new System.Text.StringBuilder();
+            for (int i = 0; i < 60; i++)
+            {
+                double t = 320 + 4 * i;
+                sb.AppendLine(t + " " + (10 + 1000 * Math.Exp(-Math.Pow((t - 430) / 25, 2))).ToString("F3"));
+            }
+            return sb.ToString();
+        }
+    }
+}
