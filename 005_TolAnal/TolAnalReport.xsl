@@ -26,11 +26,11 @@
 
   <xsl:template match="composer">
     <h1>TolAnal Project Report: <xsl:value-of select="@tag"/></h1>
-    <p>Project file: <xsl:value-of select="@filePath"/></p>
+    <xsl:if test="@filePath != ''"><p>Project file: <xsl:value-of select="@filePath"/></p></xsl:if>
     <xsl:apply-templates select="material"/>
     <h2>Exposures</h2>
     <xsl:for-each select="exposure">
-      <h3>Exposure <xsl:value-of select="@ID"/> <xsl:text> </xsl:text><xsl:value-of select="@tag"/></h3>
+      <h3>Exposure <xsl:value-of select="@ID + 1"/><xsl:text> </xsl:text><xsl:value-of select="@tag"/></h3>
       <xsl:call-template name="params"/>
     </xsl:for-each>
     <h2>Instrument</h2>
@@ -42,12 +42,11 @@
   <xsl:template match="material">
     <h2>Material</h2>
     <table>
-      <tr><th>Model</th><td><xsl:value-of select="@model"/>
+      <tr><th>model</th><td><xsl:value-of select="@model"/>
         <xsl:if test="IntModel"> (<xsl:value-of select="IntModel/@model"/>)</xsl:if></td></tr>
-      <tr><th>Tag</th><td><xsl:value-of select="@tag"/></td></tr>
-      <tr><th>File</th><td><xsl:value-of select="@filePath"/></td></tr>
-      <tr><th>Elements</th><td><xsl:value-of select="@elements"/></td></tr>
-      <tr><th>Comment</th><td><xsl:value-of select="@comment"/></td></tr>
+      <xsl:for-each select="@*[name() != 'model' and . != '']">
+        <tr><th><xsl:value-of select="name()"/></th><td><xsl:value-of select="."/></td></tr>
+      </xsl:for-each>
     </table>
     <xsl:for-each select="trap | IntModel/Trap">
       <h3>Trap <xsl:value-of select="position()"/>: <xsl:value-of select="@kind"/></h3>
@@ -87,8 +86,8 @@
     <xsl:variable name="id" select="@treatmentID"/>
     <xsl:variable name="glows" select="../glow[@treatmentID = $id]"/>
     <h3>Data set <xsl:value-of select="$id + 1"/></h3>
-    <p>Exposure <xsl:value-of select="@exposureID"/>, <xsl:value-of select="@trapNum"/> peak function(s),
-      <xsl:value-of select="count($glows)"/> glow curve(s).</p>
+    <p>Exposure <xsl:value-of select="@exposureID + 1"/>, <xsl:value-of select="count($glows)"/> glow curve(s)<xsl:if
+      test="../material/@model = 'OTOR'">, <xsl:value-of select="@trapNum"/> peak function(s)</xsl:if>.</p>
     <xsl:if test="$glows">
       <table>
         <tr><th>Tag</th><th>File</th><th>Data type</th><th>Heating</th><th>Rate (K/s)</th>
@@ -134,8 +133,8 @@
           <xsl:choose><xsl:when test="$n &gt; $maxRows"><xsl:value-of select="ceiling($n div $maxRows)"/></xsl:when>
             <xsl:otherwise>1</xsl:otherwise></xsl:choose>
         </xsl:variable>
-        <p>Fit: <xsl:value-of select="$n"/> points<xsl:if test="$step &gt; 1">, every
-          <xsl:value-of select="$step"/>th shown</xsl:if>
+        <p>Fit: <xsl:value-of select="$n"/> points<xsl:if test="$step &gt; 1">, 1 row in
+          <xsl:value-of select="$step"/> shown</xsl:if>
           (Meas. Data = measured, Fit Value = model sum).</p>
         <table>
           <tr><xsl:for-each select="peakdata[1]/*"><th><xsl:value-of select="."/></th></xsl:for-each></tr>
