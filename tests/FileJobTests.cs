@@ -2,7 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml;
+using Microsoft.Win32;
 using TlOslData;
+using TlOslUserCtrl;
 using Xunit;
 
 namespace Tests
@@ -13,10 +16,48 @@ namespace Tests
         static Form WithGlowData(string fileName)
         {
             Form main = Ui.MainForm();
-            string path = Ui.TempFile(fileName, Ui.GlowText());
-            Ui.Answer(Ui.File(Ui.Get<FileDialog>(main, "openFileDialog"), path, 2), Ui.Press("Ok"));
-            Ui.Click(main, "tmiAddGlowData_Click");
+            AddGlowData(main, Ui.TempFile(fileName, Ui.GlowText()), 2);
             return main;
+        }
+
+        static void AddGlowData(Form main, string path, int filterIndex)
+        {
+            Ui.Answer(Ui.File(Ui.Get<FileDialog>(main, "openFileDialog"), path, filterIndex), Ui.Press("Ok"));
+            Ui.Click(main, "tmiAddGlowData_Click");
+        }
+
+        static void Save(Form main, string handler, string path)
+        {
+            Ui.Answer(Ui.File(Ui.Get<FileDialog>(main, "saveFileDialog"), path, 1));
+            Ui.Click(main, handler);
+        }
+
+        /// <summary>A project of one data set saved to name.tlp.</summary>
+        static string SavedProject(string name)
+        {
+            Form main = WithGlowData(name + ".txt");
+            string tlp = Ui.TempFile(name + ".tlp");
+            Save(main, "tmiSaveProject_Click", tlp);
+            main.Dispose();
+            return tlp;
+        }
+
+        /// <summary>The root element of a saved file, without the dated comment before it.</summary>
+        static string GlowElement(string path)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.Load(path);
+            return doc.DocumentElement.OuterXml;
+        }
+
+        /// <summary>The glow curve of Ui.GlowText in columns picked by format from {0} time, {1} temperature, {2} intensity.</summary>
+        static string Columns(string format)
+        {
+            return string.Concat(Ui.GlowText().Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Select(line =>
+            {
+                string[] v = line.Trim().Split(' ');
+                return string.Format(format, (double.Parse(v[0]) - 320) / 2, v[0], v[1]) + "\n";
+            }));
         }
 
         [Fact]
@@ -61,6 +102,137 @@ namespace Tests
             Assert.Single(Ui.Composer(again).treatmentList);
             Assert.Equal(60, Ui.Composer(again).treatmentList[0].glowDataList[0].numData);
             again.Dispose();
+        }
+
+        [Fact]
+        public void ProjectOpensFromOpenProjectAndFromRecentProject()
+        {
+            string tlp = SavedProject("open");
+            Form main = Ui.MainForm();
+            Ui.Answer(Ui.File(Ui.Get<FileDialog>(main, "openFileDialog"), tlp, 1));
+            Ui.Click(main, "tmiOpenProject_Click");
+            Assert.Single(Ui.Composer(main).treatmentList);
+            Ui.Click(main, "tmiNew_Click");
+            Assert.Empty(Ui.Composer(main).treatmentList);
+            Ui.Get<ToolStripMenuItem>(main, "tmiRecentProject").DropDownItems[0].PerformClick();
+            Assert.Single(Ui.Composer(main).treatmentList);
+            Assert.EndsWith("open.tlp", main.Text);
+            main.Dispose();
+        }
+
+        [Fact]
+        public void SaveProjectAsMakesTheNewFileTheProjectFile()
+        {
+            string first = SavedProject("first");
+            Form main = Ui.MainForm(first);
+            string second = Ui.TempFile("second.tlp");
+            Save(main, "tmiSaveProjectAs_Click", second);
+            AddGlowData(main, Ui.TempFile("more.txt", Ui.GlowText()), 2);
+            Ui.Click(main, "tmiSaveProject_Click");
+            main.Dispose();
+            foreach (var expected in new[] { Tuple.Create(first, 1), Tuple.Create(second, 2) })
+            {
+                Form again = Ui.MainForm(expected.Item1);
+                Assert.Equal(expected.Item2, Ui.Composer(again).treatmentList.Count);
+                again.Dispose();
+            }
+        }
+
+        [Fact]
+        public void AddGlowDataReadsTextFormats1_3_4AndRejectsOtherFiles()
+        {
+            Form main = Ui.MainForm();
+            string[] texts = { "2\n" + Columns("{1} {2}"), Columns("{0} {1} {2}"), Columns("{0} {1} 1 {2}") };
+            for (int i = 0; i < texts.Length; i++) AddGlowData(main, Ui.TempFile("format" + i + ".txt", texts[i]), 2);
+            Composer composer = Ui.Composer(main);
+            Assert.Equal(3, composer.treatmentList.Count);
+            Assert.All(composer.treatmentList, t => Assert.Equal(60, t.glowDataList[0].numData));
+            Assert.All(composer.treatmentList, t => Assert.Equal(2, t.glowDataList[0].tempData.getBeta(), 6));
+            // Both go to one file name, so a rejected file must not be left open.
+            foreach (string bad in new[] { "1 2 3 4 5\n", "300 1\nx y\n" })
+            {
+                string caption = null;
+                Ui.Answer(Ui.File(Ui.Get<FileDialog>(main, "openFileDialog"), Ui.TempFile("bad.txt", bad), 2),
+                    f => { caption = f.Text; Ui.Press("OK")(f); });
+                Ui.Click(main, "tmiAddGlowData_Click");
+                Assert.Equal("Fail To Read Data", caption);
+            }
+            Assert.Equal(3, composer.treatmentList.Count);
+            main.Dispose();
+        }
+
+        [Fact]
+        public void GlowDataSavedFromTheMenuAndTheTabMenuReadsBackAsTld()
+        {
+            Form main = WithGlowData("glow.txt");
+            if (!Ui.Get<ToolStripMenuItem>(main, "tmiListTLOSLData").Checked) Ui.Click(main, "tmiListTLOSLData_Click");
+            string menu = Ui.TempFile("menu.tld"), tab = Ui.TempFile("tab.tld");
+            Ui.Answer(Ui.File(Ui.Get<FileDialog>(main, "saveFileDialog"), menu, 1));
+            Ui.Get<ToolStripMenuItem>(main, "tmiSaveGlowData").DropDownItems[0].PerformClick();
+
+            Control composerUC = Ui.Get<Control>(main, "composerUC");
+            TreatmentUC treatmentUC = Ui.Controls(composerUC).OfType<TreatmentUC>().First();
+            TabControl glowTabs = Ui.Get<TabControl>(treatmentUC, "tcData");
+            System.Drawing.Rectangle r = glowTabs.GetTabRect(0);
+            Ui.Call(treatmentUC, "tcData_MouseUp", glowTabs, new MouseEventArgs(MouseButtons.Right, 1, r.X + 2, r.Y + 2, 0));
+            ContextMenuStrip glowMenu = Ui.Get<ContextMenuStrip>(composerUC, "cmsOnGlowDataTap");
+            Assert.True(glowMenu.Visible);
+            Ui.Answer(Ui.File(Ui.Get<FileDialog>(main, "saveFileDialog"), tab, 1));
+            glowMenu.Items["tsmSaveGlowData"].PerformClick();
+            glowMenu.Close();
+            Assert.Equal(GlowElement(menu), GlowElement(tab));
+
+            main.Dispose();
+
+            Form again = Ui.MainForm();
+            AddGlowData(again, tab, 1);
+            Assert.Equal(60, Ui.Composer(again).treatmentList[0].glowDataList[0].numData);
+            again.Dispose();
+        }
+
+        [Fact]
+        public void SavedMaterialOpensFromTheMenuAndTheCommandLine()
+        {
+            Form main = WithGlowData("material.txt");
+            Ui.Answer(f => { Ui.Get<ComboBox>(f, "cbKineticModel").SelectedIndex = 0; Ui.Press("Ok")(f); });
+            Ui.Click(main, "tmiAddTrap_Click");
+            Ui.Composer(main).exposureList[0].n0List[0].val = 3e9;
+            string tlm = Ui.TempFile("material.tlm");
+            Save(main, "tmiSaveMaterial_Click", tlm);
+            main.Dispose();
+
+            Form opened = Ui.MainForm();
+            Ui.Answer(Ui.File(Ui.Get<FileDialog>(opened, "openFileDialog"), tlm, 1));
+            Ui.Click(opened, "tmiOpenMaterial_Click");
+            foreach (Form f in new[] { opened, Ui.MainForm(tlm) })
+            {
+                Assert.Equal(1, Ui.Composer(f).material.getNumberOfParam());
+                Assert.Equal(3e9, Ui.Composer(f).exposureList[0].n0List[0].val);
+                f.Dispose();
+            }
+        }
+
+        [Fact]
+        public void ExitAsksToSaveAndKeepsTheViewSettingForTheNextStart()
+        {
+            Form main = WithGlowData("exit.txt");
+            bool showData = !Ui.Get<TolAnal.TLRegistry>(main, "registry").viewProtocol.showData;
+            Ui.Click(main, "tmiListTLOSLData_Click");
+            Ui.Answer(Ui.Press("Cancel"));
+            Ui.Click(main, "tmiExit_Click");
+            Assert.False(main.IsDisposed);
+            string tlp = Ui.TempFile("exit.tlp");
+            Ui.Answer(Ui.Press("Yes"), Ui.File(Ui.Get<FileDialog>(main, "saveFileDialog"), tlp, 1));
+            Ui.Click(main, "tmiExit_Click");
+            try
+            {
+                Assert.True(main.IsDisposed);
+                Assert.True(File.Exists(tlp));
+                Form next = Ui.MainForm();
+                Assert.Equal(showData, Ui.Get<TolAnal.TLRegistry>(next, "registry").viewProtocol.showData);
+                next.Dispose();
+            }
+            finally { Registry.CurrentUser.OpenSubKey("Software", true).DeleteSubKeyTree("QUANOVAN_TLD", false); }
         }
     }
 }

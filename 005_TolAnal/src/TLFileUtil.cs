@@ -182,6 +182,7 @@ namespace TolAnal {
 				sr.Close();
 				return null;
 			} finally {
+				sr.Close();
 			} 
 		}
 
