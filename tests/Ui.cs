@@ -104,6 +104,16 @@ namespace Tests
             return form;
         }
 
+        /// <summary>A new MainForm with a data set added by File &gt; Add Glow Data from a text file (format 2).</summary>
+        public static Form WithGlowData(string fileName, string text = null)
+        {
+            Form main = MainForm();
+            string path = TempFile(fileName, text ?? GlowText());
+            Answer(File(Get<FileDialog>(main, "openFileDialog"), path, 2), Press("Ok"));
+            Click(main, "tmiAddGlowData_Click");
+            return main;
+        }
+
         public static Composer Composer(Form mainForm)
         {
             return Get<Composer>(mainForm, "composer");

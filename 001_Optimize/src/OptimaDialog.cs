@@ -82,6 +82,9 @@ namespace Optimize
 				pnlGraph.Controls.Add(gdGraph[index]);
 			}
 			pnlGraph_Resize(this,null);
+			// Wired only now: the form's autoscale resizes the panel inside InitializeComponent,
+			// before gdGraph exists.
+			this.pnlGraph.Resize += new System.EventHandler(this.pnlGraph_Resize);
 		}
 
 		private void pnlGraph_Resize(object sender, System.EventArgs e)
@@ -829,7 +832,6 @@ namespace Optimize
             this.pnlGraph.Name = "pnlGraph";
             this.pnlGraph.Size = new System.Drawing.Size(598, 490);
             this.pnlGraph.TabIndex = 0;
-            this.pnlGraph.Resize += new System.EventHandler(this.pnlGraph_Resize);
             // 
             // lbProgress
             // 
