@@ -13,19 +13,6 @@ namespace Tests
     /// <summary>The File menu's jobs, run through MainForm's own handlers and dialogs.</summary>
     public class FileJobTests
     {
-        static Form WithGlowData(string fileName)
-        {
-            Form main = Ui.MainForm();
-            AddGlowData(main, Ui.TempFile(fileName, Ui.GlowText()), 2);
-            return main;
-        }
-
-        static void AddGlowData(Form main, string path, int filterIndex)
-        {
-            Ui.Answer(Ui.File(Ui.Get<FileDialog>(main, "openFileDialog"), path, filterIndex), Ui.Press("Ok"));
-            Ui.Click(main, "tmiAddGlowData_Click");
-        }
-
         static void Save(Form main, string handler, string path)
         {
             Ui.Answer(Ui.File(Ui.Get<FileDialog>(main, "saveFileDialog"), path, 1));
@@ -35,7 +22,7 @@ namespace Tests
         /// <summary>A project of one data set saved to name.tlp.</summary>
         static string SavedProject(string name)
         {
-            Form main = WithGlowData(name + ".txt");
+            Form main = Ui.WithGlowData(name + ".txt");
             string tlp = Ui.TempFile(name + ".tlp");
             Save(main, "tmiSaveProject_Click", tlp);
             main.Dispose();
@@ -63,7 +50,7 @@ namespace Tests
         [Fact]
         public void AddGlowDataFromTextMakesADataSetTab()
         {
-            Form main = WithGlowData("format2.txt");
+            Form main = Ui.WithGlowData("format2.txt");
             Composer composer = Ui.Composer(main);
             Assert.Single(composer.treatmentList);
             Assert.Equal(60, composer.treatmentList[0].glowDataList[0].numData);
@@ -75,7 +62,7 @@ namespace Tests
         [Fact]
         public void NewProjectAsksFirstAndCancelKeepsTheProject()
         {
-            Form main = WithGlowData("new.txt");
+            Form main = Ui.WithGlowData("new.txt");
             Composer old = Ui.Composer(main);
             Ui.Answer(Ui.Press("Cancel"));
             Ui.Click(main, "tmiNew_Click");
@@ -91,7 +78,7 @@ namespace Tests
         [Fact]
         public void SavedProjectOpensFromTheCommandLine()
         {
-            Form main = WithGlowData("saved.txt");
+            Form main = Ui.WithGlowData("saved.txt");
             string tlp = Ui.TempFile("saved.tlp");
             Ui.Answer(Ui.File(Ui.Get<FileDialog>(main, "saveFileDialog"), tlp, 1));
             Ui.Click(main, "tmiSaveProject_Click");
@@ -127,7 +114,7 @@ namespace Tests
             Form main = Ui.MainForm(first);
             string second = Ui.TempFile("second.tlp");
             Save(main, "tmiSaveProjectAs_Click", second);
-            AddGlowData(main, Ui.TempFile("more.txt", Ui.GlowText()), 2);
+            Ui.AddGlowData(main, Ui.TempFile("more.txt", Ui.GlowText()), 2);
             Ui.Click(main, "tmiSaveProject_Click");
             main.Dispose();
             foreach (var expected in new[] { Tuple.Create(first, 1), Tuple.Create(second, 2) })
@@ -143,7 +130,7 @@ namespace Tests
         {
             Form main = Ui.MainForm();
             string[] texts = { "2\n" + Columns("{1} {2}"), Columns("{0} {1} {2}"), Columns("{0} {1} 1 {2}") };
-            for (int i = 0; i < texts.Length; i++) AddGlowData(main, Ui.TempFile("format" + i + ".txt", texts[i]), 2);
+            for (int i = 0; i < texts.Length; i++) Ui.AddGlowData(main, Ui.TempFile("format" + i + ".txt", texts[i]), 2);
             Composer composer = Ui.Composer(main);
             Assert.Equal(3, composer.treatmentList.Count);
             Assert.All(composer.treatmentList, t => Assert.Equal(60, t.glowDataList[0].numData));
@@ -164,7 +151,7 @@ namespace Tests
         [Fact]
         public void GlowDataSavedFromTheMenuAndTheTabMenuReadsBackAsTld()
         {
-            Form main = WithGlowData("glow.txt");
+            Form main = Ui.WithGlowData("glow.txt");
             if (!Ui.Get<ToolStripMenuItem>(main, "tmiListTLOSLData").Checked) Ui.Click(main, "tmiListTLOSLData_Click");
             string menu = Ui.TempFile("menu.tld"), tab = Ui.TempFile("tab.tld");
             Ui.Answer(Ui.File(Ui.Get<FileDialog>(main, "saveFileDialog"), menu, 1));
@@ -185,7 +172,7 @@ namespace Tests
             main.Dispose();
 
             Form again = Ui.MainForm();
-            AddGlowData(again, tab, 1);
+            Ui.AddGlowData(again, tab, 1);
             Assert.Equal(60, Ui.Composer(again).treatmentList[0].glowDataList[0].numData);
             again.Dispose();
         }
@@ -193,7 +180,7 @@ namespace Tests
         [Fact]
         public void SavedMaterialOpensFromTheMenuAndTheCommandLine()
         {
-            Form main = WithGlowData("material.txt");
+            Form main = Ui.WithGlowData("material.txt");
             Ui.Answer(f => { Ui.Get<ComboBox>(f, "cbKineticModel").SelectedIndex = 0; Ui.Press("Ok")(f); });
             Ui.Click(main, "tmiAddTrap_Click");
             Ui.Composer(main).exposureList[0].n0List[0].val = 3e9;
@@ -215,7 +202,7 @@ namespace Tests
         [Fact]
         public void ExitAsksToSaveAndKeepsTheViewSettingForTheNextStart()
         {
-            Form main = WithGlowData("exit.txt");
+            Form main = Ui.WithGlowData("exit.txt");
             bool showData = !Ui.Get<TolAnal.TLRegistry>(main, "registry").viewProtocol.showData;
             Ui.Click(main, "tmiListTLOSLData_Click");
             Ui.Answer(Ui.Press("Cancel"));

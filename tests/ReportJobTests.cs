@@ -13,10 +13,7 @@ namespace Tests
         // A project with one glow data set and one OTOR trap, made through the menus.
         static Form Project()
         {
-            Form main = Ui.MainForm();
-            string path = Ui.TempFile("report.txt", Ui.GlowText());
-            Ui.Answer(Ui.File(Ui.Get<FileDialog>(main, "openFileDialog"), path, 2), Ui.Press("Ok"));
-            Ui.Click(main, "tmiAddGlowData_Click");
+            Form main = Ui.WithGlowData("report.txt");
             Ui.Answer(f => { Ui.Get<ComboBox>(f, "cbKineticModel").SelectedIndex = 0; Ui.Press("Ok")(f); });
             Ui.Click(main, "tmiAddTrap_Click");
             return main;

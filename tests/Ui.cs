@@ -104,6 +104,21 @@ namespace Tests
             return form;
         }
 
+        /// <summary>A new MainForm with a data set added by File &gt; Add Glow Data from a text file (format 2).</summary>
+        public static Form WithGlowData(string fileName, string text = null)
+        {
+            Form main = MainForm();
+            AddGlowData(main, TempFile(fileName, text ?? GlowText()), 2);
+            return main;
+        }
+
+        /// <summary>File &gt; Add Glow Data from path, read as the filter filterIndex says, and Ok.</summary>
+        public static void AddGlowData(Form main, string path, int filterIndex)
+        {
+            Answer(File(Get<FileDialog>(main, "openFileDialog"), path, filterIndex), Press("Ok"));
+            Click(main, "tmiAddGlowData_Click");
+        }
+
         public static Composer Composer(Form mainForm)
         {
             return Get<Composer>(mainForm, "composer");
