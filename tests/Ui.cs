@@ -104,6 +104,22 @@ namespace Tests
             return form;
         }
 
+        /// <summary>A new MainForm with one data set added from a text glow curve (File > Add Glow Data).</summary>
+        public static Form WithGlowData(string fileName)
+        {
+            Form main = MainForm();
+            AddGlowData(main, fileName, Press("Ok"));
+            return main;
+        }
+
+        /// <summary>File > Add Glow Data with a text glow curve; glowDialog answers TLGlowDialog.</summary>
+        public static void AddGlowData(Form main, string fileName, Action<Form> glowDialog)
+        {
+            string path = TempFile(fileName, GlowText());
+            Answer(File(Get<FileDialog>(main, "openFileDialog"), path, 2), glowDialog);
+            Click(main, "tmiAddGlowData_Click");
+        }
+
         public static Composer Composer(Form mainForm)
         {
             return Get<Composer>(mainForm, "composer");

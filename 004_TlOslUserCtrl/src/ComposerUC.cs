@@ -105,6 +105,9 @@ public ComposerUC() {
             // The page number is saved first because clearing and re-adding tabs raises
             // SelectedIndexChanged, which overwrites selectedPageNumber.
             int pageNumber = selectedPageNumber__;
+            // Focus is taken out of the pages before they go: Mono moves it from a removed page to
+            // the next control while tcAllData still points at the removed tab, and throws.
+            if (tcAllData.TabCount > 0) tcAllData.Select();
             tcAllData.Controls.Clear();
             if (composer__ != null) {
                 for (int i = 0; i < composer__.treatmentList.Count; i++) {
