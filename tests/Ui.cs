@@ -112,10 +112,11 @@ namespace Tests
             return main;
         }
 
-        /// <summary>File &gt; Add Glow Data from path, read as the filter filterIndex says, and Ok.</summary>
-        public static void AddGlowData(Form main, string path, int filterIndex)
+        /// <summary>File &gt; Add Glow Data from path, read as the filter filterIndex says; glowDialog
+        /// answers TLGlowDialog (default Ok).</summary>
+        public static void AddGlowData(Form main, string path, int filterIndex, Action<Form> glowDialog = null)
         {
-            Answer(File(Get<FileDialog>(main, "openFileDialog"), path, filterIndex), Press("Ok"));
+            Answer(File(Get<FileDialog>(main, "openFileDialog"), path, filterIndex), glowDialog ?? Press("Ok"));
             Click(main, "tmiAddGlowData_Click");
         }
 
