@@ -10,19 +10,10 @@ namespace Tests
     /// <summary>The File menu's jobs, run through MainForm's own handlers and dialogs.</summary>
     public class FileJobTests
     {
-        static Form WithGlowData(string fileName)
-        {
-            Form main = Ui.MainForm();
-            string path = Ui.TempFile(fileName, Ui.GlowText());
-            Ui.Answer(Ui.File(Ui.Get<FileDialog>(main, "openFileDialog"), path, 2), Ui.Press("Ok"));
-            Ui.Click(main, "tmiAddGlowData_Click");
-            return main;
-        }
-
         [Fact]
         public void AddGlowDataFromTextMakesADataSetTab()
         {
-            Form main = WithGlowData("format2.txt");
+            Form main = Ui.WithGlowData("format2.txt");
             Composer composer = Ui.Composer(main);
             Assert.Single(composer.treatmentList);
             Assert.Equal(60, composer.treatmentList[0].glowDataList[0].numData);
@@ -34,7 +25,7 @@ namespace Tests
         [Fact]
         public void NewProjectAsksFirstAndCancelKeepsTheProject()
         {
-            Form main = WithGlowData("new.txt");
+            Form main = Ui.WithGlowData("new.txt");
             Composer old = Ui.Composer(main);
             Ui.Answer(Ui.Press("Cancel"));
             Ui.Click(main, "tmiNew_Click");
@@ -50,7 +41,7 @@ namespace Tests
         [Fact]
         public void SavedProjectOpensFromTheCommandLine()
         {
-            Form main = WithGlowData("saved.txt");
+            Form main = Ui.WithGlowData("saved.txt");
             string tlp = Ui.TempFile("saved.tlp");
             Ui.Answer(Ui.File(Ui.Get<FileDialog>(main, "saveFileDialog"), tlp, 1));
             Ui.Click(main, "tmiSaveProject_Click");

@@ -104,6 +104,31 @@ namespace Tests
             return form;
         }
 
+        /// <summary>A new MainForm with one data set added through File > Add Glow Data.</summary>
+        public static Form WithGlowData(string fileName)
+        {
+            Form main = MainForm();
+            string path = TempFile(fileName, GlowText());
+            Answer(File(Get<FileDialog>(main, "openFileDialog"), path, 2), Press("Ok"));
+            Click(main, "tmiAddGlowData_Click");
+            return main;
+        }
+
+        /// <summary>A left mouse-down and mouse-up in the middle of a table's data cell.</summary>
+        public static void ClickCell(TlOslUserCtrl.Table table, int row, int col)
+        {
+            int[] edges = (int[])Call(table, "ColumnEdges");
+            MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, (edges[col] + edges[col + 1]) / 2, (row + 1) * 15 + 7, 0);
+            Call(table, "OnMouseDown", e);
+            Call(table, "OnMouseUp", e);
+        }
+
+        /// <summary>Follows a link label's first link, as a click on it does.</summary>
+        public static void Link(LinkLabel link)
+        {
+            Call(link, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(link.Links[0]));
+        }
+
         public static Composer Composer(Form mainForm)
         {
             return Get<Composer>(mainForm, "composer");

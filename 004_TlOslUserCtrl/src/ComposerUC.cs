@@ -176,7 +176,9 @@ public ComposerUC() {
 		}
 
         public void addTrapDialog() {
-            ucMaterialUC.addOTORDialog(); 
+            // The menu adds a trap of the material's model, as the table's "Add Trap" link does.
+            if (composer__.material.materialModel == MaterialModel.Int) ucMaterialUC.addTrapDialog();
+            else ucMaterialUC.addOTORDialog(); 
         }
         /// <summary>
         /// Scientific notation in a field at least 5 wide, so min, value and max line up in the

@@ -310,7 +310,7 @@ namespace TlOslUserCtrl
             } else {
  
                 if(this.editingRC!=null) {
-                    this.composer.removeOTOR(currRCIndex) ;
+                    this.composer.removeRC(currRCIndex) ;
                     this.editingRC = null;
                 }
             }

@@ -143,9 +143,9 @@ namespace TlOslUserCtrl
             // getUnknownOrder.
             if(tCol==1&&tRow!=1) {// Fixed Button
 
-                // This indexes paramArray by the raw row, while the edit branch maps the row
-                // through getIndex. The two only agree when that mapping is the identity.
-                this.composer__.instrument.paramArray[tRow].isFixed = !this.composer__.instrument.paramArray[tRow].isFixed ;
+                // The row maps to its paramArray slot through getIndex, as in the edit branch.
+                int tind = this.composer__.instrument.getIndex(tRow, this.composer__.tlOslMode);
+                this.composer__.instrument.paramArray[tind].isFixed = !this.composer__.instrument.paramArray[tind].isFixed ;
                 this.composer__.isModified = true ;
                 this.composer__.resetUnknowns() ;
                 this.redrawTable() ;

@@ -415,10 +415,9 @@ namespace TlOslUserCtrl
 			if(material.materialModel==MaterialModel.Otor){
 				if(i>=0){
 					OTOR		otor=material.otorList[i];			
-					// np comes from getNumParameters and ignores the mode, while redrawTable fills
-					// only getNumParametersConsiderTlOslMode columns. A click in a column past the
-					// mode's count can still reach getIndex.
-					int			np=otor.getNumParameters();
+					// np counts the columns redrawTable fills for the mode, so a click in an empty
+					// column past them does nothing.
+					int			np=otor.getNumParametersConsiderTlOslMode(composer__.tlOslMode);
 					if(j>0&&j<=np){
 						// The clicked column maps to a parameter through getIndex for the current
 						// TlOslMode. Column 1 is parameter k=0, so column j uses index j-1.

@@ -296,7 +296,7 @@ namespace TlOslUserCtrl
                 if (editingTrap != null)
                 {
                     // Undoes the trap that was added in add mode.
-                    composer.removeOTOR(currTrapIndex);
+                    composer.removeTrap(currTrapIndex);
                     
                     editingTrap = null;
                 }
