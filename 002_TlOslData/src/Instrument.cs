@@ -53,7 +53,7 @@ namespace TlOslData
 
     public int getNumParametersConsiderTlOslMode(TlOslMode tlOslMode)
     {
-      // CW and LM each fit three instrument parameters, all other modes four.
+      // TL and OSL each fit three instrument parameters, all other modes four.
       if (tlOslMode == TlOslMode.TL)  return 3;
       if (tlOslMode == TlOslMode.OSL)  return 3;
       else                            return 4;
@@ -61,7 +61,7 @@ namespace TlOslData
 
     public bool isContainedUnknownParameter(int index, TlOslMode tlOslMode)
     {
-      // Index 3 exists only in modes other than CW and LM; Isothermal contributes no unknown
+      // Index 3 exists only in modes other than TL and OSL; None contributes no unknown
       // parameters at all.
       if (index >= 4 || index < 0) return false;  //outof range
       if (tlOslMode == TlOslMode.TL && index == 3) return false;
@@ -72,7 +72,7 @@ namespace TlOslData
 
     public int getIndex(int order, TlOslMode tlOslMode)
     {
-      // LM skips the glow parameter, so its third fitted slot (order 2) maps to light efficiency
+      // OSL skips the glow parameter, so its third fitted slot (order 2) maps to light efficiency
       // at index 3.
       if (tlOslMode == TlOslMode.OSL && order == 2) return 3;
       return order;

@@ -140,9 +140,9 @@ namespace TlOslData
         /// <returns></returns>
         public int getNumParametersConsiderTlOslMode(TlOslMode tlOslMode)
         {
-            // TL mode leaves out one parameter (index 2) and Mixed leaves out two (indices 0 and
+            // TL mode leaves out one parameter (index 2) and OSL leaves out two (indices 0 and
             // 1), matching isContainedUnknownParameter and getIndex. Any other mode, including
-            // Simul, gives 0.
+            // None, gives 0.
             if (tlOslMode == TlOslMode.TL) return getNumParameters() - 1;//OTORのパラメータが１つ少ない
             if (tlOslMode == TlOslMode.OSL) return getNumParameters() - 2; //OTORのパラメータが２つ少ない
             if (tlOslMode == TlOslMode.TLOSL) return getNumParameters(); //Bでは，現在のパラメータをすべて格納する
@@ -152,7 +152,7 @@ namespace TlOslData
         /// <summary>
         /// index番目のパラメータが未知パラメータかどうか調べる．
         /// （TLモードで考えた場合，index＝"2"番目のパラメータは既知・既定のパラメータで，未知ではない．
-        /// MixedモードでTLの部分を考える場合は，index＝"0","1"番目が既知既定のパラメータになる．）
+        /// OSLモードでTLの部分を考える場合は，index＝"0","1"番目が既知既定のパラメータになる．）
         /// </summary>
         /// <param name="index"></param>
         /// <returns></returns>
@@ -172,13 +172,13 @@ namespace TlOslData
         /// <summary>
         /// order番目の未知パラメータが，OTORのindexで言うと何番目にあたるか調べる．
         /// TLモードで考えた場合，0番目は0，1番目で1が返る．
-        /// MixedモードでTLの部分を考える場合，0番目は2，1番目は3が返る．
+        /// OSLモードでTLの部分を考える場合，0番目は2，1番目は3が返る．
         /// </summary>
         /// <param name="order"></param>
         /// <returns></returns>
         public int getIndex(int order, TlOslMode tlOslMode)
         {
-            // In TL mode the orders skip index 2, so orders 0,1,2 map to indices 0,1,3. In Mixed
+            // In TL mode the orders skip index 2, so orders 0,1,2 map to indices 0,1,3. In OSL
             // mode every order is shifted by 2.
             if (tlOslMode == TlOslMode.TL && order >= 2) return order + 1;
             if (tlOslMode == TlOslMode.OSL) return order + 2;
@@ -703,8 +703,8 @@ namespace TlOslData
 
             XmlNodeList nodeList = trapElement.SelectNodes("parameter");
             // The TL/OSL mode is not stored in the XML and is inferred from how many parameter
-            // nodes there are. With GA (5 parameters), 5 nodes means OSL, 4 means TL and 3 means
-            // Mixed. Any other count keeps Simul, which getIndex maps straight through, so more
+            // nodes there are. With GA (5 parameters), 5 nodes means TLOSL, 4 means TL and 3 means
+            // OSL. Any other count keeps None, which getIndex maps straight through, so more
             // than 8 nodes would run past the end of param.
             TlOslMode tlOslMode = TlOslMode.None;
             if (nodeList.Count == this.getNumParameters())
@@ -723,7 +723,7 @@ namespace TlOslData
             for (int i = 0; i < nodeList.Count; i++)
             {
                 // The i-th stored node is placed at its OTOR index. In TL mode index 2 is skipped,
-                // so nodes 0,1,2,3 go to 0,1,3,4. In Mixed mode indices 0 and 1 are skipped, so
+                // so nodes 0,1,2,3 go to 0,1,3,4. In OSL mode indices 0 and 1 are skipped, so
                 // nodes 0,1 go to 2,3.
                 int order = getIndex(i, tlOslMode);
                 param[order].setFromXML((XmlElement)nodeList.Item(i));

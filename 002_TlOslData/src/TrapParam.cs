@@ -108,8 +108,8 @@ namespace TlOslData
 		}
 
 		/// <summary>
-		/// True when the parameter at this index is fitted in the given mode. The CW mode excludes
-		/// index 2, LM excludes 0 and 1, and TL excludes all.
+		/// True when the parameter at this index is fitted in the given mode. The TL mode excludes
+		/// index 2, OSL excludes 0 and 1, and None excludes all.
 		/// </summary>
 		public bool isContainedUnknownParameter(int index, TlOslMode tlOslMode)
 		{
@@ -127,7 +127,7 @@ namespace TlOslData
 
 		/// <summary>
 		/// Maps the position among the fitted parameters to a slot index by skipping the excluded
-		/// ones. For example, in CW mode order 2 gives index 3.
+		/// ones. For example, in TL mode order 2 gives index 3.
 		/// </summary>
 		public int getIndex(int order, TlOslMode tlOslMode)
 		{

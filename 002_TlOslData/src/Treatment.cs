@@ -21,7 +21,7 @@ namespace TlOslData {
 
         /// <summary>
         /// The mode follows only from which of tempData and stimLightData are non-null. With both
-        /// null the mode is ETC, and the temperature and stimulation axes are never created.
+        /// null the mode is None, and the temperature and stimulation axes are never created.
         /// </summary>
         public TlOslMode tlOslMode {
             get {

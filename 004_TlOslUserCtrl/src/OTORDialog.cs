@@ -392,7 +392,7 @@ namespace TlOslUserCtrl
 
                 editingOTOR.changeKineticModel(OTOR.getKineticModel((string)cbKineticModel.SelectedItem), editingExposure);
 
-                // Switching into RetrappingPolanyi or FractionalOrder2 from a model that is
+                // Switching into FI_sca or FI2 from a model that is
                 // neither seeds param[6] from the trap's current exposure n0 and tags it "m0".
                 // Switching between those two models does not re-seed it.
                 if (pre_kineticModel != OTORKineticModel.FI_sca && pre_kineticModel != OTORKineticModel.FI2 &&

@@ -182,7 +182,7 @@ namespace TlOslUserCtrl
 						for(int j=0;j<dim;j++)
 						{
 							// The column layout depends on the mode. TL shows time, temperature
-							// and intensity, OSL shows time, stimulation and intensity, and ELSE
+							// and intensity, OSL shows time, stimulation and intensity, and TLOSL
 							// shows all four. Each is rounded to one decimal, for example 12.34
 							// becomes 12.3.
 							if(gd.tlOslMode == TlOslMode.TL)
