@@ -105,13 +105,12 @@ namespace TlOslUserCtrl
 
         /// <summary>
         /// Sets the format of the cell being drawn; meant to be called from a TableDraw handler.
-        /// A null argument keeps the default for that part.
         /// </summary>
         public void setCellFormat(Brush background, Brush text, Font font)
         {
-            if (background != null) cellBack = background;
-            if (text != null) cellText = text;
-            if (font != null) cellFont = font;
+            cellBack = background;
+            cellText = text;
+            cellFont = font;
         }
 
         private int ColumnCount
@@ -143,25 +142,15 @@ namespace TlOslUserCtrl
             int n = ColumnCount;
             int left = NumberingWidth;
             int avail = Math.Max(0, ClientSize.Width - 1 - left);
-            float[] w = new float[n];
             float sum = 0;
             for (int i = 0; i < n; i++)
-            {
-                float v = colWidth != null ? colWidth[i] : 1f;
-                w[i] = (v > 0 && !float.IsInfinity(v)) ? v : 0f;   // NaN and negatives count as 0
-                sum += w[i];
-            }
-            if (!(sum > 0))
-            {
-                for (int i = 0; i < n; i++) w[i] = 1f;
-                sum = n;
-            }
+                sum += colWidth != null ? colWidth[i] : 1f;
             int[] edges = new int[n + 1];
             float cum = 0;
             edges[0] = left;
             for (int i = 0; i < n; i++)
             {
-                cum += w[i];
+                cum += colWidth != null ? colWidth[i] : 1f;
                 edges[i + 1] = left + (int)Math.Round(avail * (cum / sum));
             }
             return edges;
