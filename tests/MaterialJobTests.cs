@@ -76,6 +76,20 @@ namespace Tests
             Assert.Equal(2, composer.exposureList[0].n0List.Count);
             Assert.Equal(2, composer.exposureList[0].m0List.Count);
             Assert.Equal(2, Ui.Get<Table>(material, "tbRC").Cont.Length);
+
+            // The Material menu lists the two traps and reaches them, not the OTOR list or the RCs.
+            TrapParam first = composer.material.intModel.trapParamList[0], second = composer.material.intModel.trapParamList[1];
+            double firstE = first.param[0].val;
+            Assert.Equal(2, Ui.Get<ToolStripMenuItem>(main, "tmiRemoveTrap").DropDownItems.Count);
+            Ui.Answer(f => { Ui.Call(Ui.Get<ValueUC[]>(f, "vsArray")[1], "OnValChange", new ValChangeEventArgs(1.7)); Ui.Press("Ok")(f); });
+            TrapItem(main, "tmiEditTrap", 1).PerformClick();
+            Assert.Equal(1.7, second.param[0].val);
+            Assert.Equal(firstE, first.param[0].val);
+            Ui.Answer(Ui.Press("OK"));
+            TrapItem(main, "tmiRemoveTrap", 0).PerformClick();
+            Assert.Same(second, composer.material.intModel.trapParamList.Single());
+            Assert.Single(composer.exposureList[0].n0List);
+            Assert.Single(Ui.Get<ToolStripMenuItem>(main, "tmiEditTrap").DropDownItems.Cast<ToolStripItem>());
             main.Dispose();
         }
 

@@ -236,6 +236,9 @@ public ComposerUC() {
         public void editOTORDialog(int otorNumber) {
             ucMaterialUC.editOTORDialog(otorNumber);
         }
+        public void editTrapDialog(int trapNumber) {
+            ucMaterialUC.editTrapDialog(trapNumber);
+        }
         void tbUnknown_TableClick(object sender, TableEventArgs e) {
             int col = e.Col;
             int row = e.Row;

@@ -238,7 +238,8 @@ namespace TolAnal
 				tmiEditTrap.DropDownItems.Clear();
 				// Item names are 0-based indexes while the text is 1-based, so "Trap #1" has Name
 				// "0".
-				for ( int index = 0; index < composer.material.getNumberOfParam(); index++ ) {
+				int numTraps = composer.material.materialModel == MaterialModel.Int ? composer.material.intModel.trapParamList.Count : composer.material.otorList.Count;
+				for ( int index = 0; index < numTraps; index++ ) {
 					ToolStripMenuItem trapItem  = new ToolStripMenuItem();
 					tmiEditTrap.DropDownItems.Add( trapItem );
 					trapItem.Name               = "" + index;
@@ -247,7 +248,7 @@ namespace TolAnal
 				}
 				tmiRemoveTrap.Enabled           = true;
 				tmiRemoveTrap.DropDownItems.Clear();
-				for ( int index = 0; index < composer.material.getNumberOfParam(); index++ ) {
+				for ( int index = 0; index < numTraps; index++ ) {
 					ToolStripMenuItem trapItem  = new ToolStripMenuItem();
 					tmiRemoveTrap.DropDownItems.Add( trapItem );
 					trapItem.Name               = "" + index;
@@ -418,7 +419,8 @@ namespace TolAnal
         private void miEditTrapEach_Click(object sender, EventArgs e)
         {
             int trapIndex           = System.Convert.ToInt16(((ToolStripMenuItem)sender).Name);
-            composerUC.editOTORDialog(trapIndex);
+            if (composer.material.materialModel == MaterialModel.Int) composerUC.editTrapDialog(trapIndex);
+            else composerUC.editOTORDialog(trapIndex);
         }
         private void miRemoveTrapEach_Click(object sender, EventArgs e)
         {
@@ -430,7 +432,8 @@ namespace TolAnal
                     "Alert - Remove Trap",
                     MessageBoxButtons.OKCancel, MessageBoxIcon.Information) == DialogResult.OK ) {
                 composer.isModified = true;
-                composer.removeOTOR(trapIndex);
+                if (composer.material.materialModel == MaterialModel.Int) composer.removeTrap(trapIndex);
+                else composer.removeOTOR(trapIndex);
                 composerUC.allAdjust();
                 adjustForm();
             }
