@@ -63,9 +63,12 @@ namespace Tests
             Assert.Equal(startE, energy.val, 9);
             Assert.Equal(start, composer.getAllError(), 9);
 
+            Ui.Get<TolAnal.TLRegistry>(main, "registry").optimaProtocol.Tolerance = 0; // the last round searches on past the best point
+            Ui.Get<TolAnal.TLRegistry>(main, "registry").optimaProtocol.RandomLoop = 2;
             Ui.Answer(Fit("Ok (Keep)", status));
             Ui.Click(main, "tmiDeconvolution_Click");
             Assert.True(composer.getAllError() < 0.001);
+            Assert.EndsWith("FOM=" + Math.Round(composer.getFOMvalue() * 1000) / 1000 + "%", status[1]);
             Assert.InRange(energy.val, 1.19, 1.21);
             main.Dispose();
         }

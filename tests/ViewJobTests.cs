@@ -129,6 +129,9 @@ namespace Tests
             string tlm = Ui.TempFile("view-profile.tlm", "<materialList><material model=\"OTOR\" tag=\"m\" /></materialList>");
             Ui.Answer(Ui.File(Ui.Get<FileDialog>(main, "openFileDialog"), tlm, 1));
             Ui.Click(main, "tmiOpenMaterial_Click");
+            // Glow data of the same heating program but a new exposure makes a data set of its own.
+            Ui.AddGlowData(main, Ui.TempFile("view-profile.txt", Ui.GlowText()), 2);
+            Assert.Equal(2, Ui.Composer(main).treatmentList.Count);
             TreatmentUC uc = DataSet(main, 0);
             Control graph = Ui.Get<Control>(uc, "graph");
             TempData temp = uc.treatment.tempData;

@@ -274,11 +274,11 @@ namespace Optimize
 						{
 							minErr = err;
 							Array.Copy(runknowns, bestUnknowns, numUnknowns);
-							Set_lbTolerate_Text("Dev=" + minErr.ToString("F7") + 
-								",   FOM=" + Math.Round(composer.getFOMvalue()*1000)/1000 + "%");
 							// Re-evaluating at the best point leaves the composer's curves on it
 							// before FOM is read and the graphs redrawn.
 							ErrorF(bestUnknowns);
+							Set_lbTolerate_Text("Dev=" + minErr.ToString("F7") + 
+								",   FOM=" + Math.Round(composer.getFOMvalue()*1000)/1000 + "%");
 
 							plotGraph();
 						}
@@ -353,10 +353,11 @@ namespace Optimize
 
 			Set_pbProgress_Value(100);
 			Set_lbProgress_Text("100%");
+            // Leaves the composer evaluated at the best point when the search ends.
+            err = ErrorF(bestUnknowns);
 			Set_lbTolerate_Text("Dev=" + minErr.ToString("F7") + 
 				",   FOM=" + Math.Round(composer.getFOMvalue()*1000)/1000 + "%");
-            // Leaves the composer evaluated at the best point when the search ends.
-            return ErrorF(bestUnknowns);
+            return err;
 		}		
         private delegate void Set_lbTolerate_TextCallback(string text);
 		private void Set_lbTolerate_Text(string text)
