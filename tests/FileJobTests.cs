@@ -191,6 +191,9 @@ namespace Tests
             Form opened = Ui.MainForm();
             Ui.Answer(Ui.File(Ui.Get<FileDialog>(opened, "openFileDialog"), tlm, 1));
             Ui.Click(opened, "tmiOpenMaterial_Click");
+            // TL data added to the opened material makes the trap's E and s unknown beside both n0 (Deconvolution reads them).
+            Ui.AddGlowData(opened, Ui.TempFile("material-more.txt", Ui.GlowText()), 2);
+            Assert.Equal(4, Ui.Composer(opened).unknowns.Length);
             foreach (Form f in new[] { opened, Ui.MainForm(tlm) })
             {
                 Assert.Equal(1, Ui.Composer(f).material.getNumberOfParam());

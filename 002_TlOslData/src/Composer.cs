@@ -182,11 +182,11 @@ namespace TlOslData
 				}
 			}
 			if (makeNewTreatment) this.exposureList.Add(expo);
-			// Reset unknown parameter variable
-			this.resetUnknowns();
-
 			// TlOsl mode adjust
 			this.adjustTlOslMode();
+
+			// Reset unknown parameter variable
+			this.resetUnknowns();
 		}
 
 		/// <summary>
