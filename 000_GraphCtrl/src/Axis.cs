@@ -41,8 +41,6 @@ namespace GraphCtrl
             this.position = position;
         }
 
-        internal Graph2D Owner { get { return owner; } }
-
         internal bool IsVertical
         {
             get { return position == (int)AxisPosition.AxisLoc.LEFT || position == (int)AxisPosition.AxisLoc.RIGHT; }
@@ -56,17 +54,17 @@ namespace GraphCtrl
 
         public void setTitleText(string s)
         {
-            titleText = s ?? "";
+            titleText = s;
         }
 
         public void setTitleFont(Font f)
         {
-            if (f != null) titleFont = f;
+            titleFont = f;
         }
 
         public void setLabelFont(Font f)
         {
-            if (f != null) labelFont = f;
+            labelFont = f;
         }
 
         /// <summary>Colour of the tick labels and of the title.</summary>
@@ -81,10 +79,9 @@ namespace GraphCtrl
         /// </summary>
         public void attachDataSet(DataSet d)
         {
-            if (d == null) throw new ArgumentNullException("d");
             lock (owner.SyncRoot)
             {
-                if (!attached.Contains(d)) attached.Add(d);
+                attached.Add(d);
                 if (IsVertical) d.yAxis = this; else d.xAxis = this;
             }
         }
@@ -97,13 +94,11 @@ namespace GraphCtrl
 
         /// <summary>
         /// Turns a client pixel coordinate of the graph (x for a horizontal axis, y for a vertical
-        /// one) into a data value on the scale last drawn. NaN before the axis was first laid out.
+        /// one) into a data value on the scale last drawn.
         /// </summary>
         public double getDouble(int pixel)
         {
-            AxisLayout l = layout;
-            if (l == null) return double.NaN;
-            return l.ToValue(pixel);
+            return layout.ToValue(pixel);
         }
 
         #region scale computation (internal)
@@ -133,11 +128,6 @@ namespace GraphCtrl
                 max = 1.0;
                 return;
             }
-            const double Limit = 1e300;
-            if (min < -Limit) min = -Limit;
-            if (max > Limit) max = Limit;
-            if (min > max) { double t = min; min = max; max = t; }
-
             double mag = Math.Max(Math.Abs(min), Math.Abs(max));
             if (max - min <= mag * 1e-12 || max - min < 1e-290)
             {
@@ -152,7 +142,6 @@ namespace GraphCtrl
         /// <summary>Nice tick step, range and minor subdivision for about maxTicks intervals.</summary>
         internal static AxisScale NiceScale(double dmin, double dmax, int maxTicks)
         {
-            if (maxTicks < 1) maxTicks = 1;
             AxisScale sc = new AxisScale();
             double raw = (dmax - dmin) / maxTicks;
             double mag = Math.Pow(10.0, Math.Floor(Math.Log10(raw)));
@@ -166,22 +155,11 @@ namespace GraphCtrl
             else { mant = 1; mag *= 10.0; }
             double step = mant * mag;
 
-            if (!(step > 0) || double.IsInfinity(step) || double.IsNaN(step))
-            {
-                sc.min = dmin;
-                sc.max = dmax;
-                sc.major = new double[0];
-                sc.minor = new double[0];
-                sc.labels = new string[0];
-                return sc;
-            }
-
             double lo = Math.Floor(dmin / step + 1e-9) * step;
             double hi = Math.Ceiling(dmax / step - 1e-9) * step;
             if (!(hi > lo)) hi = lo + step;
             int n = (int)Math.Round((hi - lo) / step);
             if (n < 1) n = 1;
-            if (n > 200) n = 200;
 
             double[] major = new double[n + 1];
             for (int i = 0; i <= n; i++)
@@ -202,7 +180,6 @@ namespace GraphCtrl
 
             sc.min = lo;
             sc.max = hi;
-            sc.step = step;
             sc.major = major;
             sc.minor = minor.ToArray();
             sc.labels = FormatLabels(major, step);
@@ -259,7 +236,7 @@ namespace GraphCtrl
     /// <summary>Ticks and range chosen for one axis.</summary>
     internal sealed class AxisScale
     {
-        internal double min, max, step;
+        internal double min, max;
         internal double[] major;
         internal double[] minor;
         internal string[] labels;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
@@ -64,9 +63,6 @@ namespace GraphCtrl
         internal object SyncRoot { get { return sync; } }
 
         /// <summary>Fill colour of the data (plot) area inside the axes.</summary>
-        [Category("Appearance")]
-        [Description("Fill colour of the data area inside the axes.")]
-        [DefaultValue(typeof(Color), "White")]
         public Color DataBackgroundColor
         {
             get { return dataBackgroundColor; }
@@ -89,29 +85,15 @@ namespace GraphCtrl
             lock (sync)
             {
                 foreach (Axis a in axes) a.attached.Clear();
-                foreach (DataSet d in dataSets)
-                {
-                    if (d.xAxis != null && d.xAxis.Owner == this) d.xAxis = null;
-                    if (d.yAxis != null && d.yAxis.Owner == this) d.yAxis = null;
-                }
                 dataSets.Clear();
             }
         }
 
-        /// <summary>Removes every axis; data sets attached to them are no longer drawn.</summary>
+        /// <summary>Removes every axis; callers detach the data sets first.</summary>
         public void detachAxes()
         {
             lock (sync)
             {
-                foreach (Axis a in axes)
-                {
-                    foreach (DataSet d in a.attached)
-                    {
-                        if (d.xAxis == a) d.xAxis = null;
-                        if (d.yAxis == a) d.yAxis = null;
-                    }
-                    a.attached.Clear();
-                }
                 axes.Clear();
             }
         }
@@ -121,7 +103,7 @@ namespace GraphCtrl
         {
             lock (sync)
             {
-                markers = m ?? new Markers(0);
+                markers = m;
             }
         }
 
@@ -131,10 +113,6 @@ namespace GraphCtrl
         /// </summary>
         public Axis createAxis(int position)
         {
-            if (position != (int)AxisPosition.AxisLoc.LEFT &&
-                position != (int)AxisPosition.AxisLoc.RIGHT &&
-                position != (int)AxisPosition.AxisLoc.BOTTOM)
-                throw new ArgumentOutOfRangeException("position", position, "Axis position must be 2 (LEFT), 3 (RIGHT) or 5 (BOTTOM).");
             Axis a = new Axis(this, position);
             lock (sync)
             {
@@ -154,8 +132,6 @@ namespace GraphCtrl
         /// </summary>
         public DataSet loadDataSet(double[] data, int n)
         {
-            if (data == null) throw new ArgumentNullException("data");
-            if (n < 0 || 2L * n > data.Length) throw new ArgumentOutOfRangeException("n", n, "data must hold 2 * n values.");
             DataSet d = new DataSet();
             d.Load(data, n);
             lock (sync)
@@ -195,26 +171,13 @@ namespace GraphCtrl
             s.markers = markers;
             s.dataBackground = dataBackgroundColor;
 
-            HashSet<DataSet> loaded = new HashSet<DataSet>(dataSets);
-            HashSet<Axis> present = new HashSet<Axis>(axes);
-
             s.attached = new DataSet[s.axes.Length][];
             for (int i = 0; i < s.axes.Length; i++)
-            {
-                List<DataSet> l = new List<DataSet>();
-                foreach (DataSet d in s.axes[i].attached)
-                    if (loaded.Contains(d)) l.Add(d);
-                s.attached[i] = l.ToArray();
-            }
+                s.attached[i] = s.axes[i].attached.ToArray();
 
-            List<SceneItem> items = new List<SceneItem>();
-            foreach (DataSet d in dataSets)
-            {
-                if (d.xAxis == null || d.yAxis == null) continue;
-                if (!present.Contains(d.xAxis) || !present.Contains(d.yAxis)) continue;
-                items.Add(new SceneItem(d, d.xAxis, d.yAxis));
-            }
-            s.items = items.ToArray();
+            s.items = new SceneItem[dataSets.Count];
+            for (int i = 0; i < dataSets.Count; i++)
+                s.items[i] = new SceneItem(dataSets[i], dataSets[i].xAxis, dataSets[i].yAxis);
             return s;
         }
 
@@ -224,15 +187,6 @@ namespace GraphCtrl
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            if (BackColor != backColorCache)
-            {
-                lock (sync)
-                {
-                    backColorCache = BackColor;
-                    bufferValid = false;
-                }
-            }
-
             lock (sync)
             {
                 if (scene != null)
@@ -424,11 +378,8 @@ namespace GraphCtrl
                     if (a.IsVertical) continue;
                     scales[i] = HorizontalScale(g, a, dmin[i], dmax[i], right - left);
                     string[] lb = scales[i].labels;
-                    if (lb.Length > 0)
-                    {
-                        extraLeft = Math.Max(extraLeft, (int)Math.Ceiling(g.MeasureString(lb[0], a.labelFont).Width / 2));
-                        extraRight = Math.Max(extraRight, (int)Math.Ceiling(g.MeasureString(lb[lb.Length - 1], a.labelFont).Width / 2));
-                    }
+                    extraLeft = Math.Max(extraLeft, (int)Math.Ceiling(g.MeasureString(lb[0], a.labelFont).Width / 2));
+                    extraRight = Math.Max(extraRight, (int)Math.Ceiling(g.MeasureString(lb[lb.Length - 1], a.labelFont).Width / 2));
                 }
                 if (pass > 0) break;
                 int newLeft = (nLeft == 0) ? Math.Max(left, Pad + extraLeft) : left;
@@ -507,10 +458,10 @@ namespace GraphCtrl
 
             // Grids: all minor lines, then all major lines.
             foreach (Axis a in s.axes)
-                if (a.isDrawMinorGrid && a.minorGridPen != null)
+                if (a.isDrawMinorGrid)
                     DrawGrid(g, a, a.Layout.scale.minor, a.minorGridPen, data);
             foreach (Axis a in s.axes)
-                if (a.isDrawMajorGrid && a.majorGridPen != null)
+                if (a.isDrawMajorGrid)
                     DrawGrid(g, a, a.Layout.scale.major, a.majorGridPen, data);
 
             // Data: fills first, then lines, then markers.
@@ -519,7 +470,7 @@ namespace GraphCtrl
             foreach (SceneItem it in s.items)
                 if (it.set.fillBrush != null) DrawFill(g, it, data);
             foreach (SceneItem it in s.items)
-                if (it.set.lineStyle == DataSet.LINE) DrawLine(g, it, data);
+                if (it.set.lineStyle == DataSet.LINE) DrawLine(g, it);
             g.ResetClip();
             foreach (SceneItem it in s.items)
                 if (it.set.marker > 0) DrawMarkers(g, s.markers, it, data);
@@ -568,57 +519,21 @@ namespace GraphCtrl
             return Finite(px) && Finite(py);
         }
 
-        private static void DrawLine(Graphics g, SceneItem it, Rectangle data)
+        private static void DrawLine(Graphics g, SceneItem it)
         {
             DataSet d = it.set;
             if (d.count < 2) return;
             AxisLayout lx = it.x.Layout, ly = it.y.Layout;
-            Pen pen = d.linePen;
-            bool ownPen = false;
-            if (pen == null) { pen = new Pen(Color.Black, 1f); ownPen = true; }
-            try
+            List<PointF> run = new List<PointF>();
+            for (int i = 0; i < d.count; i++)
             {
-                double margin = pen.Width + 2;
-                double cl = data.Left - margin, cr = data.Right + margin, ct = data.Top - margin, cb = data.Bottom + margin;
-                List<PointF> run = new List<PointF>();
-                bool havePrev = false;
-                double qx = 0, qy = 0;
-                for (int i = 0; i < d.count; i++)
-                {
-                    double px, py;
-                    if (!PixelOf(it, lx, ly, i, out px, out py))
-                    {
-                        FlushRun(g, pen, run);
-                        havePrev = false;
-                        continue;
-                    }
-                    if (havePrev)
-                    {
-                        double x0 = qx, y0 = qy, x1 = px, y1 = py;
-                        if (Clip.Segment(ref x0, ref y0, ref x1, ref y1, cl, ct, cr, cb))
-                        {
-                            bool startClipped = x0 != qx || y0 != qy;
-                            if (run.Count == 0 || startClipped)
-                            {
-                                FlushRun(g, pen, run);
-                                run.Add(new PointF((float)x0, (float)y0));
-                            }
-                            run.Add(new PointF((float)x1, (float)y1));
-                            if (x1 != px || y1 != py) FlushRun(g, pen, run);
-                        }
-                        else
-                        {
-                            FlushRun(g, pen, run);
-                        }
-                    }
-                    qx = px; qy = py; havePrev = true;
-                }
-                FlushRun(g, pen, run);
+                double px, py;
+                if (PixelOf(it, lx, ly, i, out px, out py))
+                    run.Add(new PointF((float)px, (float)py));
+                else
+                    FlushRun(g, d.linePen, run);
             }
-            finally
-            {
-                if (ownPen) pen.Dispose();
-            }
+            FlushRun(g, d.linePen, run);
         }
 
         private static void FlushRun(Graphics g, Pen pen, List<PointF> run)
@@ -636,26 +551,20 @@ namespace GraphCtrl
             if (!Finite(baseY) || baseY > data.Bottom) baseY = data.Bottom;
             if (baseY < data.Top) baseY = data.Top;
 
-            double cl = data.Left - 1, cr = data.Right + 1, ct = data.Top - 1, cb = data.Bottom + 1;
-            List<double> run = new List<double>();
+            List<PointF> run = new List<PointF>();
             for (int i = 0; i <= d.count; i++)
             {
                 double px = 0, py = 0;
-                bool ok = i < d.count && PixelOf(it, lx, ly, i, out px, out py);
-                if (ok)
+                if (i < d.count && PixelOf(it, lx, ly, i, out px, out py))
                 {
-                    run.Add(px);
-                    run.Add(py);
+                    run.Add(new PointF((float)px, (float)py));
                     continue;
                 }
-                if (run.Count >= 4)
+                if (run.Count >= 2)
                 {
-                    List<double> poly = new List<double>(run.Count + 4);
-                    poly.Add(run[0]); poly.Add(baseY);
-                    poly.AddRange(run);
-                    poly.Add(run[run.Count - 2]); poly.Add(baseY);
-                    PointF[] clipped = Clip.Polygon(poly, cl, ct, cr, cb);
-                    if (clipped.Length >= 3) g.FillPolygon(d.fillBrush, clipped);
+                    run.Insert(0, new PointF(run[0].X, (float)baseY));
+                    run.Add(new PointF(run[run.Count - 1].X, (float)baseY));
+                    g.FillPolygon(d.fillBrush, run.ToArray());
                 }
                 run.Clear();
             }
@@ -667,10 +576,9 @@ namespace GraphCtrl
             AxisLayout lx = it.x.Layout, ly = it.y.Layout;
             Pen pen;
             bool ownPen = false;
-            if (d.markerPen == null || (ReferenceEquals(d.markerPen, d.defaultMarkerPen) && d.linePen != null))
+            if (ReferenceEquals(d.markerPen, d.defaultMarkerPen))
             {
-                Color c = (d.linePen != null) ? d.linePen.Color : Color.Black;
-                pen = new Pen(c, 1f);
+                pen = new Pen(d.linePen.Color, 1f);
                 ownPen = true;
             }
             else
@@ -784,81 +692,6 @@ namespace GraphCtrl
                 this.set = set;
                 this.x = x;
                 this.y = y;
-            }
-        }
-
-        /// <summary>Clipping in double precision, before anything reaches GDI+.</summary>
-        private static class Clip
-        {
-            /// <summary>Liang-Barsky; false when the segment lies wholly outside.</summary>
-            internal static bool Segment(ref double x0, ref double y0, ref double x1, ref double y1,
-                                         double l, double t, double r, double b)
-            {
-                double dx = x1 - x0, dy = y1 - y0;
-                double u0 = 0, u1 = 1;
-                if (!Edge(-dx, x0 - l, ref u0, ref u1)) return false;
-                if (!Edge(dx, r - x0, ref u0, ref u1)) return false;
-                if (!Edge(-dy, y0 - t, ref u0, ref u1)) return false;
-                if (!Edge(dy, b - y0, ref u0, ref u1)) return false;
-                double sx = x0, sy = y0;
-                if (u1 < 1) { x1 = sx + u1 * dx; y1 = sy + u1 * dy; }
-                if (u0 > 0) { x0 = sx + u0 * dx; y0 = sy + u0 * dy; }
-                return true;
-            }
-
-            private static bool Edge(double p, double q, ref double u0, ref double u1)
-            {
-                if (p == 0) return q >= 0;
-                double u = q / p;
-                if (p < 0)
-                {
-                    if (u > u1) return false;
-                    if (u > u0) u0 = u;
-                }
-                else
-                {
-                    if (u < u0) return false;
-                    if (u < u1) u1 = u;
-                }
-                return true;
-            }
-
-            /// <summary>Sutherland-Hodgman against a rectangle; input is x0, y0, x1, y1, ...</summary>
-            internal static PointF[] Polygon(List<double> xy, double l, double t, double r, double b)
-            {
-                List<double> p = xy;
-                p = ClipEdge(p, 0, l, false);
-                p = ClipEdge(p, 0, r, true);
-                p = ClipEdge(p, 1, t, false);
-                p = ClipEdge(p, 1, b, true);
-                PointF[] pts = new PointF[p.Count / 2];
-                for (int i = 0; i < pts.Length; i++) pts[i] = new PointF((float)p[2 * i], (float)p[2 * i + 1]);
-                return pts;
-            }
-
-            // Keeps the part with coordinate[axis] >= limit (or <= limit when upper).
-            private static List<double> ClipEdge(List<double> p, int axis, double limit, bool upper)
-            {
-                List<double> o = new List<double>(p.Count + 8);
-                int n = p.Count / 2;
-                if (n == 0) return o;
-                for (int i = 0; i < n; i++)
-                {
-                    int j = (i + n - 1) % n;
-                    double cx = p[2 * i], cy = p[2 * i + 1], px = p[2 * j], py = p[2 * j + 1];
-                    double cv = axis == 0 ? cx : cy, pv = axis == 0 ? px : py;
-                    bool cin = upper ? cv <= limit : cv >= limit;
-                    bool pin = upper ? pv <= limit : pv >= limit;
-                    if (cin != pin)
-                    {
-                        double tt = (limit - pv) / (cv - pv);
-                        double ix = px + tt * (cx - px), iy = py + tt * (cy - py);
-                        if (axis == 0) ix = limit; else iy = limit;
-                        o.Add(ix); o.Add(iy);
-                    }
-                    if (cin) { o.Add(cx); o.Add(cy); }
-                }
-                return o;
             }
         }
 

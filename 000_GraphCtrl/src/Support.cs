@@ -1,4 +1,3 @@
-using System;
 using System.Diagnostics;
 using System.Drawing;
 
@@ -47,28 +46,22 @@ namespace GraphCtrl
     /// </summary>
     public class Markers
     {
-        // Opaque id given by the caller (always 997 in this program); it does not change the shapes.
-        private readonly int id;
-
         // Half-size in pixels of a marker at markerScale 1.
         private const float BaseHalfSize = 2.5f;
 
+        // n is an id given by the caller (always 997 in this program); it does not change the shapes.
         public Markers(int n)
         {
-            id = n;
         }
 
         internal static float HalfSize(double scale)
         {
-            if (double.IsNaN(scale) || double.IsInfinity(scale) || scale <= 0) scale = 1.0;
-            if (scale > 20) scale = 20;
             return (float)(BaseHalfSize * scale);
         }
 
         /// <summary>Draws marker <paramref name="index"/> (> 0) centred on (x, y).</summary>
         internal void Draw(Graphics g, Pen pen, Brush fill, int index, float x, float y, float r)
         {
-            if (index <= 0) return;
             int shape = ((index - 1) % 10) + 1;
             switch (shape)
             {
@@ -158,7 +151,7 @@ namespace GraphCtrl
         }
 
         /// <summary>
-        /// Time since <see cref="Start"/> (or the last reset) in whole units; with
+        /// Time since <see cref="Start"/> (or the last reset) in microseconds, the only unit; with
         /// <paramref name="resetTimer"/> the timing restarts from now.
         /// </summary>
         public long GetElapsedTime(TIME_UNIT unit, bool resetTimer)
@@ -169,13 +162,7 @@ namespace GraphCtrl
                 watch.Reset();
                 watch.Start();
             }
-            switch (unit)
-            {
-                case TIME_UNIT.MicroSec:
-                    return ticks / 10;
-                default:
-                    throw new ArgumentOutOfRangeException("unit");
-            }
+            return ticks / 10;
         }
     }
 }
