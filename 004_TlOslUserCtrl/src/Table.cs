@@ -10,14 +10,24 @@ namespace TlOslUserCtrl
     /// </summary>
     public class TableEventArgs : EventArgs
     {
+        private int row;
+        private int col;
+
         public TableEventArgs(int row, int col)
         {
-            Row = row;
-            Col = col;
+            this.row = row;
+            this.col = col;
         }
 
-        public int Row { get; }
-        public int Col { get; }
+        public int Row
+        {
+            get { return row; }
+        }
+
+        public int Col
+        {
+            get { return col; }
+        }
     }
 
     /// <summary>
@@ -48,11 +58,16 @@ namespace TlOslUserCtrl
 
         private static readonly Font DefaultCellFont = new Font(FontFamily.GenericSansSerif, 8f);
 
-        private int cols;
-        private int rows;
-        private float[] colWidth;
-        private string[][] cont;
-        private string[] head;
+        /// <summary>Column count used only when ColWidth and Head are both null.</summary>
+        public int Cols;
+        /// <summary>Row-count hint. Not used for drawing: the rows drawn are Cont.Length.</summary>
+        public int Rows;
+        /// <summary>Relative column widths (null = equal); their count sets the column count.</summary>
+        public float[] ColWidth;
+        /// <summary>Cell text, [row][col]. Callers redraw the table after setting it.</summary>
+        public string[][] Cont;
+        /// <summary>Header labels, one per column; missing labels show empty.</summary>
+        public string[] Head;
 
         // Format of the cell being drawn; reset before each TableDraw.
         private Brush cellBack = Brushes.White;
@@ -60,47 +75,11 @@ namespace TlOslUserCtrl
         private Font cellFont = DefaultCellFont;
 
         private bool pressed;   // left button went down on this table
-        private bool inClick;   // a TableClick handler is running
 
         public Table()
         {
             SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint |
                      ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
-        }
-
-        /// <summary>Column count used only when ColWidth and Head are both null.</summary>
-        public int Cols
-        {
-            get { return cols; }
-            set { cols = value; Invalidate(); }
-        }
-
-        /// <summary>Row-count hint. Not used for drawing: the rows drawn are Cont.Length.</summary>
-        public int Rows
-        {
-            get { return rows; }
-            set { rows = value; }
-        }
-
-        /// <summary>Relative column widths (null = equal); their count sets the column count.</summary>
-        public float[] ColWidth
-        {
-            get { return colWidth; }
-            set { colWidth = value; Invalidate(); }
-        }
-
-        /// <summary>Cell text, [row][col]. The getter returns the very array that was set.</summary>
-        public string[][] Cont
-        {
-            get { return cont; }
-            set { cont = value; Invalidate(); }
-        }
-
-        /// <summary>Header labels, one per column; missing labels show empty.</summary>
-        public string[] Head
-        {
-            get { return head; }
-            set { head = value; Invalidate(); }
         }
 
         /// <summary>
@@ -117,20 +96,20 @@ namespace TlOslUserCtrl
         {
             get
             {
-                if (colWidth != null) return colWidth.Length;
-                if (head != null) return head.Length;
-                return Math.Max(0, cols);
+                if (ColWidth != null) return ColWidth.Length;
+                if (Head != null) return Head.Length;
+                return Cols;
             }
         }
 
         private int DataRowCount
         {
-            get { return cont == null ? 0 : cont.Length; }
+            get { return Cont == null ? 0 : Cont.Length; }
         }
 
         private int NumberingWidth
         {
-            get { return isNumbering ? Math.Max(0, Math.Min(numWidth, ClientSize.Width - 1)) : 0; }
+            get { return isNumbering ? numWidth : 0; }
         }
 
         /// <summary>
@@ -141,16 +120,16 @@ namespace TlOslUserCtrl
         {
             int n = ColumnCount;
             int left = NumberingWidth;
-            int avail = Math.Max(0, ClientSize.Width - 1 - left);
+            int avail = ClientSize.Width - 1 - left;
             float sum = 0;
             for (int i = 0; i < n; i++)
-                sum += colWidth != null ? colWidth[i] : 1f;
+                sum += ColWidth != null ? ColWidth[i] : 1f;
             int[] edges = new int[n + 1];
             float cum = 0;
             edges[0] = left;
             for (int i = 0; i < n; i++)
             {
-                cum += colWidth != null ? colWidth[i] : 1f;
+                cum += ColWidth != null ? ColWidth[i] : 1f;
                 edges[i + 1] = left + (int)Math.Round(avail * (cum / sum));
             }
             return edges;
@@ -162,11 +141,8 @@ namespace TlOslUserCtrl
             Graphics g = e.Graphics;
             int[] edges = ColumnEdges();
             int ncol = edges.Length - 1;
-            string[][] data = cont;   // a handler may replace Cont while we paint
-            string[] heads = head;
-            int nrow = data == null ? 0 : data.Length;
+            int nrow = DataRowCount;
             int numW = NumberingWidth;
-            int right = edges[ncol];
 
             using (StringFormat sf = new StringFormat(StringFormatFlags.NoWrap))
             {
@@ -184,7 +160,7 @@ namespace TlOslUserCtrl
                         DrawCell(g, sf, r, -1, new Rectangle(0, y, numW, RowHeight),
                                  r < 0 ? "" : (r + 1).ToString(), true);
 
-                    string[] line = r < 0 ? heads : data[r];
+                    string[] line = r < 0 ? Head : Cont[r];
                     for (int c = 0; c < ncol; c++)
                     {
                         Rectangle rc = new Rectangle(edges[c], y, edges[c + 1] - edges[c], RowHeight);
@@ -194,11 +170,6 @@ namespace TlOslUserCtrl
                     }
                 }
             }
-
-            // Outer border, kept inside the control when the last row reaches its bottom edge.
-            int bottom = Math.Min((nrow + 1) * RowHeight, ClientSize.Height - 1);
-            if (right > 0 && bottom > 0)
-                g.DrawRectangle(Pens.Gray, 0, 0, right, bottom);
         }
 
         /// <summary>
@@ -261,23 +232,9 @@ namespace TlOslUserCtrl
             base.OnMouseUp(e);
             if (e.Button != MouseButtons.Left || !pressed) return;
             pressed = false;
-            if (inClick || !Enabled || !ClientRectangle.Contains(e.Location)) return;
             int row, col;
-            if (!HitTest(e.Location, out row, out col)) return;
-            TableClickHandler handler = TableClick;
-            if (handler == null) return;
-            // Handlers open modal dialogs: let the mouse go first, and ignore clicks that reach
-            // this table while such a dialog is still open.
-            Capture = false;
-            inClick = true;
-            try
-            {
-                handler(this, new TableEventArgs(row, col));
-            }
-            finally
-            {
-                inClick = false;
-            }
+            if (HitTest(e.Location, out row, out col) && TableClick != null)
+                TableClick(this, new TableEventArgs(row, col));
         }
     }
 }
