@@ -85,9 +85,6 @@ namespace TolAnal {
             cbFixedRange.Checked = tempProtocol.isFixedRange;
             tbTempStart.Text = tempProtocol.tempStart.ToString();
             tbTempEnd.Text = tempProtocol.tempEnd.ToString();
-            // Setting Checked to an unchanged value raises no event, so the read-only state
-            // of the range boxes is set by hand.
-            cbFixedRange_CheckedChanged(this, null);
 
             cbMethod.SelectedIndex = Array.IndexOf(methods, optimaProtocol.optimaMethod);
             tbTolerance.Text = optimaProtocol.Tolerance.ToString();
@@ -122,12 +119,6 @@ namespace TolAnal {
                 components.Dispose();
             }
             base.Dispose( disposing );
-        }
-
-        private void cbFixedRange_CheckedChanged(object sender, System.EventArgs e) {
-            // Start and end are editable only while a fixed range is used.
-            tbTempStart.ReadOnly = !cbFixedRange.Checked;
-            tbTempEnd.ReadOnly = !cbFixedRange.Checked;
         }
 
         /// <summary>
@@ -282,7 +273,6 @@ namespace TolAnal {
             this.cbFixedRange.Size = new System.Drawing.Size(344, 24);
             this.cbFixedRange.TabIndex = 3;
             this.cbFixedRange.Text = "Use Fixed Temperature Range";
-            this.cbFixedRange.CheckedChanged += new System.EventHandler(this.cbFixedRange_CheckedChanged);
             // 
             // lbTempStart
             // 
