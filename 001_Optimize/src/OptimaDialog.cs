@@ -82,8 +82,8 @@ namespace Optimize
 				pnlGraph.Controls.Add(gdGraph[index]);
 			}
 			pnlGraph_Resize(this,null);
-			// Wired only now: the form's autoscale resizes the panel inside InitializeComponent,
-			// before gdGraph exists.
+			// Attached after gdGraph is made: the form's autoscale resizes the panel inside
+			// InitializeComponent, while gdGraph is still null.
 			this.pnlGraph.Resize += new System.EventHandler(this.pnlGraph_Resize);
 		}
 

@@ -61,7 +61,7 @@ namespace TlOslData
 
     public bool isContainedUnknownParameter(int index, TlOslMode tlOslMode)
     {
-      // Index 3 exists only in modes other than TL and OSL; None contributes no unknown
+      // TL drops index 3 and OSL drops index 2; None contributes no unknown
       // parameters at all.
       if (index >= 4 || index < 0) return false;  //outof range
       if (tlOslMode == TlOslMode.TL && index == 3) return false;
