@@ -46,11 +46,10 @@ namespace Tests
             Ui.Get<TolAnal.TLRegistry>(main, "registry").optimaProtocol.Copy(new OptimaProtocol()); // shipped fit settings, whatever the registry holds
             Composer composer = Ui.Composer(main);
             ToolStripMenuItem deconvolution = Ui.Get<ToolStripMenuItem>(main, "tmiDeconvolution");
-            Ui.Click(main, "miAnalysis_Popup");
+            Ui.OpenMenu(main, "tmiAnalysis");
             Assert.False(deconvolution.Enabled);
-            Ui.Answer(f => { Ui.Get<ComboBox>(f, "cbKineticModel").SelectedIndex = 0; Ui.Press("Ok")(f); });
-            Ui.Click(main, "tmiAddTrap_Click");
-            Ui.Click(main, "miAnalysis_Popup");
+            Ui.AddTrap(main);
+            Ui.OpenMenu(main, "tmiAnalysis");
             Assert.True(deconvolution.Enabled);
             Parameter energy = composer.material.otorList[0].param[0];
             double start = composer.getAllError(), startE = energy.val;

@@ -25,6 +25,7 @@ namespace Tests
             Form main = Ui.WithGlowData(name + ".txt");
             string tlp = Ui.TempFile(name + ".tlp");
             Save(main, "tmiSaveProject_Click", tlp);
+            Assert.False(Ui.Composer(main).isModified);
             main.Dispose();
             return tlp;
         }
@@ -76,22 +77,6 @@ namespace Tests
         }
 
         [Fact]
-        public void SavedProjectOpensFromTheCommandLine()
-        {
-            Form main = Ui.WithGlowData("saved.txt");
-            string tlp = Ui.TempFile("saved.tlp");
-            Ui.Answer(Ui.File(Ui.Get<FileDialog>(main, "saveFileDialog"), tlp, 1));
-            Ui.Click(main, "tmiSaveProject_Click");
-            Assert.False(Ui.Composer(main).isModified);
-            main.Dispose();
-
-            Form again = Ui.MainForm(tlp);
-            Assert.Single(Ui.Composer(again).treatmentList);
-            Assert.Equal(60, Ui.Composer(again).treatmentList[0].glowDataList[0].numData);
-            again.Dispose();
-        }
-
-        [Fact]
         public void ProjectOpensFromOpenProjectAndFromRecentProject()
         {
             string tlp = SavedProject("open");
@@ -121,6 +106,7 @@ namespace Tests
             {
                 Form again = Ui.MainForm(expected.Item1);
                 Assert.Equal(expected.Item2, Ui.Composer(again).treatmentList.Count);
+                Assert.All(Ui.Composer(again).treatmentList, t => Assert.Equal(60, t.glowDataList[0].numData));
                 again.Dispose();
             }
         }
@@ -181,8 +167,7 @@ namespace Tests
         public void SavedMaterialOpensFromTheMenuAndTheCommandLine()
         {
             Form main = Ui.WithGlowData("material.txt");
-            Ui.Answer(f => { Ui.Get<ComboBox>(f, "cbKineticModel").SelectedIndex = 0; Ui.Press("Ok")(f); });
-            Ui.Click(main, "tmiAddTrap_Click");
+            Ui.AddTrap(main);
             Ui.Composer(main).exposureList[0].n0List[0].val = 3e9;
             string tlm = Ui.TempFile("material.tlm");
             Save(main, "tmiSaveMaterial_Click", tlm);
@@ -202,6 +187,7 @@ namespace Tests
         [Fact]
         public void ExitAsksToSaveAndKeepsTheViewSettingForTheNextStart()
         {
+            bool hadSettings = Registry.CurrentUser.OpenSubKey(@"Software\QUANOVAN_TLD") != null;
             Form main = Ui.WithGlowData("exit.txt");
             bool showData = !Ui.Get<TolAnal.TLRegistry>(main, "registry").viewProtocol.showData;
             Ui.Click(main, "tmiListTLOSLData_Click");
@@ -219,7 +205,11 @@ namespace Tests
                 Assert.Equal(showData, Ui.Get<TolAnal.TLRegistry>(next, "registry").viewProtocol.showData);
                 next.Dispose();
             }
-            finally { Registry.CurrentUser.OpenSubKey("Software", true).DeleteSubKeyTree("QUANOVAN_TLD", false); }
+            finally
+            {
+                if (!hadSettings) Registry.CurrentUser.DeleteSubKeyTree(@"Software\QUANOVAN_TLD", false);
+                else { TolAnal.TLRegistry registry = new TolAnal.TLRegistry(); registry.viewProtocol.showData = !showData; registry.saveAll(); }
+            }
         }
     }
 }

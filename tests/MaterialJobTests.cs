@@ -43,8 +43,7 @@ namespace Tests
         static Form WithTrap(string fileName, int model = 4)
         {
             Form main = Ui.WithGlowData(fileName);
-            Ui.Answer(Pick("cbKineticModel", model));
-            Ui.Click(main, "tmiAddTrap_Click");
+            Ui.AddTrap(main, model);
             return main;
         }
 

@@ -1,8 +1,6 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using TlOslData;
 using Xunit;
 
 namespace Tests
@@ -10,31 +8,24 @@ namespace Tests
     /// <summary>The report jobs: View > Project Report and Save Project As with the HTML filter.</summary>
     public class ReportJobTests
     {
-        // A project with one glow data set and one OTOR trap, made through the menus.
-        static Form Project()
+        [Fact]
+        public void ReportAndHtmlExportHoldTheTrapParameters()
         {
             Form main = Ui.WithGlowData("report.txt");
-            Ui.Answer(f => { Ui.Get<ComboBox>(f, "cbKineticModel").SelectedIndex = 0; Ui.Press("Ok")(f); });
-            Ui.Click(main, "tmiAddTrap_Click");
-            return main;
-        }
-
-        static string Energy(Form main)
-        {
-            return "" + Ui.Composer(main).material.otorList[0].param[0].val;
-        }
-
-        // View > Project Report and Save Project As (HTML) transform the project with the stylesheet
-        // shipped next to TolAnal.exe; the test host is not TolAnal.exe, so the call is made here.
-        [Fact]
-        public void ReportHoldsTheTrapParameters()
-        {
-            Form main = Project();
-            System.Xml.XmlDocument doc = TolAnal.TLXmlUtil.getDefaultDoc();
-            doc.AppendChild(Ui.Composer(main).ToXML(doc, true));
+            Ui.AddTrap(main);
+            Ui.Composer(main).material.otorList[0].param[0].val = 1.234;
+            string energy = @"<td>Energy\(eV\)</td>\s*<td>1.234</td>";
             string html = Ui.TempFile("report.html");
-            TolAnal.TLXmlUtil.Xml2Html(doc, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TolAnalReport.xsl"), html);
-            Assert.Contains("<td>" + Energy(main) + "</td>", File.ReadAllText(html));
+            foreach (string old in Directory.GetFiles(Application.UserAppDataPath, "__temp*.html")) File.Delete(old);   // earlier runs' reports
+            Ui.AsTolAnal(() =>
+            {
+                Ui.Answer(Ui.File(Ui.Get<FileDialog>(main, "saveFileDialog"), html, 2));
+                Ui.Click(main, "tmiSaveProjectAs_Click");
+                Ui.Click(main, "tmiProjectReport_Click");
+            });
+            Assert.Matches(energy, File.ReadAllText(html));
+            string report = Directory.GetFiles(Application.UserAppDataPath, "__temp*.html").Single();
+            Assert.Matches(energy, File.ReadAllText(report));
             main.Dispose();
         }
     }

@@ -51,6 +51,14 @@ namespace Tests
             Call(form, handler, form, EventArgs.Empty);
         }
 
+        /// <summary>Opens a menu of the form and closes it again, as a click on it and away does.</summary>
+        public static void OpenMenu(Form form, string menu)
+        {
+            ToolStripMenuItem item = Get<ToolStripMenuItem>(form, menu);
+            item.ShowDropDown();
+            item.HideDropDown();
+        }
+
         /// <summary>Runs act on each modal form as it opens, in order, within its modal loop.</summary>
         public static void Answer(params Action<Form>[] acts)
         {
@@ -118,6 +126,34 @@ namespace Tests
         {
             Answer(File(Get<FileDialog>(main, "openFileDialog"), path, filterIndex), glowDialog ?? Press("Ok"));
             Click(main, "tmiAddGlowData_Click");
+        }
+
+        /// <summary>Material &gt; Add Trap: OTORDialog makes the trap of the kinetic model at combo index model, then Ok.</summary>
+        public static void AddTrap(Form main, int model = 0)
+        {
+            Answer(f => { Get<ComboBox>(f, "cbKineticModel").SelectedIndex = model; Press("Ok")(f); });
+            Click(main, "tmiAddTrap_Click");
+        }
+
+        [System.Runtime.InteropServices.DllImport("__Internal")]
+        static extern int mono_runtime_set_main_args(int argc, string[] argv);
+
+        /// <summary>Runs act as the program runs by hand: with TolAnal.exe as the process's program (Mono
+        /// takes Application.StartupPath from the command line, which in a test names the test host) and
+        /// the repository's stubs first on PATH.</summary>
+        public static void AsTolAnal(Action act)
+        {
+            string[] args = Environment.GetCommandLineArgs(), own = (string[])args.Clone();
+            own[0] = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TolAnal.exe");
+            string path = Environment.GetEnvironmentVariable("PATH");
+            mono_runtime_set_main_args(own.Length, own);
+            Environment.SetEnvironmentVariable("PATH", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs")) + Path.PathSeparator + path);
+            try { act(); }
+            finally
+            {
+                mono_runtime_set_main_args(args.Length, args);
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
         }
 
         /// <summary>A left mouse-down and mouse-up in the middle of a table's data cell.</summary>
