@@ -70,6 +70,25 @@ namespace Tests
             main.Dispose();
         }
 
+        [Fact]
+        public void DeconvolutionWithTheHessianMethodLowersDev()
+        {
+            Form main = Ui.WithGlowData("firstorder.txt", FirstOrderPeak());
+            OptimaProtocol protocol = Ui.Get<TolAnal.TLRegistry>(main, "registry").optimaProtocol;
+            protocol.Copy(new OptimaProtocol());
+            protocol.optimaMethod = OptimaMethod.Hessian;
+            protocol.RandomLoop = 3; // ends before the 4th round's simplex refinements
+            Ui.Answer(f => { Ui.Get<ComboBox>(f, "cbKineticModel").SelectedIndex = 0; Ui.Press("Ok")(f); });
+            Ui.Click(main, "tmiAddTrap_Click");
+
+            string[] status = new string[2];
+            Ui.Answer(Fit("Ok (Keep)", status));
+            Ui.Click(main, "tmiDeconvolution_Click");
+            Assert.StartsWith("Dev=2.02", status[0]);
+            Assert.StartsWith("Dev=0.000", status[1]);
+            main.Dispose();
+        }
+
         /// <summary>What a project must keep (lowerVal and upperVal are written but, by design, not read back).</summary>
         static string Kept(XmlElement composer)
         {

@@ -25,6 +25,7 @@ namespace Optimize
         private Composer composer;
         private OptimaProtocol optimaProtocol;
         private SimplexOptima simplexOptima;
+        private HessianOptima hessianOptima;
 
         double[] originalUnknowns;
         double[] bestUnknowns;
@@ -48,6 +49,7 @@ namespace Optimize
 			this.composer = composer;
 
             simplexOptima = new SimplexOptima(this, optimaProtocol.simplexProtocol);
+            hessianOptima = new HessianOptima(this, optimaProtocol);
 
 			int u = composer.unknowns.Length;
 			originalUnknowns = new double[u];
@@ -264,9 +266,11 @@ namespace Optimize
 							err = simplexOptima.Iterate(runknowns);
 							break;
 							case OptimaMethod.Hessian:
+							err = hessianOptima.Iterate(runknowns);
 							break;
 							case OptimaMethod.Both:
-							err = simplexOptima.Iterate(runknowns);
+							simplexOptima.Iterate(runknowns);
+							err = hessianOptima.Iterate(runknowns);
 							break;
 						}
 
