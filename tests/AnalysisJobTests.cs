@@ -80,8 +80,7 @@ namespace Tests
             protocol.Copy(new OptimaProtocol());
             protocol.optimaMethod = OptimaMethod.Hessian;
             protocol.RandomLoop = 3; // ends before the 4th round's simplex refinements
-            Ui.Answer(f => { Ui.Get<ComboBox>(f, "cbKineticModel").SelectedIndex = 0; Ui.Press("Ok")(f); });
-            Ui.Click(main, "tmiAddTrap_Click");
+            Ui.AddTrap(main);
 
             string[] status = new string[2];
             Ui.Answer(Fit("Ok (Keep)", status));
