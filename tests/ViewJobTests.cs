@@ -52,17 +52,21 @@ namespace Tests
         public void DataSetInformationEditsTheMaterialDescription()
         {
             Form main = Ui.WithGlowData("view-info.txt");
-            string title = null, related = null;
+            // Glow data of the same heating program and a new exposure: a data set of its own that shares the profile.
+            Ui.AddGlowData(main, Ui.TempFile("view-info2.txt", Ui.GlowText()), 2);
+            string title = null, related = null, sameTemp = null;
             Ui.Answer(f =>
             {
                 title = f.Text;
                 related = Ui.Get<TextBox>(f, "tbxExposureRelatedDataSet").Text;
+                sameTemp = Ui.Get<TextBox>(f, "tbxTemperatureRelatedDataSet").Text;
                 Ui.Get<TextBox>(f, "tbxMaterialTag").Text = "quartz";
                 Ui.Press("Ok")(f);
             });
-            Menu(main, "tmiEditDataSet").DropDownItems[0].PerformClick();
-            Assert.Equal("Data Set #1", title);
+            Menu(main, "tmiEditDataSet").DropDownItems[1].PerformClick();
+            Assert.Equal("Data Set #2", title);
             Assert.Equal("only this Data Set", related);
+            Assert.Equal("[Data Set 1] ", sameTemp);
             Assert.Equal("quartz", Ui.Composer(main).material.Tag);
             main.Dispose();
         }
@@ -129,9 +133,6 @@ namespace Tests
             string tlm = Ui.TempFile("view-profile.tlm", "<materialList><material model=\"OTOR\" tag=\"m\" /></materialList>");
             Ui.Answer(Ui.File(Ui.Get<FileDialog>(main, "openFileDialog"), tlm, 1));
             Ui.Click(main, "tmiOpenMaterial_Click");
-            // Glow data of the same heating program but a new exposure makes a data set of its own.
-            Ui.AddGlowData(main, Ui.TempFile("view-profile.txt", Ui.GlowText()), 2);
-            Assert.Equal(2, Ui.Composer(main).treatmentList.Count);
             TreatmentUC uc = DataSet(main, 0);
             Control graph = Ui.Get<Control>(uc, "graph");
             TempData temp = uc.treatment.tempData;

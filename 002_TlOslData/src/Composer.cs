@@ -158,7 +158,7 @@ namespace TlOslData
 					// Only TL glow data joins an existing treatment, and only when both
 					// temperature data and exposure match; all other modes always get a new
 					// treatment of their own.
-					if (expo.Equals(t.exposure) && (temp.isSimilar(ref t.tempData) || temp.Equals(t.tempData))) {
+					if ((temp.isSimilar(ref t.tempData) || temp.Equals(t.tempData)) && expo.Equals(t.exposure) ) {
 						t.glowDataList.Add(glowData);
 						makeNewTreatment = false;
 						break;
