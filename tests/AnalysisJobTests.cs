@@ -90,6 +90,30 @@ namespace Tests
             main.Dispose();
         }
 
+        [Fact]
+        public void DeconvolutionKeepsTheSimplexLastStepAndRedrawsOnTheUiThread()
+        {
+            Form main = Ui.WithGlowData("firstorder.txt", FirstOrderPeak());
+            OptimaProtocol protocol = Ui.Get<TolAnal.TLRegistry>(main, "registry").optimaProtocol;
+            protocol.Copy(new OptimaProtocol());
+            protocol.RandomLoop = 1;
+            protocol.simplexProtocol.InternalLoop = 8; // the 8th step finds the best point (Dev=0.4532..., the 7th leaves 0.5253...)
+            Ui.AddTrap(main);
+
+            string[] status = new string[2];
+            bool offUiThread = false;
+            Ui.Answer(f =>
+            {
+                foreach (Control graph in Ui.Get<Control[]>(f, "gdGraph"))
+                    graph.Invalidated += delegate { offUiThread |= graph.InvokeRequired; };
+                Fit("Cancel (Discard)", status)(f);
+            });
+            Ui.Click(main, "tmiDeconvolution_Click");
+            Assert.StartsWith("Dev=0.4532", status[1]);
+            Assert.False(offUiThread);
+            main.Dispose();
+        }
+
         /// <summary>What a project must keep (lowerVal and upperVal are written but, by design, not read back).</summary>
         static string Kept(XmlElement composer)
         {

@@ -209,6 +209,12 @@ namespace Optimize
       // 图表
 		private void plotGraph()
 		{
+			// Iterate calls this from the worker thread too; the graphs are drawn on the UI thread.
+			if (this.InvokeRequired)
+			{
+				this.Invoke(new MethodInvoker(plotGraph));
+				return;
+			}
 			for(int i=0; i<gdGraph.Length; i++)
 			{
 				Treatment t = composer.treatmentList[i];

@@ -67,6 +67,7 @@ namespace Optimize {
 				iterator++;
 			}
 			while (!(simplex.s[best].error <= simplexProtocol.Tolerance) && iterator < simplexProtocol.InternalLoop);
+			best = simplex.bestVertex();
 
 			for (int i = 0; i < dim; i++)
 				unknowns[i] = simplex.s[best].coord[i];
