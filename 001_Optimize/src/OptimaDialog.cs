@@ -787,8 +787,9 @@ namespace Optimize
 
 		private void OptimaDialog_FormClosed(object sender, System.Windows.Forms.FormClosedEventArgs e)
 		{
-			// A suspended thread is resumed before Abort.
-			if(IterationThread.ThreadState == ThreadState.Suspended) 
+			// A suspended thread, or one whose suspension waits for it to leave a sleep or wait, is
+			// resumed before Abort.
+			if((IterationThread.ThreadState & (ThreadState.Suspended | ThreadState.SuspendRequested)) != 0)
 			{
 				IterationThread.Resume();
 			}
