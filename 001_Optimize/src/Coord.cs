@@ -2,6 +2,8 @@ using System;
 
 namespace Optimize {
 	public sealed class Coord {
+		// One generator for every call: Randoms made in quick succession share a clock seed.
+		private static Random random = new Random();
 
 		public static double[] copy(double[] origin) {
 			int dim = origin.Length;
@@ -47,9 +49,8 @@ namespace Optimize {
 			int dim = center.Length;
 			double[] origin = new double[dim];
 			for (int i = 0; i < dim; i++) {
-				System.Threading.Thread.Sleep(1);
 				// Each deviation lies from 0 up to maxDeviation, never below center.
-				origin[i] = center[i] + maxDeviation * (new Random()).NextDouble();
+				origin[i] = center[i] + maxDeviation * random.NextDouble();
 			}
 			return origin;
 		}

@@ -41,6 +41,8 @@ namespace Optimize
 
 		private bool[,] isFixedArray;
         private double originalErr;
+		// One generator for the whole search: Randoms made in quick succession share a clock seed.
+		private System.Random random = new System.Random();
        //构造
 		public OptimaDialog(Composer composer, OptimaProtocol optimaProtocol)
 		{
@@ -675,10 +677,7 @@ namespace Optimize
 
         private bool getBoolByRandom(double falseProbability)
 		{
-			// Each call seeds a new Random from the clock. The 1 ms sleep is there so consecutive
-			// calls don't get the same seed and the same value.
-			System.Threading.Thread.Sleep(1);
-			double dValue = new System.Random().NextDouble();
+			double dValue = random.NextDouble();
 			
 			// Returns false with probability falseProbability; callers OR it into isFixed, so 0.2
 			// leaves a free parameter free one time in five.
@@ -691,10 +690,9 @@ namespace Optimize
 			double[] unknowns = new double[seedUnknowns.Length];
 			for(int cnt=0; cnt<seedUnknowns.Length; cnt++)
 			{
-				System.Threading.Thread.Sleep(1);
 				// Uniform jitter in [-StepSize/2, +StepSize/2) per unknown.
 				unknowns[cnt] = seedUnknowns[cnt]+
-					optimaProtocol.StepSize*(new System.Random().NextDouble()-0.5);
+					optimaProtocol.StepSize*(random.NextDouble()-0.5);
 			}
 			return unknowns;
 		}
