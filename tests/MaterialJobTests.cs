@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using TlOslData;
@@ -75,6 +76,10 @@ namespace Tests
             Assert.Equal(2, composer.exposureList[0].n0List.Count);
             Assert.Equal(2, composer.exposureList[0].m0List.Count);
             Assert.Equal(2, Ui.Get<Table>(material, "tbRC").Cont.Length);
+            // The first interval of the curve is interpolated, as every other interval is.
+            Treatment t = composer.treatmentList[0];
+            double dt = t.tempData.getMeasureTime() / 300;
+            Assert.Equal(1, (t.getTLValue(0) + t.getTLValue(dt)) / 2 / t.getTLValue(dt / 2), 9);
 
             // The Material menu lists the two traps and reaches them, not the OTOR list or the RCs.
             TrapParam first = composer.material.intModel.trapParamList[0], second = composer.material.intModel.trapParamList[1];
@@ -260,6 +265,64 @@ namespace Tests
                 Assert.Equal(trapUnknown, Enumerable.Range(0, 5).Where(j => trap.isContainedUnknownParameter(j, mode)));
                 Assert.Equal(trapUnknown, Enumerable.Range(0, trap.getNumParametersConsiderTlOslMode(mode)).Select(k => trap.getIndex(k, mode)));
             }
+        }
+
+        [Fact]
+        public void FiniteIterationTrapsGiveOneCurveAndLogEachStep()
+        {
+            string cwd = Environment.CurrentDirectory, logs = Path.Combine(Path.GetTempPath(), "tolanal-tests", "fi-logs");
+            if (Directory.Exists(logs)) Directory.Delete(logs, true);
+            Environment.CurrentDirectory = Directory.CreateDirectory(logs).FullName; // FI_sca writes its log there
+            try
+            {
+                Form main = WithTrap("material-fi.txt", 6);
+                Ui.AddTrap(main, 7);   // FI2: the same eight parameters and equations
+                Treatment t = Ui.Composer(main).treatmentList[0];
+                double dt = t.tempData.getMeasureTime() / 300;
+                for (int i = 1; i < 300; i += 20)
+                    Assert.Equal(1, t.otorPeakList[1].getValue(i * dt) / t.otorPeakList[0].getValue(i * dt), 2);
+                // The first interval is interpolated from the zero first sample, as every other interval is.
+                Assert.Equal(t.otorPeakList[0].getValue(dt) / 2, t.otorPeakList[0].getValue(dt / 2), 9);
+                foreach (string log in Directory.GetFiles(logs, "FI1_?????.csv"))
+                {
+                    string[] rows = File.ReadAllLines(log).Where(l => l.Split(',').Length == 13 && char.IsDigit(l[0])).ToArray();
+                    Assert.Equal(Enumerable.Range(1, 300).Select(i => "" + i), rows.Select(l => l.Split(',')[0]));
+                }
+                main.Dispose();
+            }
+            finally { Environment.CurrentDirectory = cwd; }
+        }
+
+        [Fact]
+        public void GeneralOrderTwoGivesTheSecondOrderCurve()
+        {
+            Form main = WithTrap("material-gok.txt", 1);
+            Ui.AddTrap(main, 2);
+            Composer composer = Ui.Composer(main);
+            OTOR second = composer.material.otorList[0], general = composer.material.otorList[1];
+            composer.exposureList[0].n0List[1].val = composer.exposureList[0].n0List[0].val;
+            general.param[0].val = second.param[0].val;
+            general.param[1].val = second.param[1].val * composer.exposureList[0].n0List[0].val;   // s'' = n0 s'
+            general.param[3].val = 2;
+            Treatment t = composer.treatmentList[0];
+            t.createGlowFtn();
+            double dt = t.tempData.getMeasureTime() / 300;
+            for (int i = 1; i < 300; i++)
+                Assert.Equal(1, t.otorPeakList[1].getValue(i * dt) / t.otorPeakList[0].getValue(i * dt), 6);
+            main.Dispose();
+        }
+
+        [Fact]
+        public void GeneralApproximation2FollowsANewN0()
+        {
+            Form main = WithTrap("material-ga2.txt", 5);
+            Treatment t = Ui.Composer(main).treatmentList[0];
+            Ui.Answer(f => { Ui.Call(Ui.Get<ValueUC[]>(f, "vsArray")[0], "OnValChange", new ValChangeEventArgs(3e9)); Ui.Press("Ok")(f); });
+            TrapItem(main, "tmiEditTrap", 0).PerformClick();
+            double mid = t.tempData.getMeasureTime() / 2, adjusted = t.getTLValue(mid);
+            t.createGlowFtn();
+            Assert.Equal(1, adjusted / t.getTLValue(mid), 9);
+            main.Dispose();
         }
 
         [Fact]

@@ -145,8 +145,9 @@ namespace TlOslFtn
     public void setStimLight(StimLightData stimLightData)
     {
       this.stimLightData = stimLightData;
+      calcTime = (tempData != null) ? tempData.getMeasureTime() : 0.0;
       if (stimLightData != null)
-        calcTime = stimLightData.getMeasureTime();
+        calcTime = Math.Max(calcTime, stimLightData.getMeasureTime());
       isChanged__ = true;
     }
     #endregion constructor
@@ -195,7 +196,7 @@ namespace TlOslFtn
       double restTime = time - measInterval * valueIndex;
       if (valueIndex >= numArray - 1)
         return intGlowData[numArray - 1];
-      if (valueIndex <= 0)
+      if (valueIndex < 0)
         return intGlowData[0];
       rtnVal = intGlowData[valueIndex] * (measInterval - restTime) / measInterval
         + intGlowData[valueIndex + 1] * restTime / measInterval;
@@ -217,7 +218,7 @@ namespace TlOslFtn
       double restTime = time - measInterval * valueIndex;
       if (valueIndex >= numArray - 1)
         return valArray[numArray - 1];
-      if (valueIndex <= 0)
+      if (valueIndex < 0)
         return valArray[0];
       rtnVal = valArray[valueIndex] * (measInterval - restTime) / measInterval
         + valArray[valueIndex + 1] * restTime / measInterval;

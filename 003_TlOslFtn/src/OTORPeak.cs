@@ -99,9 +99,10 @@ namespace TlOslFtn
     public void setStimLight(StimLightData stimLightData)
     {
       this.stimLightData = stimLightData;
-      // With no light data, calcTime keeps its earlier value.
+      // As in setTempStimLight, the run covers the longer of the heating and the light durations.
+      calcTime = (tempData != null) ? tempData.getMeasureTime() : 0.0;
       if (stimLightData != null)
-        calcTime = stimLightData.getMeasureTime();
+        calcTime = Math.Max(calcTime, stimLightData.getMeasureTime());
       isChanged = true;
     }
 
@@ -233,8 +234,8 @@ namespace TlOslFtn
       double restTime = time - measInterval * valueIndex;
       if (valueIndex >= numArray - 1)
         return otorPeakData[numArray - 1];
-      // Times at or before the first interval return the first sample, not an interpolation.
-      if (valueIndex <= 0)
+      // Times before the start return the first sample; the first interval is interpolated.
+      if (valueIndex < 0)
         return otorPeakData[0];
       // Linear interpolation between neighbouring samples; a negative result is clamped to zero.
       rtnVal = otorPeakData[valueIndex] * (measInterval - restTime) / measInterval

@@ -270,7 +270,7 @@ namespace TlOslFtn
                     // Format has 13 placeholders in the order of the arguments; the last three are
                     // the rates at the end of the step.
                     msg = string.Format("{0:G}, {1:G}, {2:G}, {3:G}, {4:G}, {5:G}, {6:G}, {7:G}, {8:G}, {9:G}, {10:G}, {11:G}, {12:G}",
-                        localIter,
+                        index,
                         tm,
                         m_prev,
                         m0 - m_prev,

@@ -226,12 +226,12 @@ namespace TlOslFtn
                     dn_sum += dn1;
                     dm_sum += dm1;
 
-                    // State is rebuilt from the start values plus accumulated sums rather than by
-                    // adding each increment onto the previous state.
+                    // State is rebuilt from the state at the start of this Dt step plus accumulated
+                    // sums rather than by adding each increment onto the previous substep.
                     tm_next = tm + dtm_sum;
-                    nc_next = nc0 + dnc_sum;
-                    n_next = n0 + dn_sum;
-                    m_next = m0 + dm_sum;
+                    nc_next = nc_prev + dnc_sum;
+                    n_next = n_prev + dn_sum;
+                    m_next = m_prev + dm_sum;
 
                     // Stops once both trapped populations n and nc, or the total m, fall under
                     // 1e-10; the flag is checked only after the substep loop ends.

@@ -57,8 +57,8 @@ namespace TlOslFtn
             {
                 isChanged = true;
                 this.alpha = alpha;
-                q = n0 * (1 - alpha) / alpha;
             }
+            q = n0 * (1 - alpha) / alpha;
         }
 
         protected override void remakeTLarray()

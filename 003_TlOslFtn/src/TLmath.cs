@@ -110,9 +110,10 @@ namespace TlOslFtn
       // Clamping keeps 1 + x positive, so the logarithm stays defined.
       if (x < -0.9999)
         x = -0.9999;
-      // Near zero the series avoids dividing a tiny log by a tiny x; at x = 0 the result is e.
+      // Near zero the series of ln(1 + x) / x avoids dividing a tiny log by a tiny x; at x = 0
+      // the result is e.
       if (Math.Abs(x) < 0.01)
-        return Math.Exp(1.0 - x * (0.0 - x * (0.0 - x * (0.0 - x * (0.0 - x / 6.0)))));
+        return Math.Exp(1.0 - x * (0.5 - x * (1.0 / 3.0 - x * (0.25 - x * (0.2 - x / 6.0)))));
       else
         return Math.Exp(Math.Log(1.0 + x) / x);
     }
