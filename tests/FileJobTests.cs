@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Xml;
 using Microsoft.Win32;
 using TlOslData;
+using TlOslFtn;
 using TlOslUserCtrl;
 using Xunit;
 
@@ -131,6 +132,20 @@ namespace Tests
                 Assert.Equal("Fail To Read Data", caption);
             }
             Assert.Equal(3, composer.treatmentList.Count);
+            main.Dispose();
+        }
+
+        [Fact]
+        public void RandomHeatingProgramsOfOneLengthKeepTheirOwnProfiles()
+        {
+            Form main = Ui.MainForm();
+            Func<Func<int, double>, string> text = temp => string.Concat(Enumerable.Range(0, 60).Select(i => i + " " + temp(i) + " " + (10 + i) + "\n"));
+            Ui.AddGlowData(main, Ui.TempFile("random1.txt", text(i => 320 + i * i / 15.0)), 2);
+            Ui.AddGlowData(main, Ui.TempFile("random2.txt", text(i => 556 - (59 - i) * (59 - i) / 15.0)), 2);
+            Composer composer = Ui.Composer(main);
+            Assert.Equal(HeatingMethod.Random, composer.treatmentList[0].tempData.getHeatingMethod());
+            Assert.Equal(380, composer.treatmentList[0].tempData.getTemp(30), 6);
+            Assert.Equal(556 - 29 * 29 / 15.0, composer.treatmentList[1].tempData.getTemp(30), 6);
             main.Dispose();
         }
 

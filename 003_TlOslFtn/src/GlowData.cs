@@ -90,6 +90,8 @@ namespace TlOslFtn
 
             __exposure = exposure;
             __tempData = tempData;
+            // A given profile comes with no fixed range, so ToXML writes none.
+            __tempProtocol = new TempProtocol(false);
 
             __numData = 0;// not available
             __average = 0.0;// not available
@@ -151,6 +153,7 @@ namespace TlOslFtn
         public GlowData(Exposure exposure, TempData tempData, StimLightData stimLightData)
         {
             __tempData = tempData;
+            __tempProtocol = new TempProtocol(false);
 
             __exposure = exposure;
             __stimLightData = stimLightData;

@@ -139,6 +139,7 @@ namespace TlOslFtn
 				array2[i] = Convert.ToDouble(xmlElement.SelectSingleNode("l").InnerText);
 			}
 			this.setStimLightData(array, array2);
+			this.timeCache = -1000.0;
 		}
 		public double ft(double sigma, double time)
 		{

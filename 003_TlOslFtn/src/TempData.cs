@@ -77,9 +77,12 @@ namespace TlOslFtn
       {
         dataList.Add(new PointD(timeArray[i], tempArray[i]));
       }
-      // Duration is measured from the first time point, while ft tables start at time zero.
+      // Duration is measured from the first time point, while the ft table spans time zero to
+      // the last time point.
       measureTime = timeArray[timeArray.Length - 1] - timeArray[0];
-      Tinterval = measureTime / numTp;
+      Tinterval = timeArray[timeArray.Length - 1] / numTp;
+      // A new point list needs a new integral table.
+      isMadeIntArray = false;
     }
     #endregion constructor
 
@@ -116,8 +119,8 @@ namespace TlOslFtn
       }
       else return;
       beta = linearAnalyze[0];
-      // temp0 is the fitted line evaluated at the first point's time.
-      temp0 = linearAnalyze[0] * ((PointD)dataList[0]).X + linearAnalyze[1];
+      // temp0 is the fitted line evaluated at time zero, as getTemp and ft take it.
+      temp0 = linearAnalyze[1];
     }
 
     /// <summary>
@@ -311,10 +314,18 @@ namespace TlOslFtn
     /// <returns></returns>
     public bool isSimilar(ref TempData refData)
     {
+      // A profile that is not Linear is given by its point list, so the lists must match too.
+      bool isSameList = (heatingMethod == HeatingMethod.Linear) || (dataList.Count == refData.dataList.Count);
+      for (int i = 0; isSameList && heatingMethod != HeatingMethod.Linear && i < dataList.Count; ++i)
+      {
+        isSameList = isNear(((PointD)dataList[i]).X, ((PointD)refData.dataList[i]).X)
+          && isNear(((PointD)dataList[i]).Y, ((PointD)refData.dataList[i]).Y);
+      }
       if ((heatingMethod == refData.heatingMethod)
         && (isNear(beta, refData.beta))
         && (isNear(temp0, refData.temp0))
-        && (isNear(measureTime, refData.measureTime)))
+        && (isNear(measureTime, refData.measureTime))
+        && isSameList)
       {
         // On a match, the caller's reference is replaced with this instance so the two share one
         // object.
