@@ -188,6 +188,27 @@ namespace Tests
         }
 
         [Fact]
+        public void RecentProjectsOfARemovedFolderDoNotComeBackTwice()
+        {
+            bool hadSettings = Registry.CurrentUser.OpenSubKey(@"Software\QUANOVAN_TLD") != null;
+            string kept = SavedProject("recent"), dir = Ui.TempFile("removed"), removed = Path.Combine(dir, "removed.tlp");
+            Directory.CreateDirectory(dir);
+            File.Copy(kept, removed, true);
+            try
+            {
+                foreach (string tlp in new[] { kept, removed }) Ui.Click(Ui.MainForm(tlp), "tmiExit_Click");
+                Directory.Delete(dir, true);
+                Ui.Click(Ui.MainForm(), "tmiExit_Click");
+                Form next = Ui.MainForm();
+                string[] recent = Ui.Get<TolAnal.TLRegistry>(next, "registry").baseFileName.recentProjectFileNameArray.Where(x => x != null).ToArray();
+                Assert.Equal(kept, recent[0]);
+                Assert.Equal(recent.Distinct().Count(), recent.Length);
+                next.Dispose();
+            }
+            finally { if (!hadSettings) Registry.CurrentUser.DeleteSubKeyTree(@"Software\QUANOVAN_TLD", false); }
+        }
+
+        [Fact]
         public void ExitAsksToSaveAndKeepsTheViewSettingForTheNextStart()
         {
             bool hadSettings = Registry.CurrentUser.OpenSubKey(@"Software\QUANOVAN_TLD") != null;

@@ -34,22 +34,29 @@ namespace TolAnal {
             // stored yet.
             RegistryKey softwareKey = Registry.CurrentUser.OpenSubKey("Software", true);
             RegistryKey quanovanKey = softwareKey.CreateSubKey("QUANOVAN_TLD");
+            softwareKey.Close();
             RegistryKey pkgKey = quanovanKey.CreateSubKey("TL/OSL Analyzer");
+            quanovanKey.Close();
             RegistryKey protocolKey = pkgKey.CreateSubKey("View Protocol");
+            pkgKey.Close();
 
             protocolKey.SetValue("Show Data", viewProtocol.showData);
             protocolKey.SetValue("Show Temperature Graph", viewProtocol.showTempGraph);
             protocolKey.SetValue("Show Each Trap Graph", viewProtocol.showEachTrapGraph);
             protocolKey.SetValue("Fill Each Trap Graph", viewProtocol.fillEachTrapGraph);
             protocolKey.SetValue("Show Sum Graph", viewProtocol.showSumGraph);
+            protocolKey.Close();
         }
         private void ReadViewProtocol() {
             RegistryKey softwareKey = Registry.CurrentUser.OpenSubKey("Software");
             RegistryKey quanovanKey = softwareKey.OpenSubKey("QUANOVAN_TLD");
+            softwareKey.Close();
             if (quanovanKey==null) return;
             RegistryKey pkgKey = quanovanKey.OpenSubKey("TL/OSL Analyzer");
+            quanovanKey.Close();
             if (pkgKey==null) return;
             RegistryKey tempProtocolKey = pkgKey.OpenSubKey("View Protocol");
+            pkgKey.Close();
             if (tempProtocolKey==null) {
                 return;
             } else try {
@@ -61,27 +68,36 @@ namespace TolAnal {
                 viewProtocol.fillEachTrapGraph = ((string)tempProtocolKey.GetValue("Fill Each Trap Graph")=="True")?true:false;
                 viewProtocol.showSumGraph = ((string)tempProtocolKey.GetValue("Show Sum Graph")=="True")?true:false;
             } catch {
+            } finally {
+                tempProtocolKey.Close();
             }
         }
         private void SaveTempProtocol() {
             RegistryKey softwareKey = Registry.CurrentUser.OpenSubKey("Software", true);
             RegistryKey quanovanKey = softwareKey.CreateSubKey("QUANOVAN_TLD");
+            softwareKey.Close();
             RegistryKey pkgKey = quanovanKey.CreateSubKey("TL/OSL Analyzer");
+            quanovanKey.Close();
             RegistryKey protocolKey = pkgKey.CreateSubKey("Temperature Protocol");
+            pkgKey.Close();
 
             protocolKey.SetValue("Absolute Degree", tempProtocol.isAbsolute);
             protocolKey.SetValue("Heating Rate", tempProtocol.beta);
             protocolKey.SetValue("Fixed Range", tempProtocol.isFixedRange);
             protocolKey.SetValue("Initial Temperature", tempProtocol.tempStart);
             protocolKey.SetValue("Terminal Temperature", tempProtocol.tempEnd);
+            protocolKey.Close();
         }
         private void ReadTempProtocol() {
             RegistryKey softwareKey = Registry.CurrentUser.OpenSubKey("Software");
             RegistryKey quanovanKey = softwareKey.OpenSubKey("QUANOVAN_TLD");
+            softwareKey.Close();
             if (quanovanKey==null) return;
             RegistryKey pkgKey = quanovanKey.OpenSubKey("TL/OSL Analyzer");
+            quanovanKey.Close();
             if (pkgKey==null) return;
             RegistryKey tempProtocolKey = pkgKey.OpenSubKey("Temperature Protocol");
+            pkgKey.Close();
             if (tempProtocolKey==null) {
                 return;
             } else try {
@@ -102,20 +118,25 @@ namespace TolAnal {
                 if (tempProtocol.tempEnd>1000) tempProtocol.tempEnd = 1000;
                 if (tempProtocol.tempStart>(tempProtocol.tempEnd-10))
                     tempProtocol.tempEnd = (tempProtocol.tempStart+10);
+                tempProtocolKey.Close();
             }
         }
 
         private void SaveOptimaProtocol() {
             RegistryKey softwareKey = Registry.CurrentUser.OpenSubKey("Software", true);
                 RegistryKey quanovanKey = softwareKey.CreateSubKey("QUANOVAN_TLD");
+                softwareKey.Close();
                 RegistryKey pkgKey = quanovanKey.CreateSubKey("TL/OSL Analyzer");
+                quanovanKey.Close();
                 RegistryKey optimalKey = pkgKey.CreateSubKey("Optimazation Protocol");
+                pkgKey.Close();
                 optimalKey.SetValue("Internal Loop", optimaProtocol.InternalLoop);
                 optimalKey.SetValue("Grid Number", optimaProtocol.GridNumber);
                 optimalKey.SetValue("Random Loop", optimaProtocol.RandomLoop);
                 optimalKey.SetValue("Step Size", optimaProtocol.StepSize);
                 optimalKey.SetValue("Tolerance", optimaProtocol.Tolerance);
                 optimalKey.SetValue("Optimization Method", optimaProtocol.optimaMethod);
+                optimalKey.Close();
             SaveSimplexProtocol();
         }
         private void SaveSimplexProtocol() {
@@ -123,22 +144,29 @@ namespace TolAnal {
 
             RegistryKey softwareKey = Registry.CurrentUser.OpenSubKey("Software", true);
                 RegistryKey quanovanKey = softwareKey.CreateSubKey("QUANOVAN_TLD");
+                softwareKey.Close();
                 RegistryKey pkgKey = quanovanKey.CreateSubKey("TL/OSL Analyzer");
+                quanovanKey.Close();
                 RegistryKey optimalKey = pkgKey.CreateSubKey("Simplex Protocol");
+                pkgKey.Close();
                 optimalKey.SetValue("Internal Loop", simplexProtocol.InternalLoop);
                 optimalKey.SetValue("Tolerance", simplexProtocol.Tolerance);
                 optimalKey.SetValue("Expansion Factor", simplexProtocol.ExpFactor);
                 optimalKey.SetValue("Contraction Factor", simplexProtocol.ConFactor);
                 optimalKey.SetValue("Percentage Initial Coef.", simplexProtocol.PrcntInitCoef);
+                optimalKey.Close();
         }
 
         private void ReadOptimaProtocol() {
             RegistryKey softwareKey = Registry.CurrentUser.OpenSubKey("Software");
             RegistryKey quanovanKey = softwareKey.OpenSubKey("QUANOVAN_TLD");
+            softwareKey.Close();
             if (quanovanKey==null) return;
             RegistryKey pkgKey = quanovanKey.OpenSubKey("TL/OSL Analyzer");
+            quanovanKey.Close();
             if (pkgKey==null) return;
             RegistryKey optimalKey = pkgKey.OpenSubKey("Optimazation Protocol");
+            pkgKey.Close();
             if (optimalKey==null) {
                 return;
             } else try {
@@ -162,6 +190,8 @@ namespace TolAnal {
                 optimaProtocol.simplexProtocol.Tolerance = optimaProtocol.Tolerance;
                 ReadSimplexProtocol();
             } catch {
+            } finally {
+                optimalKey.Close();
             }
         }
         private void ReadSimplexProtocol() {
@@ -169,10 +199,13 @@ namespace TolAnal {
 
             RegistryKey softwareKey = Registry.CurrentUser.OpenSubKey("Software");
             RegistryKey quanovanKey = softwareKey.OpenSubKey("QUANOVAN_TLD");
+            softwareKey.Close();
             if (quanovanKey==null) return;
             RegistryKey pkgKey = quanovanKey.OpenSubKey("TL/OSL Analyzer");
+            quanovanKey.Close();
             if (pkgKey==null) return;
             RegistryKey optimalKey = pkgKey.OpenSubKey("Simplex Protocol");
+            pkgKey.Close();
             if (optimalKey==null) {
                 return;
             } else try {
@@ -181,19 +214,24 @@ namespace TolAnal {
                 simplexProtocol.PrcntInitCoef = Convert.ToDouble(optimalKey.GetValue("Percentage Initial Coef."));
             } catch {
     //          in case of reading error
+            } finally {
+                optimalKey.Close();
             }
         }
 
         private void SaveBaseFileName() {
             RegistryKey softwareKey = Registry.CurrentUser.OpenSubKey("Software", true);
                 RegistryKey quanovanKey = softwareKey.CreateSubKey("QUANOVAN_TLD");
+                softwareKey.Close();
                 RegistryKey pkgKey = quanovanKey.CreateSubKey("TL/OSL Analyzer");
+                quanovanKey.Close();
                 RegistryKey baseFileKey = pkgKey.CreateSubKey("Base File");
+                pkgKey.Close();
                 baseFileKey.SetValue("Latest Data File", baseFileName.latestDataFileName);
                 baseFileKey.SetValue("Latest Project File", baseFileName.latestProjectFileName);
                 baseFileKey.SetValue("Latest Material File", baseFileName.latestMaterialFileName);
                 // Only paths whose directory still exists are written, renumbered from 1 without
-                // gaps. Slots left over from an earlier, longer list stay in the registry.
+                // gaps. Slots left over from an earlier, longer list are deleted.
                 int savedCount = 0;
                 for (int i=0; i<baseFileName.recentProjectFileNameArray.Length; i++) {
                     string fileName =
@@ -202,14 +240,20 @@ namespace TolAnal {
                         baseFileKey.SetValue("Recent Project File "+(++savedCount), fileName);
                     }
                 }
+                while (savedCount < baseFileName.recentProjectFileNameArray.Length)
+                    baseFileKey.DeleteValue("Recent Project File "+(++savedCount), false);
+                baseFileKey.Close();
         }
         private void ReadBaseFileName() {
             RegistryKey softwareKey = Registry.CurrentUser.OpenSubKey("Software");
             RegistryKey quanovanKey = softwareKey.OpenSubKey("QUANOVAN_TLD");
+            softwareKey.Close();
             if (quanovanKey==null) return;
             RegistryKey pkgKey = quanovanKey.OpenSubKey("TL/OSL Analyzer");
+            quanovanKey.Close();
             if (pkgKey==null) return;
             RegistryKey baseFileKey = pkgKey.OpenSubKey("Base File");
+            pkgKey.Close();
             if (baseFileKey==null) {
                 return;
             } else try {
@@ -238,6 +282,8 @@ namespace TolAnal {
                 }
             } catch {
     //              in case of reading error
+            } finally {
+                baseFileKey.Close();
             }
         }
         /// <summary>
