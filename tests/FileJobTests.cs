@@ -121,6 +121,9 @@ namespace Tests
             Assert.Equal(3, composer.treatmentList.Count);
             Assert.All(composer.treatmentList, t => Assert.Equal(60, t.glowDataList[0].numData));
             Assert.All(composer.treatmentList, t => Assert.Equal(2, t.glowDataList[0].tempData.getBeta(), 6));
+            // Blank lines between and after the data lines are passed over.
+            Ui.AddGlowData(main, Ui.TempFile("blank.txt", Columns("{0} {1} {2}").Replace("\n", "\n\n")), 2);
+            Assert.Equal(60, composer.treatmentList.SelectMany(t => t.glowDataList).Last().numData);
             // Both go to one file name, so a rejected file must not be left open.
             foreach (string bad in new[] { "1 2 3 4 5\n", "300 1\nx y\n" })
             {
@@ -130,7 +133,7 @@ namespace Tests
                 Ui.Click(main, "tmiAddGlowData_Click");
                 Assert.Equal("Fail To Read Data", caption);
             }
-            Assert.Equal(3, composer.treatmentList.Count);
+            Assert.Equal(4, composer.treatmentList.Sum(t => t.glowDataList.Count));
             main.Dispose();
         }
 

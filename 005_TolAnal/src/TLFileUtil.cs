@@ -63,6 +63,7 @@ namespace TolAnal {
                         // The heating-rate line is not a data point, so reading starts from the
                         // second line here.
                         while ((line = sr.ReadLine()) != null) {
+                            if (line.Trim().Length == 0) continue;
                             OneDataPoint oneDP = new OneDataPoint();
                             String[] values = getValueStringArray(line);
                             oneDP.tempValue = Convert.ToDouble(values[0]);
@@ -86,6 +87,7 @@ namespace TolAnal {
                         // The first line is already a data line in this format, so a do-while is
                         // used to consume it before reading further lines.
                         do {
+                            if (line.Trim().Length == 0) continue;
                             dataCount++;
                             OneDataPoint oneDP = new OneDataPoint();
                             String[] values = getValueStringArray(line);
@@ -108,6 +110,7 @@ namespace TolAnal {
                         isDefinedBeta = true;
                         isCase3 = true;
                         do {
+                            if (line.Trim().Length == 0) continue;
                             dataCount++;
                             OneDataPoint oneDP = new OneDataPoint();
                             String[] values = getValueStringArray(line);
@@ -151,6 +154,7 @@ namespace TolAnal {
                     case 4:
                         isDefinedBeta = true;
                         do {
+                            if (line.Trim().Length == 0) continue;
                             dataCount++;
                             OneDataPoint oneDP = new OneDataPoint();
                             String[] values = getValueStringArray(line);
@@ -223,9 +227,9 @@ namespace TolAnal {
             }
             lineStrBuilder.Replace("*", null);
             // Only a single leading and a single trailing space are removed; an empty line leaves
-            // an empty builder, and the trailing Replace then gets a start index of -1 and throws.
+            // an empty builder, which has no trailing space to remove.
             lineStrBuilder.Replace(" ", null, 0, 1);
-            lineStrBuilder.Replace(" ", null, lineStrBuilder.Length-1, 1);
+            if (lineStrBuilder.Length > 0) lineStrBuilder.Replace(" ", null, lineStrBuilder.Length-1, 1);
             lineStr = lineStrBuilder.ToString();
 
             return lineStr.Split(new char[]{' '});
@@ -261,21 +265,23 @@ namespace TolAnal {
                 psinfo.RedirectStandardInput = true;  // redirect the input stream
                 psinfo.RedirectStandardError = true;  // capture the error stream to a string
                 myProcess.StartInfo = psinfo;
-                // capture the streams synchrously
+                // capture both streams before returning
                 myProcess.Start();
-                // Standard error is read to its end before standard output, so a child that fills
-                // the output pipe first can block while this call is still waiting on the error
-                // stream.
+                // Standard output is read in the background while standard error is read to its
+                // end, so a child that fills either pipe first cannot block.
+                System.Threading.Tasks.Task<string> outputTask = myProcess.StandardOutput.ReadToEndAsync();
                 _errorMessage = myProcess.StandardError.ReadToEnd();
                 myProcess.WaitForExit();
-                _outputMessage = myProcess.StandardOutput.ReadToEnd();
+                _outputMessage = outputTask.Result;
                 myProcess.WaitForExit();
             }
-            catch (Win32Exception) {
+            catch (Win32Exception e) {
                 // handles the case windows cannot find the file
+                _errorMessage = e.Message;
                 return;
             }
-            catch (System.Exception) {
+            catch (System.Exception e) {
+                _errorMessage = e.Message;
                 return;
             }
             finally {

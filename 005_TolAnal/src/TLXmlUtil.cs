@@ -34,11 +34,14 @@ namespace TolAnal {
                
             xslt.Load(xslFileName);
                                     
-            // The output file is overwritten. The stream is not closed if Transform throws.
+            // The output file is overwritten. The stream is closed even if Transform throws.
             FileStream st = new FileStream(htmlFileName, FileMode.Create);
-            XPathNavigator nav = doc.CreateNavigator();
-            xslt.Transform(nav, null, st);
-            st.Close();
+            try {
+                XPathNavigator nav = doc.CreateNavigator();
+                xslt.Transform(nav, null, st);
+            } finally {
+                st.Close();
+            }
         }
     }
 }
