@@ -68,6 +68,10 @@ namespace Tests
             Ui.Answer(Ui.Press("Cancel"));
             Ui.Click(main, "tmiNew_Click");
             Assert.Same(old, Ui.Composer(main));
+            // Yes, then Cancel in the Save Project dialog, saves nothing and so keeps the project too.
+            Ui.Answer(Ui.Press("Yes"), Ui.Press("Cancel"));
+            Ui.Click(main, "tmiNew_Click");
+            Assert.Same(old, Ui.Composer(main));
             Ui.Answer(Ui.Press("No"));
             Ui.Click(main, "tmiNew_Click");
             Assert.NotSame(old, Ui.Composer(main));
@@ -89,6 +93,14 @@ namespace Tests
             Ui.Get<ToolStripMenuItem>(main, "tmiRecentProject").DropDownItems[0].PerformClick();
             Assert.Single(Ui.Composer(main).treatmentList);
             Assert.EndsWith("open.tlp", main.Text);
+            // A file that is not a whole project is refused with a message; the open project stays.
+            string caption = null;
+            Ui.Answer(Ui.File(Ui.Get<FileDialog>(main, "openFileDialog"), Ui.TempFile("cut.tlp", "<composer><instrument"), 1),
+                f => { caption = f.Text; Ui.Press("OK")(f); });
+            Ui.Click(main, "tmiOpenProject_Click");
+            Assert.Equal("Fail to Open Project", caption);
+            Assert.Single(Ui.Composer(main).treatmentList);
+            Assert.EndsWith("open.tlp", main.Text);
             main.Dispose();
         }
 
@@ -101,14 +113,39 @@ namespace Tests
             Save(main, "tmiSaveProjectAs_Click", second);
             Ui.AddGlowData(main, Ui.TempFile("more.txt", Ui.GlowText()), 2);
             Ui.Click(main, "tmiSaveProject_Click");
+            // The "All files" filter saves the project too.
+            string third = Ui.TempFile("third.tlp");
+            Ui.Answer(Ui.File(Ui.Get<FileDialog>(main, "saveFileDialog"), third, 3));
+            Ui.Click(main, "tmiSaveProjectAs_Click");
             main.Dispose();
-            foreach (var expected in new[] { Tuple.Create(first, 1), Tuple.Create(second, 2) })
+            Assert.True(File.Exists(third));
+            foreach (var expected in new[] { Tuple.Create(first, 1), Tuple.Create(second, 2), Tuple.Create(third, 2) })
             {
                 Form again = Ui.MainForm(expected.Item1);
                 Assert.Equal(expected.Item2, Ui.Composer(again).treatmentList.Count);
                 Assert.All(Ui.Composer(again).treatmentList, t => Assert.Equal(60, t.glowDataList[0].numData));
                 again.Dispose();
             }
+        }
+
+        [Fact]
+        public void SaveProjectThatCannotBeWrittenSaysSoAndKeepsTheProjectModified()
+        {
+            string tlp = SavedProject("unwritable");
+            Form main = Ui.MainForm(tlp);
+            Ui.AddGlowData(main, Ui.TempFile("unwritable-more.txt", Ui.GlowText()), 2);
+            File.Delete(tlp);
+            Directory.CreateDirectory(tlp);
+            try
+            {
+                string caption = null;
+                Ui.Answer(f => { caption = f.Text; Ui.Press("OK")(f); });
+                Ui.Click(main, "tmiSaveProject_Click");
+                Assert.Equal("Fail to Save Project", caption);
+                Assert.True(Ui.Composer(main).isModified);
+            }
+            finally { Directory.Delete(tlp); }
+            main.Dispose();
         }
 
         [Fact]

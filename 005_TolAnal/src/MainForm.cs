@@ -130,22 +130,31 @@ namespace TolAnal
         {
         }
 
-        private void loadProjectFile(string projectFileName)
+        private bool loadProjectFile(string projectFileName)
         {
-            // The path, title and recent-file name are set before the XML is read.
+            XmlDocument document = new XmlDocument();
+            try {
+                document.Load(projectFileName);
+                XmlElement element = document.DocumentElement;
+                composer.setFromXML(element);
+            }
+            catch {
+                System.Windows.Forms.MessageBox.Show(
+                    "Can't read project file. Check File and Try Again",
+                    "Fail to Open Project");
+                return false;
+            }
+            // The path, title and recent-file name are set only after the XML is read.
             isProjectFilePathFiexed = true;
             currentProjectFilePath = projectFileName;
             this.Text = "TL/OSL Glow Curve Analyzer - " + (new FileInfo(currentProjectFilePath)).Name;
             registry.baseFileName.latestProjectFileName = currentProjectFilePath;
-            XmlDocument document = new XmlDocument();
-            document.Load(projectFileName);
-            XmlElement element = document.DocumentElement;
-            composer.setFromXML(element);
             composerUC.allAdjust();
 	        // The flag is cleared after the load and refresh, so a freshly opened project does not
 	        // prompt for saving.
 	        composer.isModified = false;
 	        adjustForm();
+            return true;
         }
 
         private void loadMaterialFile(string matrialFileName)
@@ -191,9 +200,10 @@ namespace TolAnal
                 switch(choice) {
                     case (int)DialogResult.Yes :
                         // When no path is set yet, saving goes through Save Project As and its
-                        // file dialog.
+                        // file dialog. A cancelled dialog or a failed save leaves the project
+                        // modified, which stops the caller's action as Cancel does.
                         tmiSaveProject_Click(this, new EventArgs());
-                        return true;
+                        return !composer.isModified;
                     case (int)DialogResult.No :
                         return true;
                     case (int)DialogResult.Cancel :
@@ -523,13 +533,20 @@ namespace TolAnal
         }
         private void tmiSaveProject_Click(object sender, System.EventArgs e) {
             if ( isProjectFilePathFiexed ) {
-                // isModified is cleared before writing. If Save throws, the project still counts
-                // as saved.
-                composer.isModified               = false;
                 // compose Document
                 XmlDocument document            = TLXmlUtil.getDefaultDoc();
                 document.AppendChild( composer.ToXML( document, false ) );
-                document.Save( currentProjectFilePath );
+                // isModified is cleared only after writing. If Save throws, the project still
+                // counts as modified.
+                try {
+                    document.Save( currentProjectFilePath );
+                    composer.isModified           = false;
+                }
+                catch {
+                    System.Windows.Forms.MessageBox.Show(
+                        "Can't write project file. Check File and Try Again",
+                        "Fail to Save Project");
+                }
             }
             else { // if project file name is not yet assigned
                 tmiSaveProjectAs_Click(this, new EventArgs());
@@ -553,12 +570,12 @@ namespace TolAnal
             saveFileDialog.FilterIndex       = 1;
 
             if (saveFileDialog.ShowDialog() == DialogResult.OK) {
-                // FilterIndex is 1-based. Index 1 writes the project file and makes it current.
-                // Index 2 writes an HTML report built with ToXML(..., true) and leaves the current
-                // path unchanged.
+                // FilterIndex is 1-based. Index 1 (and 3, all files) writes the project file and
+                // makes it current. Index 2 writes an HTML report built with ToXML(..., true) and
+                // leaves the current path unchanged.
                 switch ( saveFileDialog.FilterIndex ) {
                     case 1 :
-                        composer.isModified             = false;
+                    case 3 :
                         isProjectFilePathFiexed         = true;
                         currentProjectFilePath          = saveFileDialog.FileName;
                         this.Text = "TL Glow Curve Analyzer - " + (new FileInfo(currentProjectFilePath)).Name;
@@ -566,6 +583,7 @@ namespace TolAnal
                         XmlDocument document          = TLXmlUtil.getDefaultDoc();
                         document.AppendChild( composer.ToXML( document, false ) );
                         document.Save( saveFileDialog.FileName );
+                        composer.isModified             = false;
                     break;
                     case 2 :
                         XmlDocument document2          = TLXmlUtil.getDefaultDoc();
@@ -798,7 +816,8 @@ namespace TolAnal
                 // over its own file. The earlier content of that file is replaced.
                 string[] filenameArray = openFileDialog.FileNames;
                 for ( int fileIndex = 0; fileIndex < filenameArray.Length; fileIndex++ ) {
-                    loadProjectFile(filenameArray[fileIndex]);
+                    // A file that cannot be read is skipped, so it is not overwritten below.
+                    if ( !loadProjectFile(filenameArray[fileIndex]) ) continue;
                     // The dialog title shows the position in the batch, for example
                     // "[2/5]name.tlp".
                     OptimaDialog localOptimaDialog = new OptimaDialog( composer, registry.optimaProtocol );
