@@ -739,6 +739,7 @@ namespace TolAnal
 			targetProc.StartInfo.FileName			= "iexplore.exe";
 			targetProc.StartInfo.Arguments			= "\"" + publishHtmlPath + "\"";
 			targetProc.Start();
+			targetProc.Dispose();
         }
 
 		private string randomString(int size, bool lowerCase) {
@@ -987,7 +988,7 @@ namespace TolAnal
 				// Rows 0 to 2 hold time, stimulation light and measured intensity. Rows 3 and up
 				// get one fitted curve per method, as row methodIndex+3. Only every second sample
 				// is kept, so 1000 samples give 500 columns.
-				double[,] dataList    = new double[9, glowData.mTimeArray.Length/2];
+				double[,] dataList    = new double[7, glowData.mTimeArray.Length/2];
 				for ( int index1 = 0; index1 < glowData.mTimeArray.Length/2; index1++) {
 					// Index1*2 reads the even samples only. Time, light and intensity stay aligned
 					// because all three use the same index.
@@ -1382,9 +1383,8 @@ namespace TolAnal
 
                     string otherMessage = "Generation Condition (by FI) : " + message1;
                     string modelMessage = "";
-                    // Here f divides n0 by param[5], which is Am in this routine. With n0 1e9 and
-                    // Am 1e-7 that is 1e16, so the clamp gives 0.99 for every run.
-                    double f = Math.Max(0.01, Math.Min(0.99, n0.val / trueOTOR.param[5].val));
+                    // f is n0/m0, which is alpha, clamped to [0.01, 0.99] as in Auto Generate.
+                    double f = Math.Max(0.01, Math.Min(0.99, n0.val / trueOTOR.param[6].val));
                     switch( methodIndex ) {
                         case 0 :
                             modelMessage  = tag + "_GA2.tlp";
@@ -1461,7 +1461,7 @@ namespace TolAnal
                         message3,
                         n0.val, trueOTOR.param[0].val, trueOTOR.param[1].val,
                         trueOTOR.param[2].val, trueOTOR.param[3].val, trueOTOR.param[4].val,
-                        trueOTOR.param[5].val, (n0.val / trueOTOR.param[5].val), trueOTOR.param[6].val );
+                        trueOTOR.param[5].val, (n0.val / trueOTOR.param[6].val), trueOTOR.param[6].val );
                     String message4       = "";
                     switch( methodIndex ) {
                         case 0 : 
