@@ -69,6 +69,10 @@ namespace Tests
             Ui.Answer(Ui.Press("Cancel"));
             Ui.Click(main, "tmiNew_Click");
             Assert.Same(old, Ui.Composer(main));
+            // Yes, then Cancel in the Save Project dialog, saves nothing and so keeps the project too.
+            Ui.Answer(Ui.Press("Yes"), Ui.Press("Cancel"));
+            Ui.Click(main, "tmiNew_Click");
+            Assert.Same(old, Ui.Composer(main));
             Ui.Answer(Ui.Press("No"));
             Ui.Click(main, "tmiNew_Click");
             Assert.NotSame(old, Ui.Composer(main));
@@ -90,6 +94,14 @@ namespace Tests
             Ui.Get<ToolStripMenuItem>(main, "tmiRecentProject").DropDownItems[0].PerformClick();
             Assert.Single(Ui.Composer(main).treatmentList);
             Assert.EndsWith("open.tlp", main.Text);
+            // A file that is not a whole project is refused with a message; the open project stays.
+            string caption = null;
+            Ui.Answer(Ui.File(Ui.Get<FileDialog>(main, "openFileDialog"), Ui.TempFile("cut.tlp", "<composer><instrument"), 1),
+                f => { caption = f.Text; Ui.Press("OK")(f); });
+            Ui.Click(main, "tmiOpenProject_Click");
+            Assert.Equal("Fail to Open Project", caption);
+            Assert.Single(Ui.Composer(main).treatmentList);
+            Assert.EndsWith("open.tlp", main.Text);
             main.Dispose();
         }
 
@@ -102,14 +114,39 @@ namespace Tests
             Save(main, "tmiSaveProjectAs_Click", second);
             Ui.AddGlowData(main, Ui.TempFile("more.txt", Ui.GlowText()), 2);
             Ui.Click(main, "tmiSaveProject_Click");
+            // The "All files" filter saves the project too.
+            string third = Ui.TempFile("third.tlp");
+            Ui.Answer(Ui.File(Ui.Get<FileDialog>(main, "saveFileDialog"), third, 3));
+            Ui.Click(main, "tmiSaveProjectAs_Click");
             main.Dispose();
-            foreach (var expected in new[] { Tuple.Create(first, 1), Tuple.Create(second, 2) })
+            Assert.True(File.Exists(third));
+            foreach (var expected in new[] { Tuple.Create(first, 1), Tuple.Create(second, 2), Tuple.Create(third, 2) })
             {
                 Form again = Ui.MainForm(expected.Item1);
                 Assert.Equal(expected.Item2, Ui.Composer(again).treatmentList.Count);
                 Assert.All(Ui.Composer(again).treatmentList, t => Assert.Equal(60, t.glowDataList[0].numData));
                 again.Dispose();
             }
+        }
+
+        [Fact]
+        public void SaveProjectThatCannotBeWrittenSaysSoAndKeepsTheProjectModified()
+        {
+            string tlp = SavedProject("unwritable");
+            Form main = Ui.MainForm(tlp);
+            Ui.AddGlowData(main, Ui.TempFile("unwritable-more.txt", Ui.GlowText()), 2);
+            File.Delete(tlp);
+            Directory.CreateDirectory(tlp);
+            try
+            {
+                string caption = null;
+                Ui.Answer(f => { caption = f.Text; Ui.Press("OK")(f); });
+                Ui.Click(main, "tmiSaveProject_Click");
+                Assert.Equal("Fail to Save Project", caption);
+                Assert.True(Ui.Composer(main).isModified);
+            }
+            finally { Directory.Delete(tlp); }
+            main.Dispose();
         }
 
         [Fact]
@@ -122,6 +159,9 @@ namespace Tests
             Assert.Equal(3, composer.treatmentList.Count);
             Assert.All(composer.treatmentList, t => Assert.Equal(60, t.glowDataList[0].numData));
             Assert.All(composer.treatmentList, t => Assert.Equal(2, t.glowDataList[0].tempData.getBeta(), 6));
+            // Blank lines between and after the data lines are passed over.
+            Ui.AddGlowData(main, Ui.TempFile("blank.txt", Columns("{0} {1} {2}").Replace("\n", "\n\n")), 2);
+            Assert.Equal(60, composer.treatmentList.SelectMany(t => t.glowDataList).Last().numData);
             // Both go to one file name, so a rejected file must not be left open.
             foreach (string bad in new[] { "1 2 3 4 5\n", "300 1\nx y\n" })
             {
@@ -131,7 +171,7 @@ namespace Tests
                 Ui.Click(main, "tmiAddGlowData_Click");
                 Assert.Equal("Fail To Read Data", caption);
             }
-            Assert.Equal(3, composer.treatmentList.Count);
+            Assert.Equal(4, composer.treatmentList.Sum(t => t.glowDataList.Count));
             main.Dispose();
         }
 
@@ -200,6 +240,27 @@ namespace Tests
                 Assert.Equal(3e9, Ui.Composer(f).exposureList[0].n0List[0].val);
                 f.Dispose();
             }
+        }
+
+        [Fact]
+        public void RecentProjectsOfARemovedFolderDoNotComeBackTwice()
+        {
+            bool hadSettings = Registry.CurrentUser.OpenSubKey(@"Software\QUANOVAN_TLD") != null;
+            string kept = SavedProject("recent"), dir = Ui.TempFile("removed"), removed = Path.Combine(dir, "removed.tlp");
+            Directory.CreateDirectory(dir);
+            File.Copy(kept, removed, true);
+            try
+            {
+                foreach (string tlp in new[] { kept, removed }) Ui.Click(Ui.MainForm(tlp), "tmiExit_Click");
+                Directory.Delete(dir, true);
+                Ui.Click(Ui.MainForm(), "tmiExit_Click");
+                Form next = Ui.MainForm();
+                string[] recent = Ui.Get<TolAnal.TLRegistry>(next, "registry").baseFileName.recentProjectFileNameArray.Where(x => x != null).ToArray();
+                Assert.Equal(kept, recent[0]);
+                Assert.Equal(recent.Distinct().Count(), recent.Length);
+                next.Dispose();
+            }
+            finally { if (!hadSettings) Registry.CurrentUser.DeleteSubKeyTree(@"Software\QUANOVAN_TLD", false); }
         }
 
         [Fact]

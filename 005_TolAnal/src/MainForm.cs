@@ -130,22 +130,31 @@ namespace TolAnal
         {
         }
 
-        private void loadProjectFile(string projectFileName)
+        private bool loadProjectFile(string projectFileName)
         {
-            // The path, title and recent-file name are set before the XML is read.
+            XmlDocument document = new XmlDocument();
+            try {
+                document.Load(projectFileName);
+                XmlElement element = document.DocumentElement;
+                composer.setFromXML(element);
+            }
+            catch {
+                System.Windows.Forms.MessageBox.Show(
+                    "Can't read project file. Check File and Try Again",
+                    "Fail to Open Project");
+                return false;
+            }
+            // The path, title and recent-file name are set only after the XML is read.
             isProjectFilePathFiexed = true;
             currentProjectFilePath = projectFileName;
             this.Text = "TL/OSL Glow Curve Analyzer - " + (new FileInfo(currentProjectFilePath)).Name;
             registry.baseFileName.latestProjectFileName = currentProjectFilePath;
-            XmlDocument document = new XmlDocument();
-            document.Load(projectFileName);
-            XmlElement element = document.DocumentElement;
-            composer.setFromXML(element);
             composerUC.allAdjust();
 	        // The flag is cleared after the load and refresh, so a freshly opened project does not
 	        // prompt for saving.
 	        composer.isModified = false;
 	        adjustForm();
+            return true;
         }
 
         private void loadMaterialFile(string matrialFileName)
@@ -191,9 +200,10 @@ namespace TolAnal
                 switch(choice) {
                     case (int)DialogResult.Yes :
                         // When no path is set yet, saving goes through Save Project As and its
-                        // file dialog.
+                        // file dialog. A cancelled dialog or a failed save leaves the project
+                        // modified, which stops the caller's action as Cancel does.
                         tmiSaveProject_Click(this, new EventArgs());
-                        return true;
+                        return !composer.isModified;
                     case (int)DialogResult.No :
                         return true;
                     case (int)DialogResult.Cancel :
@@ -523,13 +533,20 @@ namespace TolAnal
         }
         private void tmiSaveProject_Click(object sender, System.EventArgs e) {
             if ( isProjectFilePathFiexed ) {
-                // isModified is cleared before writing. If Save throws, the project still counts
-                // as saved.
-                composer.isModified               = false;
                 // compose Document
                 XmlDocument document            = TLXmlUtil.getDefaultDoc();
                 document.AppendChild( composer.ToXML( document, false ) );
-                document.Save( currentProjectFilePath );
+                // isModified is cleared only after writing. If Save throws, the project still
+                // counts as modified.
+                try {
+                    document.Save( currentProjectFilePath );
+                    composer.isModified           = false;
+                }
+                catch {
+                    System.Windows.Forms.MessageBox.Show(
+                        "Can't write project file. Check File and Try Again",
+                        "Fail to Save Project");
+                }
             }
             else { // if project file name is not yet assigned
                 tmiSaveProjectAs_Click(this, new EventArgs());
@@ -553,12 +570,12 @@ namespace TolAnal
             saveFileDialog.FilterIndex       = 1;
 
             if (saveFileDialog.ShowDialog() == DialogResult.OK) {
-                // FilterIndex is 1-based. Index 1 writes the project file and makes it current.
-                // Index 2 writes an HTML report built with ToXML(..., true) and leaves the current
-                // path unchanged.
+                // FilterIndex is 1-based. Index 1 (and 3, all files) writes the project file and
+                // makes it current. Index 2 writes an HTML report built with ToXML(..., true) and
+                // leaves the current path unchanged.
                 switch ( saveFileDialog.FilterIndex ) {
                     case 1 :
-                        composer.isModified             = false;
+                    case 3 :
                         isProjectFilePathFiexed         = true;
                         currentProjectFilePath          = saveFileDialog.FileName;
                         this.Text = "TL Glow Curve Analyzer - " + (new FileInfo(currentProjectFilePath)).Name;
@@ -566,6 +583,7 @@ namespace TolAnal
                         XmlDocument document          = TLXmlUtil.getDefaultDoc();
                         document.AppendChild( composer.ToXML( document, false ) );
                         document.Save( saveFileDialog.FileName );
+                        composer.isModified             = false;
                     break;
                     case 2 :
                         XmlDocument document2          = TLXmlUtil.getDefaultDoc();
@@ -721,6 +739,7 @@ namespace TolAnal
 			targetProc.StartInfo.FileName			= "iexplore.exe";
 			targetProc.StartInfo.Arguments			= "\"" + publishHtmlPath + "\"";
 			targetProc.Start();
+			targetProc.Dispose();
         }
 
 		private string randomString(int size, bool lowerCase) {
@@ -798,7 +817,8 @@ namespace TolAnal
                 // over its own file. The earlier content of that file is replaced.
                 string[] filenameArray = openFileDialog.FileNames;
                 for ( int fileIndex = 0; fileIndex < filenameArray.Length; fileIndex++ ) {
-                    loadProjectFile(filenameArray[fileIndex]);
+                    // A file that cannot be read is skipped, so it is not overwritten below.
+                    if ( !loadProjectFile(filenameArray[fileIndex]) ) continue;
                     // The dialog title shows the position in the batch, for example
                     // "[2/5]name.tlp".
                     OptimaDialog localOptimaDialog = new OptimaDialog( composer, registry.optimaProtocol );
@@ -968,7 +988,7 @@ namespace TolAnal
 				// Rows 0 to 2 hold time, stimulation light and measured intensity. Rows 3 and up
 				// get one fitted curve per method, as row methodIndex+3. Only every second sample
 				// is kept, so 1000 samples give 500 columns.
-				double[,] dataList    = new double[9, glowData.mTimeArray.Length/2];
+				double[,] dataList    = new double[7, glowData.mTimeArray.Length/2];
 				for ( int index1 = 0; index1 < glowData.mTimeArray.Length/2; index1++) {
 					// Index1*2 reads the even samples only. Time, light and intensity stay aligned
 					// because all three use the same index.
@@ -1363,9 +1383,8 @@ namespace TolAnal
 
                     string otherMessage = "Generation Condition (by FI) : " + message1;
                     string modelMessage = "";
-                    // Here f divides n0 by param[5], which is Am in this routine. With n0 1e9 and
-                    // Am 1e-7 that is 1e16, so the clamp gives 0.99 for every run.
-                    double f = Math.Max(0.01, Math.Min(0.99, n0.val / trueOTOR.param[5].val));
+                    // f is n0/m0, which is alpha, clamped to [0.01, 0.99] as in Auto Generate.
+                    double f = Math.Max(0.01, Math.Min(0.99, n0.val / trueOTOR.param[6].val));
                     switch( methodIndex ) {
                         case 0 :
                             modelMessage  = tag + "_GA2.tlp";
@@ -1442,7 +1461,7 @@ namespace TolAnal
                         message3,
                         n0.val, trueOTOR.param[0].val, trueOTOR.param[1].val,
                         trueOTOR.param[2].val, trueOTOR.param[3].val, trueOTOR.param[4].val,
-                        trueOTOR.param[5].val, (n0.val / trueOTOR.param[5].val), trueOTOR.param[6].val );
+                        trueOTOR.param[5].val, (n0.val / trueOTOR.param[6].val), trueOTOR.param[6].val );
                     String message4       = "";
                     switch( methodIndex ) {
                         case 0 : 
