@@ -108,6 +108,26 @@ namespace Tests
         }
 
         [Fact]
+        public void RemovingTheTLOSLDataSetLeavesTheUnknownsOfTLData()
+        {
+            // Format 4 (t T S I) makes a TL+OSL data set, on a new exposure (no pick) or on the TL one's (0).
+            string tlosl = string.Concat(Ui.GlowText().Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Select((line, i) => i + " " + line.Trim().Replace(" ", " 1 ") + "\n"));
+            foreach (int exposure in new[] { -1, 0 })
+            {
+                Form main = Ui.WithGlowData("view-tl.txt");
+                Ui.AddTrap(main);
+                Ui.AddGlowData(main, Ui.TempFile("view-tlosl.txt", tlosl), 2, f => { if (exposure == 0) Ui.Get<ListBox>(f, "lbExposure").SelectedIndex = 0; Ui.Press("Ok")(f); });
+                Composer composer = Ui.Composer(main);
+                Assert.Equal(TlOslMode.TLOSL, composer.tlOslMode);
+                Ui.Answer(Ui.Press("OK"));
+                TabMenu(Ui.Get<TabControl>(ComposerUC(main), "tcAllData"), 1, Ui.Get<ContextMenuStrip>(ComposerUC(main), "cmsOnTreatmentTab"), "Remove Data Set");
+                Assert.Equal(TlOslMode.TL, composer.tlOslMode);
+                Assert.Equal(3, composer.unknowns.Length);   // E, s and n0; σ only with OSL data
+                main.Dispose();
+            }
+        }
+
+        [Fact]
         public void ViewTogglesRedrawTheDataSetAndKeepTheChoice()
         {
             Form main = Ui.WithGlowData("view-toggle.txt");

@@ -251,17 +251,20 @@ namespace TlOslData
 				}
 			}
 
+			// TlOsl mode adjust (before the unknowns are rebuilt, since their count depends on the mode)
+			this.adjustTlOslMode();
+
 			// Remove an exposure which is no more in the treatment
 			// When the same exposure remains, should not remove
 			for ( int i = 0; i < treatmentList.Count; i++ ) {
 				Treatment t = this.treatmentList[i];
 				Exposure exposure = t.exposure;
-				if ( exposure.Equals(expo) ) return;
+				if ( exposure.Equals(expo) ) {
+					this.resetUnknowns();
+					return;
+				}
 			}
 			removeExposure(expo);
-
-			// TlOsl mode adjust
-			this.adjustTlOslMode();
 		}
 
 		/// <summary>
