@@ -185,6 +185,15 @@ namespace Tests
                 Assert.Equal(3e9, Ui.Composer(f).exposureList[0].n0List[0].val);
                 f.Dispose();
             }
+
+            // Without exposures the material opens with a fresh exposure, whose n0 is unknown.
+            XmlDocument doc = new XmlDocument();
+            doc.Load(tlm);
+            foreach (XmlNode exposure in doc.SelectNodes("//exposure").Cast<XmlNode>().ToList()) exposure.ParentNode.RemoveChild(exposure);
+            doc.Save(tlm);
+            Form bare = Ui.MainForm(tlm);
+            Assert.Single(Ui.Composer(bare).unknowns);
+            bare.Dispose();
         }
 
         [Fact]

@@ -979,8 +979,8 @@ namespace TlOslData
 					else
 						e.setFromXML((XmlElement)exposureElements.Item(0));
 				}
-				this.resetUnknowns();
 			}
+			this.resetUnknowns();
 		}
 	}
 
