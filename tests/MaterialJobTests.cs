@@ -150,6 +150,19 @@ namespace Tests
         }
 
         [Fact]
+        public void GeneralOrderToSecondOrderRaisesEAsFirstOrderToSecondOrderDoes()
+        {
+            Form main = WithTrap("material-gok.txt", 2);
+            OTOR otor = Ui.Composer(main).material.otorList[0];
+            double e = otor.param[0].val;
+            Ui.Answer(Pick("cbKineticModel", 1));
+            TrapItem(main, "tmiEditTrap", 0).PerformClick();
+            Assert.Equal(OTORKineticModel.OK2, otor.kineticModel);
+            Assert.Equal(e + 0.5, otor.param[0].val, 6);
+            main.Dispose();
+        }
+
+        [Fact]
         public void RemoveTrapFromTheMenuAsksFirst()
         {
             Form main = WithTrap("material-remove.txt");

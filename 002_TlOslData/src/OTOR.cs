@@ -408,7 +408,7 @@ namespace TlOslData
                                 case OTORKineticModel.OK1:
                                     break;
                                 case OTORKineticModel.OK2:
-                                    param[0].val = param[0].val - 0.5;
+                                    param[0].val = param[0].val + 0.5;
                                     break;
                                 case OTORKineticModel.MOK:
                                     // GOK order b and MOK α are linked here by α = b − 1, and the

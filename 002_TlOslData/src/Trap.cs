@@ -330,7 +330,7 @@ namespace TlOslData {
 							case KineticModel.FirstOrderK:
 								break;
 							case KineticModel.SecondOrderK:
-								param[0].val = param[0].val - 0.5;
+								param[0].val = param[0].val + 0.5;
 								break;
 							case KineticModel.MixedOrderK:
 								// consider α
