@@ -50,7 +50,7 @@ namespace TlOslData
 				double t2 = i * deltaT;
 				time[i] = t2;
 				meas2[i] = stimLightData.getStimLight(t2);
-				// The second argument to getMeasVal is always 0 in this class.
+				// There is no temperature data here, so getMeasVal gets 0 K and adds no blackbody glow.
 				measVal[i] = this.instrument.getMeasVal(peak.getValue(t2), 0);
 			}
 			GlowData glow = new GlowData(exposure, time, meas2, measVal);
@@ -93,7 +93,7 @@ namespace TlOslData
 				time[i] = t2;
 				temp[i] = tempData.getTemp(t2);
 				meas2[i] = stimLightData.getStimLight(t2);
-				measVal[i] = this.instrument.getMeasVal(peak.getValue(t2), 0);
+				measVal[i] = this.instrument.getMeasVal(peak.getValue(t2), temp[i]);
 			}
 			GlowData glow = new GlowData(exposure, time, temp, meas2, measVal, new TempProtocol(false));
 			Composer composer = new Composer(material, this.instrument);
@@ -132,7 +132,7 @@ namespace TlOslData
 				double t2 = i * deltaT;
 				time[i] = t2;
 				temp[i] = tempData.getTemp(t2);
-				measVal[i] = this.instrument.getMeasVal(peak.getValue(t2), 0);
+				measVal[i] = this.instrument.getMeasVal(peak.getValue(t2), temp[i]);
 			}
 			GlowData glow = new GlowData(exposure, time, temp, measVal, new TempProtocol(false));
 			Composer composer = new Composer(material, this.instrument);
@@ -191,7 +191,7 @@ namespace TlOslData
 				if (i % (duty1 + duty2) <= duty1)
 					meas1[i] = 0.0;
 				else
-					meas1[i] = (i / (duty1 + duty2)) * lightIntensity;
+					meas1[i] = lightIntensity;
 			}
 
 			return new StimLightData(time, meas1);
