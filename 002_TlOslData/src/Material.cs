@@ -313,9 +313,7 @@ namespace TlOslData
 			}
 			else if (materialModel == MaterialModel.Int)
 			{
-					// In INT mode only the model's text is returned, so the model name, tag, path,
-					// elements and comment lines are dropped.
-					return intModel.ToString();
+					theTxt += intModel.ToString();
 			}
 			return theTxt;
 		}
