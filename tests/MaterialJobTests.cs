@@ -150,6 +150,34 @@ namespace Tests
         }
 
         [Fact]
+        public void CancelAfterRemovingAnEditedTrapOrRCRestoresItsN0OrM0()
+        {
+            Form main = WithTrap("material-removeedited.txt");
+            Exposure exposure = Ui.Composer(main).exposureList[0];
+            object material = Part(main, "ucMaterialUC");
+            // Each dialog moves its n0 or m0 slider, removes its trap or RC, then is cancelled.
+            Func<string, Action<Form>> editRemoveCancel = remove => f =>
+            {
+                Ui.Call(Ui.Get<ValueUC[]>(f, "vsArray")[0], "OnValChange", new ValChangeEventArgs(1.5e11));
+                PressConfirmed(f, remove);
+                Ui.Press("Cancel")(f);
+            };
+            double otorN0 = exposure.n0List[0].val;
+            Ui.Answer(editRemoveCancel("Remove Trap"));
+            TrapItem(main, "tmiEditTrap", 0).PerformClick();
+            Assert.Equal(otorN0, exposure.n0List[0].val);
+
+            Ui.Link(Ui.Get<LinkLabel>(material, "lbChangeModel"));
+            double trapN0 = exposure.n0List[0].val, rcM0 = exposure.m0List[0].val;
+            Ui.Answer(editRemoveCancel("Remove Trap"));
+            TrapItem(main, "tmiEditTrap", 0).PerformClick();
+            Ui.Answer(editRemoveCancel("Remove RC"));
+            Ui.ClickCell(Ui.Get<Table>(material, "tbRC"), 0, 0);
+            Assert.Equal(new[] { trapN0, rcM0 }, new[] { exposure.n0List[0].val, exposure.m0List[0].val });
+            main.Dispose();
+        }
+
+        [Fact]
         public void RemoveTrapFromTheMenuAsksFirst()
         {
             Form main = WithTrap("material-remove.txt");

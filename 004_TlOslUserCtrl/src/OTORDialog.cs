@@ -490,9 +490,10 @@ namespace TlOslUserCtrl
                     btRemove.Enabled = true;
 
                     // A fresh copy is made so that ototBackup stays unchanged if the user reverts
-                    // again later.
+                    // again later. The n0 list holds the live objects, so the edited n0 is restored.
                     editingOTOR = new OTOR(ototBackup);
                     composer.addOTOR(currTrapIndex, editingOTOR, trap_n0ListBackup);
+                    editingExposure.setParameter(n0Backup);
                 }
                 else
                 {

@@ -298,9 +298,10 @@ namespace TlOslUserCtrl
                     this.btRemove.Enabled = true ;					
                     
                     // The backup is copied again so that a later revert still has an untouched
-                    // copy.
+                    // copy. The m0 list holds the live objects, so the edited m0 is restored.
                     this.editingRC = new RCParam(this.rcBackup);
                     this.composer.addRC(this.currRCIndex, this.editingRC, this.rc_m0ListBackup);
+                    this.editingExposure.setParameter(this.m0Backup);
 
                 } else {
 

@@ -280,8 +280,10 @@ namespace TlOslUserCtrl
                     isDeleted = false;
                     btRemove.Enabled = true;
                     // A fresh copy is re-added so that trapBackup stays intact for another revert.
+                    // The n0 list holds the live objects, so the edited n0 is restored.
                     editingTrap = new TrapParam(trapBackup);
                     composer.addTrap(currTrapIndex, editingTrap, trap_n0ListBackup);
+                    editingExposure.setParameter(n0Backup);
                 }
                 else
                 {
