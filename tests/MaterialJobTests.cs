@@ -265,7 +265,8 @@ namespace Tests
             Table instrument = Table(main, "ucInstrumentUC", "tbInstrument");
             Assert.Equal("Stim.", instrument.Cont[2][0]);
             Ui.ClickCell(instrument, 2, 1);
-            Assert.Equal(new[] { true, true, true, false }, Ui.Composer(main).instrument.paramArray.Select(p => p.isFixed));
+            Ui.ClickCell(instrument, 1, 1);   // the acceptance
+            Assert.Equal(new[] { true, false, true, false }, Ui.Composer(main).instrument.paramArray.Select(p => p.isFixed));
             main.Dispose();
         }
 

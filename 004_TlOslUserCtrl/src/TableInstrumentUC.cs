@@ -141,7 +141,7 @@ namespace TlOslUserCtrl
             // Clicking column 1 toggles the parameter between fixed and free. It then rebuilds the
             // unknown list before redrawing, because the numbers in the "It" column come from
             // getUnknownOrder.
-            if(tCol==1&&tRow!=1) {// Fixed Button
+            if(tCol==1) {// Fixed Button
 
                 // The row maps to its paramArray slot through getIndex, as in the edit branch.
                 int tind = this.composer__.instrument.getIndex(tRow, this.composer__.tlOslMode);
