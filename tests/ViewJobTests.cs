@@ -163,6 +163,21 @@ namespace Tests
             main.Dispose();
         }
 
+        [Fact]
+        public void AMouseReleaseOnAnOslGraphKeepsItsGlowTab()
+        {
+            Form main = Ui.MainForm();
+            View(main).showData = true;
+            Ui.AddGlowData(main, Ui.TempFile("view-osl.tld", "<tld><glow tag='osl' filePath=''><glowData heatingMethod='None' dataType='time:stim:glow'>"
+                + string.Concat(Enumerable.Range(0, 20).Select(i => "<data><t>" + 0.5 * i + "</t><s>1</s><i>" + (10 + 1000 * Math.Exp(-0.3 * i)) + "</i></data>"))
+                + "</glowData></glow></tld>"), 1);
+            TreatmentUC uc = DataSet(main, 0);
+            Assert.Null(uc.treatment.tempData);
+            Mouse(Ui.Get<Control>(uc, "graph"), "OnMouseUp", MouseButtons.Left, new Point(100, 100));
+            Assert.Equal(new[] { "glow 1" }, Ui.Get<TabControl>(uc, "tcData").TabPages.Cast<TabPage>().Select(p => p.Text));
+            main.Dispose();
+        }
+
         /// <summary>The pixel of the graph nearest to (time, temperature) on its bottom and right axes.</summary>
         static Point Pixel(Graph2D g, Size size, double time, double temp)
         {

@@ -143,6 +143,14 @@ namespace TlOslUserCtrl
 			this.Controls.Clear();
 			if(showData)
 			{
+				// A graph docked by an earlier adjust without data goes back beside the tabs, and the
+				// glow tabs of an earlier adjust go before new ones are added.
+				if(graph.Dock == DockStyle.Fill)
+				{
+					graph.Dock = DockStyle.None;
+					graph.SetBounds(tcData.Width, 0, Width-tcData.Width, Height);
+				}
+				tcData.Controls.Clear();
 				this.Controls.Add(tcData);
 				this.Controls.Add(graph);
 				int rowh=15;
@@ -444,8 +452,9 @@ namespace TlOslUserCtrl
 			Cursor.Current = Cursors.Default;
 			isPicked = false;
 			// The table is rebuilt only on release, so it shows the old profile until the drag
-			// ends.
-			tempTableRewrite();
+			// ends. Glow data tabs, shown instead of the profile as allAdjust does, stay.
+			if(__treatment.glowDataList.Count==0)
+				tempTableRewrite();
 		}
 
 		private void cmGraph_Popup(object sender, System.EventArgs e)
