@@ -68,6 +68,13 @@ namespace Tests
             Assert.Equal("only this Data Set", related);
             Assert.Equal("[Data Set 1] ", sameTemp);
             Assert.Equal("quartz", Ui.Composer(main).material.Tag);
+
+            // Ok with nothing edited leaves the saved project unmodified.
+            Ui.Answer(Ui.File(Ui.Get<FileDialog>(main, "saveFileDialog"), Ui.TempFile("view-info.tlp"), 1));
+            Ui.Click(main, "tmiSaveProject_Click");
+            Ui.Answer(Ui.Press("Ok"));
+            Menu(main, "tmiEditDataSet").DropDownItems[1].PerformClick();
+            Assert.False(Ui.Composer(main).isModified);
             main.Dispose();
         }
 

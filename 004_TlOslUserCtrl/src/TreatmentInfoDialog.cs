@@ -76,6 +76,8 @@ namespace TlOslUserCtrl
                 {
                     gbTemp.Enabled = false;
                 }
+                // Filling the boxes above raised TextChanged; only the user's edits count.
+                isEditedExposureTag = isEditedMaterialTag = false;
             }
         }
 
@@ -87,7 +89,7 @@ namespace TlOslUserCtrl
             {
                 treatment.exposure.tag = tbxExposureTag.Text;
             }
-            if (isEditedMaterialTag)
+            if (isEditedMaterialTag && composer != null)
             {
                 // Only the material edit flags the composer as modified; an exposure tag edit does
                 // not set isModified here.
@@ -98,8 +100,8 @@ namespace TlOslUserCtrl
 
         private void tbxExposureTag_TextChanged(object sender, EventArgs e)
         {
-            // Setting Text in Load also raises TextChanged, so this flag is already true once Load
-            // has filled the box.
+            // Setting Text in Load also raises TextChanged; Load clears the flag after filling the
+            // box.
             isEditedExposureTag = true;
         }
 
