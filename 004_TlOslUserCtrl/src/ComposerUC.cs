@@ -28,6 +28,9 @@ namespace TlOslUserCtrl {
             get { return editingTreatmentUC__; }
         }
         int lspace = 15;
+        // The cell draws share these fonts and the value column's brush instead of making new ones per cell.
+        static readonly Font fontBold9 = new Font("Courier", 9, FontStyle.Bold), font9 = new Font("Courier", 9, FontStyle.Regular);
+        static readonly Brush valueBrush = new SolidBrush(Color.FromArgb(240,240,255));
 
 		private System.Windows.Forms.TabControl tcAllData;
 		private System.Windows.Forms.Panel panel1;
@@ -108,7 +111,11 @@ public ComposerUC() {
             // Focus is taken out of the pages before they go: Mono moves it from a removed page to
             // the next control while tcAllData still points at the removed tab, and throws.
             if (tcAllData.TabCount > 0) tcAllData.Select();
+            // The old pages and their TreatmentUCs are disposed once they are out of the tab control.
+            Control[] oldPages = new Control[tcAllData.Controls.Count];
+            tcAllData.Controls.CopyTo(oldPages, 0);
             tcAllData.Controls.Clear();
+            foreach (Control oldPage in oldPages) oldPage.Dispose();
             if (composer__ != null) {
                 for (int i = 0; i < composer__.treatmentList.Count; i++) {
                     Treatment gr = composer__.treatmentList[i];
@@ -134,7 +141,7 @@ public ComposerUC() {
 
                     tUC.Dock = System.Windows.Forms.DockStyle.Fill;
                     // Every tab is rebuilt on each call, so a new handler is attached to each new
-                    // TreatmentUC; the old controls are only removed from the tab control.
+                    // TreatmentUC; the old controls are disposed above.
                     tUC.RightClickOnTab += new TreatmentUC.RightClickOnTabHandler(tUC_RightClickOnTab);
                     tpi.Controls.Add(tUC);
                     tUC.allAdjust();
@@ -209,9 +216,9 @@ public ComposerUC() {
 
         void tbUnknown_TableDraw(object sender, TableEventArgs e) {
             if (e.Row == -1)
-                tbUnknown.setCellFormat(Brushes.White, Brushes.Black, new Font("Courier", 9, FontStyle.Bold));
+                tbUnknown.setCellFormat(Brushes.White, Brushes.Black, fontBold9);
             else if (e.Col == -1)
-                tbUnknown.setCellFormat(Brushes.Red, Brushes.White, new Font("Courier", 9, FontStyle.Bold));
+                tbUnknown.setCellFormat(Brushes.Red, Brushes.White, fontBold9);
             else {
                 // The cells hold text made by getStr, so bounds are parsed back from it; a cell
                 // that does not parse as a number throws here.
@@ -222,13 +229,13 @@ public ComposerUC() {
                 // its maximum marks the value and max cells red. A value equal to both bounds
                 // takes the minimum rule only.
                 if (val <= min && (e.Col == 0 || e.Col == 1))
-                    tbUnknown.setCellFormat(Brushes.White, Brushes.Red, new Font("Courier", 9, FontStyle.Regular));
+                    tbUnknown.setCellFormat(Brushes.White, Brushes.Red, font9);
                 else if (val >= max && (e.Col == 1 || e.Col == 2))
-                    tbUnknown.setCellFormat(Brushes.White, Brushes.Red, new Font("Courier", 9, FontStyle.Regular));
+                    tbUnknown.setCellFormat(Brushes.White, Brushes.Red, font9);
                 else if (e.Col == 0 || e.Col == 2)
-                    tbUnknown.setCellFormat(Brushes.White, Brushes.Black, new Font("Courier", 9, FontStyle.Regular));
+                    tbUnknown.setCellFormat(Brushes.White, Brushes.Black, font9);
                 else
-                    tbUnknown.setCellFormat(new SolidBrush(Color.FromArgb(240,240,255)), Brushes.Black, new Font("Courier", 9, FontStyle.Regular));
+                    tbUnknown.setCellFormat(valueBrush, Brushes.Black, font9);
             }
 
         }
@@ -258,6 +265,7 @@ public ComposerUC() {
                         composer__.resetUnknowns();
                         redrawAll();
                     }
+                    pD.Dispose();
                 }
             }
         }

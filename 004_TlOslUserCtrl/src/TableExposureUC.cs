@@ -14,6 +14,9 @@ namespace TlOslUserCtrl
         private Label lbExp;
 
         private System.ComponentModel.IContainer components = null;
+        // The cell draws share these fonts instead of making new ones per cell.
+        private static readonly System.Drawing.Font fontBold10 = new System.Drawing.Font("Courier", 10, System.Drawing.FontStyle.Bold);
+        private static readonly System.Drawing.Font font8 = new System.Drawing.Font("Courier", 8, System.Drawing.FontStyle.Regular);
 
 
         public TableExposureUC()
@@ -234,25 +237,25 @@ namespace TlOslUserCtrl
                 if (tbExposure.Cont[e.Row][e.Col] == "Fix")
                     tbExposure.setCellFormat(System.Drawing.Brushes.Green,
                         System.Drawing.Brushes.White,
-                        new System.Drawing.Font("Courier", 10, System.Drawing.FontStyle.Bold));
+                        fontBold10);
                 else
                     tbExposure.setCellFormat(System.Drawing.Brushes.Red,
                         System.Drawing.Brushes.White,
-                        new System.Drawing.Font("Courier", 10, System.Drawing.FontStyle.Bold));
+                        fontBold10);
 
             }
             else if (e.Col == -1 || e.Col == 0 || e.Row == -1)
             {
                 tbExposure.setCellFormat(System.Drawing.Brushes.White,
                     System.Drawing.Brushes.Black,
-                    new System.Drawing.Font("Courier", 10, System.Drawing.FontStyle.Bold));
+                    fontBold10);
 
             }
             else
             {
                 tbExposure.setCellFormat(System.Drawing.Brushes.White,
                     System.Drawing.Brushes.Black,
-                    new System.Drawing.Font("Courier", 8, System.Drawing.FontStyle.Regular));
+                    font8);
 
             }
         }
@@ -414,6 +417,7 @@ namespace TlOslUserCtrl
 				    composer__.resetUnknowns();
                     OnExposureChange(new EventArgs());
 			    }
+			    pdialog.Dispose();
 		    }
 	    }
 

@@ -18,6 +18,10 @@ namespace TlOslUserCtrl
 
 
         private int lspace=15;
+        // The cell draws share these fonts instead of making new ones per cell.
+        private static readonly System.Drawing.Font fontBold10 = new System.Drawing.Font("Courier", 10, System.Drawing.FontStyle.Bold);
+        private static readonly System.Drawing.Font fontBold9 = new System.Drawing.Font("Courier", 9, System.Drawing.FontStyle.Bold);
+        private static readonly System.Drawing.Font font8 = new System.Drawing.Font("Courier", 8, System.Drawing.FontStyle.Regular);
 
         private Composer composer__ ;
 
@@ -117,16 +121,16 @@ namespace TlOslUserCtrl
             if(e.Col==1 && e.Row>=0) 
             {            
                 if(this.tbInstrument.Cont[e.Row][e.Col]=="Fix") 
-                    this.tbInstrument.setCellFormat(Brushes.Green, Brushes.White, new System.Drawing.Font("Courier", 10, System.Drawing.FontStyle.Bold)) ;
+                    this.tbInstrument.setCellFormat(Brushes.Green, Brushes.White, fontBold10) ;
                 else
-                    this.tbInstrument.setCellFormat(Brushes.Red, Brushes.White, new System.Drawing.Font("Courier", 10, System.Drawing.FontStyle.Bold)) ;
+                    this.tbInstrument.setCellFormat(Brushes.Red, Brushes.White, fontBold10) ;
 
             } else if(e.Col==-1 || e.Row==-1) {
-                this.tbInstrument.setCellFormat(Brushes.White, Brushes.Black, new System.Drawing.Font("Courier", 10, System.Drawing.FontStyle.Bold)) ;
+                this.tbInstrument.setCellFormat(Brushes.White, Brushes.Black, fontBold10) ;
             } else if(e.Col==0) {
-                this.tbInstrument.setCellFormat(Brushes.White, Brushes.Black, new System.Drawing.Font("Courier", 9, System.Drawing.FontStyle.Bold)) ;                
+                this.tbInstrument.setCellFormat(Brushes.White, Brushes.Black, fontBold9) ;                
             } else {
-                this.tbInstrument.setCellFormat(Brushes.White, Brushes.Black, new System.Drawing.Font("Courier", 8, System.Drawing.FontStyle.Regular )) ;                                
+                this.tbInstrument.setCellFormat(Brushes.White, Brushes.Black, font8) ;                                
             }
         }
 
@@ -166,6 +170,7 @@ namespace TlOslUserCtrl
                     this.composer__.resetUnknowns() ;
                     this.OnInstrumentChange(new EventArgs()) ;
                 }
+                d.Dispose() ;
             } 
         }
 

@@ -50,6 +50,9 @@ namespace TlOslUserCtrl
 		private System.Windows.Forms.Label lbMaterialModel;
 		
 		int							lspace=15;
+		// The cell draws share these fonts and colour brushes instead of making new ones per cell.
+		static readonly Font		fontBold9=new Font("Courier", 9, FontStyle.Bold), fontBold10=new Font("Courier", 10, FontStyle.Bold), font9=new Font("Courier", 9, FontStyle.Regular);
+		static readonly Brush[]		colorBrushes=Array.ConvertAll(ColorSet.color, c => (Brush)new SolidBrush(c));
 
 		/// <summary> 
 		/// Required designer variable.
@@ -385,26 +388,26 @@ namespace TlOslUserCtrl
 				// Cell colours follow the text redrawTable writes: "Fix" is green, an unknown
 				// number is red, and "" is plain. Comparing to "Fix" has to match that literal
 				// exactly.
-				if(tbTrap.Cont[e.Row][e.Col]=="Fix")tbTrap.setCellFormat(Brushes.Green, Brushes.White,  new Font("Courier", 9, FontStyle.Bold));
-				else if(tbTrap.Cont[e.Row][e.Col]!="")	tbTrap.setCellFormat(Brushes.Red, Brushes.White,  new Font("Courier", 10, FontStyle.Bold));
-				else 									tbTrap.setCellFormat(Brushes.White, Brushes.Black,  new Font("Courier", 10, FontStyle.Bold));
+				if(tbTrap.Cont[e.Row][e.Col]=="Fix")tbTrap.setCellFormat(Brushes.Green, Brushes.White,  fontBold9);
+				else if(tbTrap.Cont[e.Row][e.Col]!="")	tbTrap.setCellFormat(Brushes.Red, Brushes.White,  fontBold10);
+				else 									tbTrap.setCellFormat(Brushes.White, Brushes.Black,  fontBold10);
 			}
-			else if(e.Col==-1||e.Row==-1)tbTrap.setCellFormat(Brushes.White, Brushes.Black,  new Font("Courier", 10, FontStyle.Bold));
-			else if(e.Col==0)		tbTrap.setCellFormat(Brushes.White, new SolidBrush( ColorSet.color[e.Row%12] ),  new Font("Courier", 10, FontStyle.Bold));	
-			else 					tbTrap.setCellFormat(Brushes.White, Brushes.Black,  new Font("Courier", 9, FontStyle.Regular));
+			else if(e.Col==-1||e.Row==-1)tbTrap.setCellFormat(Brushes.White, Brushes.Black,  fontBold10);
+			else if(e.Col==0)		tbTrap.setCellFormat(Brushes.White, colorBrushes[e.Row%12],  fontBold10);	
+			else 					tbTrap.setCellFormat(Brushes.White, Brushes.Black,  font9);
 			
 		}
 
 		private void tbRC_TableDraw(object sender, TableEventArgs e)
 		{
 			if(e.Col>=1&&e.Row>=0){
-				if(tbRC.Cont[e.Row][e.Col]=="Fix")tbRC.setCellFormat(Brushes.Green, Brushes.White,  new Font("Courier", 9, FontStyle.Bold));
-				else if(tbRC.Cont[e.Row][e.Col]!="")	tbRC.setCellFormat(Brushes.Red, Brushes.White,  new Font("Courier", 10, FontStyle.Bold));
-				else 									tbRC.setCellFormat(Brushes.White, Brushes.Black,  new Font("Courier", 10, FontStyle.Bold));
+				if(tbRC.Cont[e.Row][e.Col]=="Fix")tbRC.setCellFormat(Brushes.Green, Brushes.White,  fontBold9);
+				else if(tbRC.Cont[e.Row][e.Col]!="")	tbRC.setCellFormat(Brushes.Red, Brushes.White,  fontBold10);
+				else 									tbRC.setCellFormat(Brushes.White, Brushes.Black,  fontBold10);
 			}
-			else if(e.Col==-1||e.Row==-1)tbRC.setCellFormat(Brushes.White, Brushes.Black,  new Font("Courier", 10, FontStyle.Bold));
-			else if(e.Col==0)		tbRC.setCellFormat(Brushes.White, new SolidBrush( ColorSet.color[11-e.Row%12] ),  new Font("Courier", 10, FontStyle.Bold));	
-			else 					tbRC.setCellFormat(Brushes.White, Brushes.Black,  new Font("Courier", 9, FontStyle.Regular));
+			else if(e.Col==-1||e.Row==-1)tbRC.setCellFormat(Brushes.White, Brushes.Black,  fontBold10);
+			else if(e.Col==0)		tbRC.setCellFormat(Brushes.White, colorBrushes[11-e.Row%12],  fontBold10);	
+			else 					tbRC.setCellFormat(Brushes.White, Brushes.Black,  font9);
 		}
 
 

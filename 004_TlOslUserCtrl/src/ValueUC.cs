@@ -122,13 +122,13 @@ namespace TlOslUserCtrl
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			Graphics dc = e.Graphics;
-			dc.DrawLine(new Pen(Color.Blue,2),(int)sp,(int)yp,(int)ep,(int)yp);
+			using(Pen pen = new Pen(Color.Blue,2)) dc.DrawLine(pen,(int)sp,(int)yp,(int)ep,(int)yp);
 
 			drawMarker(dc,Color.Black,false,minVal);
 			drawMarker(dc,Color.Black,false,maxVal);
 			drawMarker(dc,Color.Red,true,val);
-			dc.DrawString(getStr(val),new Font("Courier",10 ,FontStyle.Regular),Brushes.Red,0f,(float)yp-1f);
-			dc.DrawString(Text,new Font("Courier",10 ,FontStyle.Bold),Brushes.Green,0f,(float)yp-15f);
+			using(Font font = new Font("Courier",10 ,FontStyle.Regular)) dc.DrawString(getStr(val),font,Brushes.Red,0f,(float)yp-1f);
+			using(Font font = new Font("Courier",10 ,FontStyle.Bold)) dc.DrawString(Text,font,Brushes.Green,0f,(float)yp-15f);
 		}
 
 		private string getStr(double val)
@@ -146,7 +146,7 @@ namespace TlOslUserCtrl
 				rect = new RectangleF(vStart,(float)(yp-10),10,15);
 			else 
 				rect = new RectangleF(vStart,(float)(yp-5),10,15);
-			dc.FillRectangle(new SolidBrush(col),rect);
+			using(SolidBrush brush = new SolidBrush(col)) dc.FillRectangle(brush,rect);
 		}
 
 
