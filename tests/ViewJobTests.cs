@@ -68,6 +68,13 @@ namespace Tests
             Assert.Equal("only this Data Set", related);
             Assert.Equal("[Data Set 1] ", sameTemp);
             Assert.Equal("quartz", Ui.Composer(main).material.Tag);
+
+            // Ok with nothing edited leaves the saved project unmodified.
+            Ui.Answer(Ui.File(Ui.Get<FileDialog>(main, "saveFileDialog"), Ui.TempFile("view-info.tlp"), 1));
+            Ui.Click(main, "tmiSaveProject_Click");
+            Ui.Answer(Ui.Press("Ok"));
+            Menu(main, "tmiEditDataSet").DropDownItems[1].PerformClick();
+            Assert.False(Ui.Composer(main).isModified);
             main.Dispose();
         }
 
@@ -180,6 +187,21 @@ namespace Tests
             menu.Show(graph, at(temp.getTemp(mid)));
             Assert.Equal("Delete Node 1", item);
             Assert.Equal(2, temp.getDataList().Count);
+            main.Dispose();
+        }
+
+        [Fact]
+        public void AMouseReleaseOnAnOslGraphKeepsItsGlowTab()
+        {
+            Form main = Ui.MainForm();
+            View(main).showData = true;
+            Ui.AddGlowData(main, Ui.TempFile("view-osl.tld", "<tld><glow tag='osl' filePath=''><glowData heatingMethod='None' dataType='time:stim:glow'>"
+                + string.Concat(Enumerable.Range(0, 20).Select(i => "<data><t>" + 0.5 * i + "</t><s>1</s><i>" + (10 + 1000 * Math.Exp(-0.3 * i)) + "</i></data>"))
+                + "</glowData></glow></tld>"), 1);
+            TreatmentUC uc = DataSet(main, 0);
+            Assert.Null(uc.treatment.tempData);
+            Mouse(Ui.Get<Control>(uc, "graph"), "OnMouseUp", MouseButtons.Left, new Point(100, 100));
+            Assert.Equal(new[] { "glow 1" }, Ui.Get<TabControl>(uc, "tcData").TabPages.Cast<TabPage>().Select(p => p.Text));
             main.Dispose();
         }
 
