@@ -144,11 +144,7 @@ namespace TlOslFtn
 
     public void setStimLight(StimLightData stimLightData)
     {
-      this.stimLightData = stimLightData;
-      calcTime = (tempData != null) ? tempData.getMeasureTime() : 0.0;
-      if (stimLightData != null)
-        calcTime = Math.Max(calcTime, stimLightData.getMeasureTime());
-      isChanged__ = true;
+      setTempStimLight(tempData, stimLightData);
     }
     #endregion constructor
 

@@ -98,12 +98,8 @@ namespace TlOslFtn
 
     public void setStimLight(StimLightData stimLightData)
     {
-      this.stimLightData = stimLightData;
-      // As in setTempStimLight, the run covers the longer of the heating and the light durations.
-      calcTime = (tempData != null) ? tempData.getMeasureTime() : 0.0;
-      if (stimLightData != null)
-        calcTime = Math.Max(calcTime, stimLightData.getMeasureTime());
-      isChanged = true;
+      // The run covers the longer of the heating and the light durations, as setTempStimLight sets it.
+      setTempStimLight(tempData, stimLightData);
     }
 
     /// <summary>
