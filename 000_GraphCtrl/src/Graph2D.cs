@@ -676,7 +676,7 @@ namespace GraphCtrl
         private sealed class Scene
         {
             internal Axis[] axes;
-            internal DataSet[][] attached; // per axis, sets loaded in this graph
+            internal DataSet[][] attached; // per axis, the sets attached to it
             internal SceneItem[] items;    // sets to draw, in load order
             internal Markers markers;
             internal Color dataBackground;
