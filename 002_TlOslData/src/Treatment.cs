@@ -550,9 +550,9 @@ namespace TlOslData {
             DataSet tempSet, stimLightSet, sumSet;
 
             double maxEndTime = 0.0;
-            // This v0 reads the CONST parameter, not V0, so each peak and the background curve are
+            // peakConst reads the CONST parameter, not V0, so each peak and the background curve are
             // drawn with the same scale as peakConst in ToXML.
-            double v0 = instrument.paramArray[(int)Instrument.INDEX.CONST].val;
+            double peakConst = instrument.paramArray[(int)Instrument.INDEX.CONST].val;
 
 			// 측정data 그래프
             // (1) 전체 측정data를 DataSet에
@@ -619,7 +619,7 @@ namespace TlOslData {
                             for (j = 0; j < numPair; j++) {
                                 double xVal = j * maxEndTime / numPair;
                                 dArray[j * 2] = xVal;
-                                dArray[j * 2 + 1] = v0 * p.getValue(xVal); // (~) real (const. multified) meas. intensity
+                                dArray[j * 2 + 1] = peakConst * p.getValue(xVal); // (~) real (const. multified) meas. intensity
                             }
                             peakSet[i] = g2D.loadDataSet(dArray, numPair);
                             peakSet[i].lineStyle = DataSet.LINE;
@@ -653,7 +653,7 @@ namespace TlOslData {
                                 double time = j * maxEndTime / numPair;
                                 double tempVal = tempData.getTemp(time);
                                 dArray[j * 2] = time;
-                                dArray[j * 2 + 1] = v0 * instrument.getRadVal(tempVal);
+                                dArray[j * 2 + 1] = peakConst * instrument.getRadVal(tempVal);
                             }
 
                             tempSet = g2D.loadDataSet(dArray, numPair);
@@ -701,7 +701,7 @@ namespace TlOslData {
                             double time = j * maxEndTime / numPair;
                             double tempVal = tempData.getTemp(time);
                             dArray[j * 2] = time;
-                            dArray[j * 2 + 1] = v0 * instrument.getRadVal(tempVal);
+                            dArray[j * 2 + 1] = peakConst * instrument.getRadVal(tempVal);
                         }
 
                         tempSet = g2D.loadDataSet(dArray, numPair);
