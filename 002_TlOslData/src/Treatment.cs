@@ -76,18 +76,18 @@ namespace TlOslData {
 			// 분석 수행 ... 
 			if (material.materialModel == MaterialModel.Otor) { 
                 int index;
-				OTOR rc;
+				OTOR otor;
 				double n0Val;
                 TlOslFtn.OTORPeak peak;
 
 				for (index = 0; index < material.otorList.Count; index++) {
-					rc = (OTOR)material.otorList[index];
+					otor = material.otorList[index];
 
 					// n0 구하기 ... 이걸 구하려면 나중에는 exposure에 의한 계산이 필요... 아래 이 방식은
 					// Exposure가 정확할 때만 정확!!...
 					n0Val = exposure.n0List[index].val;
 					
-                    peak = rc.createPeakFtn(n0Val, v0, tempData, stimLightData);
+                    peak = otor.createPeakFtn(n0Val, v0, tempData, stimLightData);
                     otorPeakList.Add(peak);
 				}
 			} else if(material.materialModel == MaterialModel.Int) {
@@ -109,17 +109,17 @@ namespace TlOslData {
 			// 분석 수행 ... 
 			if(material.materialModel == MaterialModel.Otor) {
                 int index;
-                OTOR rc;
+                OTOR otor;
 				double n0Val;
 				
 				for(index = 0; index < material.otorList.Count; index++) {
-					rc = (OTOR)material.otorList[index];
+					otor = material.otorList[index];
 					
 					// n0 구하기 ... 이걸 구하려면 나중에는 exposure에 의한 계산이 필요... 아래 이 방식은
 					// Exposure가 정확할 때만 정확!!...
 					n0Val = exposure.n0List[index].val;
 					
-                    rc.adjustPeakFtn(otorPeakList[index], n0Val, v0);
+                    otor.adjustPeakFtn(otorPeakList[index], n0Val, v0);
 				}
 			} else if(material.materialModel == MaterialModel.Int) {
 				IntModel m = material.intModel;
