@@ -245,7 +245,6 @@ namespace TlOslData {
 				peakdataE2.AppendChild(ps);
 				XmlElement[] peakE = new XmlElement[otorPeakList.Count];
 				for (int i = 0; i < otorPeakList.Count; i++) {
-					OTORPeak p = (OTORPeak)otorPeakList[i];
 					peakE[i] = doc.CreateElement("peak");
 					peakE[i].InnerText = "Peak " + (i + 1);
 					peakdataE2.AppendChild(peakE[i]);
@@ -283,7 +282,7 @@ namespace TlOslData {
 					peakdataE2.AppendChild(ps);
 					peakE = new XmlElement[otorPeakList.Count];
 					for (int j = 0; j < otorPeakList.Count; j++) {
-						OTORPeak p = (OTORPeak)otorPeakList[j];
+						OTORPeak p = otorPeakList[j];
 						peakE[j] = doc.CreateElement("peak");
 						peakE[j].InnerText = "" + (peakConst * p.getValue(time));
 						peakE[j].SetAttribute("index", "" + j);
@@ -301,7 +300,7 @@ namespace TlOslData {
 				}
 			} else { // 데이터 있으면
 				for (int index = 0; index < gSize; index++) {
-					GlowData glowData = (GlowData)glowDataList[index];
+					GlowData glowData = glowDataList[index];
 					int size = glowData.numData;
 					
 					// Each measured curve gets its own header row followed by its data rows.
@@ -387,7 +386,7 @@ namespace TlOslData {
 						if (material.materialModel == MaterialModel.Otor) {
 							XmlElement[] peakE = new XmlElement[otorPeakList.Count];
 							for (int j = 0; j < otorPeakList.Count; j++) {
-								OTORPeak p = (OTORPeak)otorPeakList[j];
+								OTORPeak p = otorPeakList[j];
 								peakE[j] = doc.CreateElement("peak");
 								peakE[j].InnerText = "" + (peakConst * p.getValue(time));
 								peakdataE2.AppendChild(peakE[j]);
@@ -407,7 +406,6 @@ namespace TlOslData {
 							XmlElement[] holeE = new XmlElement[intGlow.rcList.Count];
 							for (int j = 0; j < intGlow.rcList.Count; j++) {
 								double nh = intGlow.getArrayValue(time, intGlow.rcHallDensity[j]);
-								TlOslFtn.RC rc = (TlOslFtn.RC)intGlow.rcList[j];
 								holeE[j] = doc.CreateElement("peak");
 								holeE[j].InnerText = "" +  nh;
 								peakdataE2.AppendChild(holeE[j]);
@@ -543,7 +541,7 @@ namespace TlOslData {
             double[] dArray;
             int numPair;
             int gLen = glowDataList.Count, peakLen = otorPeakList.Count;
-            int i, j, count;
+            int i, j;
 
             DataSet[] ds = new DataSet[gLen]; // 측정data 표시용 DataSet를 GlowData의 개수 만큼 생성
             DataSet[] peakSet = new DataSet[peakLen]; // peak(otor개수)만큼 DataSet 생성
@@ -557,14 +555,14 @@ namespace TlOslData {
 			// 측정data 그래프
             // (1) 전체 측정data를 DataSet에
 			for (i = 0; i < gLen; i++) {
-				GlowData data = (GlowData)(glowDataList[i]);
+				GlowData data = glowDataList[i];
 				numPair = data.numData;
 				
 				if (numPair > 0) {
 					dArray = new double[2 * numPair];
 					for (j = 0; j < numPair; j++) {
-						dArray[j * 2	 ] = (double)data.mTimeArray[j];
-                        dArray[j * 2 + 1] = (double)data.TLintensityArray[j];
+						dArray[j * 2	 ] = data.mTimeArray[j];
+                        dArray[j * 2 + 1] = data.TLintensityArray[j];
 					}
 					
 					ds[i] = g2D.loadDataSet(dArray, numPair);
@@ -583,7 +581,7 @@ namespace TlOslData {
 			if (material.materialModel == MaterialModel.Otor) { // 위의 GlowData 개수 + 각 otor peak(glow curve) +  + tempSet
                 if (otorPeakList.Count > 0) {
                     // sample수가 보통 150개. 따라서 150개는 보장해준다
-                    numPair = (gLen > 0) ? ((GlowData)(glowDataList[0])).numData : 150;
+                    numPair = (gLen > 0) ? glowDataList[0].numData : 150;
                     numPair = Math.Max(numPair, 150);
                     dArray = new double[2 * numPair];
 
@@ -670,7 +668,7 @@ namespace TlOslData {
                 }
             } else if (material.materialModel == MaterialModel.Int) {
                 // sample수가 보통 150개. 따라서 150개는 보장해준다
-                numPair = (gLen > 0) ? ((GlowData)(glowDataList[0])).numData : 150;
+                numPair = (gLen > 0) ? glowDataList[0].numData : 150;
                 numPair = Math.Max(numPair, 150);
                 dArray = new double[2 * numPair];
 
@@ -746,7 +744,7 @@ namespace TlOslData {
                             dArray = new double[2 * numPair];
                             for (j = 0; j < numPair; j++) {
 				    	        dArray[j*2  ] = j*calcTime / (numPair-1);
-                                dArray[j * 2 + 1] = (double)intGlow.rcHallDensity[i][j];
+                                dArray[j * 2 + 1] = intGlow.rcHallDensity[i][j];
                             }
                             
                             nh[i] = g2D.loadDataSet(dArray, numPair);
@@ -799,9 +797,9 @@ namespace TlOslData {
                     if (tempData.getHeatingMethod() == HeatingMethod.Linear) { // linear
 						dArray = new double[4];
 						dArray[0] = 0.0;
-						dArray[1] = (double)tempData.getTemp0();
-						dArray[2] = (double)tempData.getMeasureTime();
-						dArray[3] = (double)(tempData.getTemp0() + tempData.getBeta() * tempData.getMeasureTime());
+						dArray[1] = tempData.getTemp0();
+						dArray[2] = tempData.getMeasureTime();
+						dArray[3] = tempData.getTemp0() + tempData.getBeta() * tempData.getMeasureTime();
 						tempSet = g2D.loadDataSet(dArray, 2);
 					} else {
 						int size = tempData.getDataList().Count;
