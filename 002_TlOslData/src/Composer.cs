@@ -490,7 +490,7 @@ namespace TlOslData
 				for ( int i = 0; i < this.exposureList.Count; i++ ) {
 					Exposure x = this.exposureList[i];
 					for ( int j = 0; j < x.n0List.Count; j++ ) {
-						Parameter p = (Parameter)x.n0List[j];
+						Parameter p = x.n0List[j];
 						if ( p.isFixed ) continue;
 						unknowns[order++] = p.getRegulatedValue();
 					}
@@ -515,18 +515,18 @@ namespace TlOslData
 					Exposure x = this.exposureList[i];
 					// n0
 					for ( int j = 0; j < x.n0List.Count; j++ ) {
-						Parameter p = (Parameter)x.n0List[j];
+						Parameter p = x.n0List[j];
 						if ( p.isFixed ) continue;
 						unknowns[order++] = p.getRegulatedValue();
 					}
 					// m0 & nc0
 					for ( int j = 0; j < x.m0List.Count; j++ ) {
-						Parameter p = (Parameter)x.m0List[j];
+						Parameter p = x.m0List[j];
 						if ( p.isFixed ) continue;
 						unknowns[order++] = p.getRegulatedValue();
 					}
 					for ( int j = 0; j < x.nc0List.Count; j++ ) {
-						Parameter p = (Parameter)x.nc0List[j];
+						Parameter p = x.nc0List[j];
 						if ( p.isFixed ) continue;
 						unknowns[order++] = p.getRegulatedValue();
 					}
@@ -557,7 +557,7 @@ namespace TlOslData
 				for ( int i = 0; i < this.exposureList.Count; i++ ) {
 					Exposure x = this.exposureList[i];
 					for ( int j = 0; j < x.n0List.Count; j++ ) {
-						Parameter p = (Parameter)x.n0List[j];
+						Parameter p = x.n0List[j];
 						if ( p.isFixed ) continue;
 						p.setValRegVal(unknowns[order++]);
 					}
@@ -582,18 +582,18 @@ namespace TlOslData
 					Exposure x = this.exposureList[i];
 					// n0
 					for ( int j = 0; j < x.n0List.Count; j++ ) {
-						Parameter p = (Parameter)x.n0List[j];
+						Parameter p = x.n0List[j];
 						if ( p.isFixed ) continue;
 						p.setValRegVal(unknowns[order++]);
 					}
 					// m0 & nc0
 					for ( int j = 0; j < x.m0List.Count; j++ ) {
-						Parameter p = (Parameter)x.m0List[j];
+						Parameter p = x.m0List[j];
 						if ( p.isFixed ) continue;
 						p.setValRegVal(unknowns[order++]);
 					}
 					for ( int j = 0; j < x.nc0List.Count; j++ ) {
-						Parameter p = (Parameter)x.nc0List[j];
+						Parameter p = x.nc0List[j];
 						if ( p.isFixed ) continue;
 						p.setValRegVal(unknowns[order++]);
 					}
@@ -658,7 +658,7 @@ namespace TlOslData
 				for ( int i = 0; i < this.exposureList.Count; i++ ) {
 					Exposure x = this.exposureList[i];
 					for ( int j = 0; j < x.n0List.Count; j++ ) {
-						Parameter p = (Parameter)x.n0List[j];
+						Parameter p = x.n0List[j];
 						if ( p.isFixed ) continue;
 						order_++;
 						if ( order_ == order ) return p;
@@ -686,20 +686,20 @@ namespace TlOslData
 					Exposure x = this.exposureList[i];
 					// n0
 					for ( int j = 0; j < x.n0List.Count; j++ ) {
-						Parameter p = (Parameter)x.n0List[j];
+						Parameter p = x.n0List[j];
 						if ( p.isFixed ) continue;
 						order_++;
 						if ( order_ == order ) return p;
 					}
 					// m0 & nc0
 					for ( int j = 0; j < x.m0List.Count; j++ ) {
-						Parameter p = (Parameter)x.m0List[j];
+						Parameter p = x.m0List[j];
 						if ( p.isFixed ) continue;
 						order_++;
 						if ( order_ == order ) return p;
 					}
 					for ( int j = 0; j < x.nc0List.Count; j++ ) {
-						Parameter p = (Parameter)x.nc0List[j];
+						Parameter p = x.nc0List[j];
 						if ( p.isFixed ) continue;
 						order_++;
 						if ( order_ == order ) return p;
