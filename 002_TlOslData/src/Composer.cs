@@ -174,14 +174,14 @@ namespace TlOslData
 			}
 
 			// Add Exposure to expoList
-			makeNewTreatment = true;
+			bool makeNewExposure = true;
 			for ( int i = 0; i < this.exposureList.Count; i++ ) {
 				if ( expo.Equals(exposureList[i]) ) {
-					makeNewTreatment = false;
+					makeNewExposure = false;
 					break;
 				}
 			}
-			if (makeNewTreatment) this.exposureList.Add(expo);
+			if (makeNewExposure) this.exposureList.Add(expo);
 			// TlOsl mode adjust
 			this.adjustTlOslMode();
 
@@ -223,7 +223,7 @@ namespace TlOslData
 			// Find same glowData
 			Exposure expo = glowData.exposure;
 			TempData temp = glowData.tempData;
-			int indexExp = -1;
+			int indexTreatment = -1;
 
 			for ( int i = 0; i < this.treatmentList.Count; i++ ) {
 				Treatment t = this.treatmentList[i];
@@ -236,7 +236,7 @@ namespace TlOslData
 
 						// Remove the treatment that no data is contained
 						if ( t.glowDataList.Count == 1 ) {
-							indexExp = i;
+							indexTreatment = i;
 						}
 						else {
 							t.glowDataList.Remove(glowData);
@@ -245,7 +245,7 @@ namespace TlOslData
 					}
 				}
 
-				if ( 0 <= indexExp ) {
+				if ( 0 <= indexTreatment ) {
 					this.treatmentList.Remove(t);
 					break;
 				}
