@@ -43,27 +43,27 @@ namespace TlOslData
 
 			double[] measVal = new double[num];
 			double[] time = new double[num];
-			double[] meas2 = new double[num];
+			double[] stimLight = new double[num];
 
 			for (int i = 0; i < num; i++)
 			{
-				double t2 = i * deltaT;
-				time[i] = t2;
-				meas2[i] = stimLightData.getStimLight(t2);
+				double sampleTime = i * deltaT;
+				time[i] = sampleTime;
+				stimLight[i] = stimLightData.getStimLight(sampleTime);
 				// There is no temperature data here, so getMeasVal gets 0 K and adds no blackbody glow.
-				measVal[i] = this.instrument.getMeasVal(peak.getValue(t2), 0);
+				measVal[i] = this.instrument.getMeasVal(peak.getValue(sampleTime), 0);
 			}
-			GlowData glow = new GlowData(exposure, time, meas2, measVal);
+			GlowData glow = new GlowData(exposure, time, stimLight, measVal);
 			Composer composer = new Composer(material, this.instrument);
 			composer.addData(glow);
 
 			//Write to Text File
-			StreamWriter write1 = new StreamWriter(glowDataFileFullName, false);
+			StreamWriter writer = new StreamWriter(glowDataFileFullName, false);
 			for (int i = 0; i < num; i++)
 			{
-				write1.WriteLine(time[i] + ",   " + meas2[i] + ",   " + measVal[i]);
+				writer.WriteLine(time[i] + ",   " + stimLight[i] + ",   " + measVal[i]);
 			}
-			write1.Close();
+			writer.Close();
 
 			return composer;
 		}
@@ -86,26 +86,26 @@ namespace TlOslData
 			double[] measVal = new double[num];
 			double[] time = new double[num];
 			double[] temp = new double[num];
-			double[] meas2 = new double[num];
+			double[] stimLight = new double[num];
 
 			for (int i = 0; i < num; i++){
-				double t2 = i * deltaT;
-				time[i] = t2;
-				temp[i] = tempData.getTemp(t2);
-				meas2[i] = stimLightData.getStimLight(t2);
-				measVal[i] = this.instrument.getMeasVal(peak.getValue(t2), temp[i]);
+				double sampleTime = i * deltaT;
+				time[i] = sampleTime;
+				temp[i] = tempData.getTemp(sampleTime);
+				stimLight[i] = stimLightData.getStimLight(sampleTime);
+				measVal[i] = this.instrument.getMeasVal(peak.getValue(sampleTime), temp[i]);
 			}
-			GlowData glow = new GlowData(exposure, time, temp, meas2, measVal, new TempProtocol(false));
+			GlowData glow = new GlowData(exposure, time, temp, stimLight, measVal, new TempProtocol(false));
 			Composer composer = new Composer(material, this.instrument);
 			composer.addData(glow);
 
 			//Write to Text File
-			StreamWriter write1 = new StreamWriter(glowDataFileFullName, false);
+			StreamWriter writer = new StreamWriter(glowDataFileFullName, false);
 			for (int i = 0; i < num; i++){
 				// Each line holds time, temperature, light and signal.
-				write1.WriteLine(time[i] + ",   " + temp[i] + ",   " + meas2[i] + ",   " + measVal[i]);
+				writer.WriteLine(time[i] + ",   " + temp[i] + ",   " + stimLight[i] + ",   " + measVal[i]);
 			}
-			write1.Close();
+			writer.Close();
 
 			return composer;
 		}
@@ -129,21 +129,21 @@ namespace TlOslData
 			double[] temp = new double[num];
 
 			for (int i = 0; i < num; i++){
-				double t2 = i * deltaT;
-				time[i] = t2;
-				temp[i] = tempData.getTemp(t2);
-				measVal[i] = this.instrument.getMeasVal(peak.getValue(t2), temp[i]);
+				double sampleTime = i * deltaT;
+				time[i] = sampleTime;
+				temp[i] = tempData.getTemp(sampleTime);
+				measVal[i] = this.instrument.getMeasVal(peak.getValue(sampleTime), temp[i]);
 			}
 			GlowData glow = new GlowData(exposure, time, temp, measVal, new TempProtocol(false));
 			Composer composer = new Composer(material, this.instrument);
 			composer.addData(glow);
 
 			//Write to Text File
-			StreamWriter write1 = new StreamWriter(glowDataFileFullName, false);
+			StreamWriter writer = new StreamWriter(glowDataFileFullName, false);
 			for (int i = 0; i < num; i++){
-				write1.WriteLine(time[i] + ",   " + temp[i] + ",   " + measVal[i]);
+				writer.WriteLine(time[i] + ",   " + temp[i] + ",   " + measVal[i]);
 			}
-			write1.Close();
+			writer.Close();
 
 			return composer;
 		}
@@ -153,28 +153,28 @@ namespace TlOslData
 		// -----------------------------------------------------
 		public StimLightData makeStimLightData_LM(int numDataPoint, double beta){
 			double[] time = new double[numDataPoint];
-			double[] meas1 = new double[numDataPoint];
+			double[] stimLight = new double[numDataPoint];
 
 			for (int i = 0; i < time.Length; i++){
 				double j = (double)i;
 				time[i] = j;
-				meas1[i] = j * beta;
+				stimLight[i] = j * beta;
 			}
 
-			return new StimLightData(time, meas1);
+			return new StimLightData(time, stimLight);
 		}
 
 		public StimLightData makeStimLightData_CW(int numDataPoint, double lightIntensity){
 			double[] time = new double[numDataPoint];
-			double[] meas1 = new double[numDataPoint];
+			double[] stimLight = new double[numDataPoint];
 
 			for (int i = 0; i < time.Length; i++){
 				double j = (double)i;
 				time[i] = j;
-				meas1[i] = lightIntensity;
+				stimLight[i] = lightIntensity;
 			}
 
-			return new StimLightData(time, meas1);
+			return new StimLightData(time, stimLight);
 		}
 
 		/// <summary>
@@ -184,17 +184,17 @@ namespace TlOslData
 		/// </summary>
 		public StimLightData makeStimLightData_PULSE(int numDataPoint, int duty1, int duty2, double lightIntensity){
 			double[] time = new double[numDataPoint];
-			double[] meas1 = new double[numDataPoint];
+			double[] stimLight = new double[numDataPoint];
 
 			for (int i = 0; i < time.Length; i++){
 				time[i] = (double)i;
 				if (i % (duty1 + duty2) <= duty1)
-					meas1[i] = 0.0;
+					stimLight[i] = 0.0;
 				else
-					meas1[i] = lightIntensity;
+					stimLight[i] = lightIntensity;
 			}
 
-			return new StimLightData(time, meas1);
+			return new StimLightData(time, stimLight);
 		}
 
 		// ------------------------------------------------------
