@@ -32,7 +32,7 @@ namespace TlOslData
 			Material material = new Material();
 			material.addOTOR(trap);
 
-			OTORPeak peak = trap.createPeakFtn(exposure.n0List[0].val, this.instrument.paramArray[3].val,
+			OTORPeak peak = trap.createPeakFtn(exposure.n0List[0].val, this.instrument.paramArray[(int)Instrument.INDEX.V0].val,
 				null, stimLightData);
 
 			double t = stimLightData.getMeasureTime();
@@ -74,7 +74,7 @@ namespace TlOslData
 			Material material = new Material();
 			material.addOTOR(trap);
 
-			OTORPeak peak = trap.createPeakFtn(exposure.n0List[0].val, this.instrument.paramArray[3].val,
+			OTORPeak peak = trap.createPeakFtn(exposure.n0List[0].val, this.instrument.paramArray[(int)Instrument.INDEX.V0].val,
 				tempData, stimLightData);
 
 			// The longer of the two profiles sets the sampling span, so the shorter one is sampled
@@ -117,7 +117,7 @@ namespace TlOslData
 			material.addOTOR(trap);
 
 			// No stimulation light is passed, so the peak depends on temperature alone.
-			OTORPeak peak = trap.createPeakFtn(exposure.n0List[0].val, this.instrument.paramArray[3].val,
+			OTORPeak peak = trap.createPeakFtn(exposure.n0List[0].val, this.instrument.paramArray[(int)Instrument.INDEX.V0].val,
 				tempData, null);
 
 			double t = tempData.getMeasureTime();
@@ -156,9 +156,8 @@ namespace TlOslData
 			double[] stimLight = new double[numDataPoint];
 
 			for (int i = 0; i < time.Length; i++){
-				double j = (double)i;
-				time[i] = j;
-				stimLight[i] = j * beta;
+				time[i] = i;
+				stimLight[i] = i * beta;
 			}
 
 			return new StimLightData(time, stimLight);
@@ -169,8 +168,7 @@ namespace TlOslData
 			double[] stimLight = new double[numDataPoint];
 
 			for (int i = 0; i < time.Length; i++){
-				double j = (double)i;
-				time[i] = j;
+				time[i] = i;
 				stimLight[i] = lightIntensity;
 			}
 
@@ -187,7 +185,7 @@ namespace TlOslData
 			double[] stimLight = new double[numDataPoint];
 
 			for (int i = 0; i < time.Length; i++){
-				time[i] = (double)i;
+				time[i] = i;
 				if (i % (duty1 + duty2) <= duty1)
 					stimLight[i] = 0.0;
 				else
@@ -205,9 +203,8 @@ namespace TlOslData
 			double[] temp = new double[numDataPoint];
 
 			for (int i = 0; i < time.Length; i++){
-				double j = (double)i;
-				time[i] = j;
-				temp[i] = startTemp + j * beta;
+				time[i] = i;
+				temp[i] = startTemp + i * beta;
 			}
 
 			return new TempData(time, temp);
