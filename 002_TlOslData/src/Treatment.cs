@@ -212,8 +212,8 @@ namespace TlOslData {
 
 		// xml로 출력
 		public XmlElement ToXML(XmlDocument doc) {
-			XmlElement peakdataE = doc.CreateElement("treatment"); // 1개의 분석결과 
-			peakdataE.SetAttribute("tag", "분석결과");
+			XmlElement treatmentE = doc.CreateElement("treatment"); // 1개의 분석결과 
+			treatmentE.SetAttribute("tag", "분석결과");
 
 			double noise = instrument.paramArray[(int)Instrument.INDEX.NOISE].val;
 			double peakConst = instrument.paramArray[(int)Instrument.INDEX.CONST].val;
@@ -228,35 +228,35 @@ namespace TlOslData {
 				// here.
 				double timeVal = (tempData != null) ? tempData.getMeasureTime() : stimLightData.getMeasureTime();
 				
-				XmlElement peakdataE2 = doc.CreateElement("peakdata");// 분석결과의 결과들 첫 줄
+				XmlElement peakdataE = doc.CreateElement("peakdata");// 분석결과의 결과들 첫 줄
 				//1st line
 				XmlElement t = doc.CreateElement("t");
 				t.InnerText = "Time";
-				peakdataE2.AppendChild(t);
+				peakdataE.AppendChild(t);
 				XmlElement k = doc.CreateElement("k");
 				k.InnerText = "Temperature";
-				peakdataE2.AppendChild(k);
+				peakdataE.AppendChild(k);
 				XmlElement s = doc.CreateElement("s");
 				s.InnerText = "Stim. Light";
-				peakdataE2.AppendChild(s);
+				peakdataE.AppendChild(s);
 				// 있으면(최대 5개까지 있을 수 있으니까)
 				XmlElement ps = doc.CreateElement("ps");
 				ps.InnerText = "Fit Value";
-				peakdataE2.AppendChild(ps);
+				peakdataE.AppendChild(ps);
 				XmlElement[] peakE = new XmlElement[otorPeakList.Count];
 				for (int i = 0; i < otorPeakList.Count; i++) {
 					peakE[i] = doc.CreateElement("peak");
 					peakE[i].InnerText = "Peak " + (i + 1);
-					peakdataE2.AppendChild(peakE[i]);
+					peakdataE.AppendChild(peakE[i]);
 				}
 				XmlElement blkbodyE = doc.CreateElement("blkbody");
 				blkbodyE.InnerText = "Background Rad.";
-				peakdataE2.AppendChild(blkbodyE);
+				peakdataE.AppendChild(blkbodyE);
 				XmlElement noiseE = doc.CreateElement("noise");
 				noiseE.InnerText = "Noise";
-				peakdataE2.AppendChild(noiseE);
+				peakdataE.AppendChild(noiseE);
 
-				peakdataE.AppendChild(peakdataE2);
+				treatmentE.AppendChild(peakdataE);
 
 				//data line
 				for (int i = 0; i < max; i++) {
@@ -266,37 +266,37 @@ namespace TlOslData {
 					string tempStr = (tempData != null) ?  ("" + tempData.getTemp(time)): "_"; 
 					string stimStr = (stimLightData != null) ?  ("" + stimLightData.getStimLight(time)): "_"; 
 
-					peakdataE2 = doc.CreateElement("peakdata");
+					peakdataE = doc.CreateElement("peakdata");
 					t = doc.CreateElement("t");
 					t.InnerText = "" + time;
-					peakdataE2.AppendChild(t);
+					peakdataE.AppendChild(t);
 					k = doc.CreateElement("k");
 					k.InnerText = tempStr;
-					peakdataE2.AppendChild(k);
+					peakdataE.AppendChild(k);
 					s = doc.CreateElement("s");
 					s.InnerText = stimStr; 
-					peakdataE2.AppendChild(s);
+					peakdataE.AppendChild(s);
 					// 있으면(최대 5개까지 있을 수 있으니까)
 					ps = doc.CreateElement("ps");
 					ps.InnerText = "" + getTLDValue(time);
-					peakdataE2.AppendChild(ps);
+					peakdataE.AppendChild(ps);
 					peakE = new XmlElement[otorPeakList.Count];
 					for (int j = 0; j < otorPeakList.Count; j++) {
 						OTORPeak p = otorPeakList[j];
 						peakE[j] = doc.CreateElement("peak");
 						peakE[j].InnerText = "" + (peakConst * p.getValue(time));
 						peakE[j].SetAttribute("index", "" + j);
-						peakdataE2.AppendChild(peakE[j]);
+						peakdataE.AppendChild(peakE[j]);
 					}
 					blkbodyE = doc.CreateElement("blkbody");
 					if (tempData == null) blkbodyE.InnerText = "_";
 					else blkbodyE.InnerText = "" + (peakConst * instrument.getRadVal(tempData.getTemp(time)));
-					peakdataE2.AppendChild(blkbodyE);
+					peakdataE.AppendChild(blkbodyE);
 					noiseE = doc.CreateElement("noise");
 					noiseE.InnerText = "" + noise;
-					peakdataE2.AppendChild(noiseE);
+					peakdataE.AppendChild(noiseE);
 				
-					peakdataE.AppendChild(peakdataE2);
+					treatmentE.AppendChild(peakdataE);
 				}
 			} else { // 데이터 있으면
 				for (int index = 0; index < gSize; index++) {
@@ -306,59 +306,59 @@ namespace TlOslData {
 					// Each measured curve gets its own header row followed by its data rows.
 					// Column order must match the data rows that follow, because readers pair them
 					// by position.
-					XmlElement peakdataE2 = doc.CreateElement("peakdata");// 분석결과의 결과들 첫 줄
+					XmlElement peakdataE = doc.CreateElement("peakdata");// 분석결과의 결과들 첫 줄
 					//1st line
 					XmlElement t = doc.CreateElement("t");
 					t.InnerText = "Time";
-					peakdataE2.AppendChild(t);
+					peakdataE.AppendChild(t);
 					XmlElement k = doc.CreateElement("k");
 					k.InnerText = "Temperature";
-					peakdataE2.AppendChild(k);
+					peakdataE.AppendChild(k);
 					XmlElement s = doc.CreateElement("s");
 					s.InnerText = "Stim. Light";
-					peakdataE2.AppendChild(s);
+					peakdataE.AppendChild(s);
 					// 있으면(최대 5개까지 있을 수 있으니까)
 					XmlElement rd = doc.CreateElement("rd");
 					rd.InnerText = "Meas. Data";
-					peakdataE2.AppendChild(rd);
+					peakdataE.AppendChild(rd);
 					XmlElement ps = doc.CreateElement("ps");
 					ps.InnerText = "Fit Value";
-					peakdataE2.AppendChild(ps);
+					peakdataE.AppendChild(ps);
 					if (material.materialModel == MaterialModel.Otor) {
 						XmlElement[] peakE = new XmlElement[otorPeakList.Count];
 						for (int i = 0; i < otorPeakList.Count; i++) {
 							peakE[i] = doc.CreateElement("peak");
 							peakE[i].InnerText = "Peak " + (i + 1);
-							peakdataE2.AppendChild(peakE[i]);
+							peakdataE.AppendChild(peakE[i]);
 						}
 					} else if (material.materialModel == MaterialModel.Int) {
 						XmlElement[] electronE = new XmlElement[intGlow.trapList.Count];
 						for (int i = 0; i < intGlow.trapList.Count; i++) {
 							electronE[i] = doc.CreateElement("peak");
 							electronE[i].InnerText = "n" + (i + 1);
-							peakdataE2.AppendChild(electronE[i]);
+							peakdataE.AppendChild(electronE[i]);
 						}
 						XmlElement[] holeE = new XmlElement[intGlow.rcList.Count];
 						for (int i = 0; i < intGlow.rcList.Count; i++) {
 							holeE[i] = doc.CreateElement("peak");
 							holeE[i].InnerText = "m" + (i + 1);
-							peakdataE2.AppendChild(holeE[i]);
+							peakdataE.AppendChild(holeE[i]);
 						}
 						XmlElement ccE = doc.CreateElement("peak");
 						ccE.InnerText = "nc";
-						peakdataE2.AppendChild(ccE);
+						peakdataE.AppendChild(ccE);
 						XmlElement cE = doc.CreateElement("peak");
 						cE.InnerText = "total charge (-)";
-						peakdataE2.AppendChild(cE);
+						peakdataE.AppendChild(cE);
 					}
 					XmlElement blkbodyE = doc.CreateElement("blkbody");
 					blkbodyE.InnerText = "Background Rad.";
-					peakdataE2.AppendChild(blkbodyE);
+					peakdataE.AppendChild(blkbodyE);
 					XmlElement noiseE = doc.CreateElement("noise");
 					noiseE.InnerText = "Noise";
-					peakdataE2.AppendChild(noiseE);
+					peakdataE.AppendChild(noiseE);
 
-					peakdataE.AppendChild(peakdataE2);
+					treatmentE.AppendChild(peakdataE);
 					
 					//data line
 					for (int i = 0; i < size; i++) {
@@ -366,30 +366,30 @@ namespace TlOslData {
 						string tempStr = (tempData != null) ? ("" + tempData.getTemp(time)) : "_";
                         string stimStr = (stimLightData != null) ? ("" + stimLightData.getStimLight(time)) : "_";
 
-						peakdataE2 = doc.CreateElement("peakdata");
+						peakdataE = doc.CreateElement("peakdata");
 						t = doc.CreateElement("t");
 						t.InnerText = ""+time;
-						peakdataE2.AppendChild(t);
+						peakdataE.AppendChild(t);
 						k = doc.CreateElement("k");
 						k.InnerText = tempStr;
-						peakdataE2.AppendChild(k);
+						peakdataE.AppendChild(k);
 						s = doc.CreateElement("s");
 						s.InnerText = stimStr;
-						peakdataE2.AppendChild(s);
+						peakdataE.AppendChild(s);
 						// 있으면(최대 5개까지 있을 수 있으니까)
 						rd = doc.CreateElement("rd");
 						rd.InnerText = "" + glowData.TLintensityArray[i];
-						peakdataE2.AppendChild(rd);
+						peakdataE.AppendChild(rd);
 						ps = doc.CreateElement("ps");
 						ps.InnerText = "" + getTLDValue(time);
-						peakdataE2.AppendChild(ps);
+						peakdataE.AppendChild(ps);
 						if (material.materialModel == MaterialModel.Otor) {
 							XmlElement[] peakE = new XmlElement[otorPeakList.Count];
 							for (int j = 0; j < otorPeakList.Count; j++) {
 								OTORPeak p = otorPeakList[j];
 								peakE[j] = doc.CreateElement("peak");
 								peakE[j].InnerText = "" + (peakConst * p.getValue(time));
-								peakdataE2.AppendChild(peakE[j]);
+								peakdataE.AppendChild(peakE[j]);
 							}
 						} else if(material.materialModel == MaterialModel.Int) {
 							XmlElement[] electronE = new XmlElement[intGlow.trapList.Count];
@@ -401,38 +401,38 @@ namespace TlOslData {
 								double ne = intGlow.getArrayValue(time, intGlow.trapElectronDensity[j]);
 								electronE[j] = doc.CreateElement("peak");
 								electronE[j].InnerText = "" +  ne;
-								peakdataE2.AppendChild(electronE[j]);
+								peakdataE.AppendChild(electronE[j]);
 							}
 							XmlElement[] holeE = new XmlElement[intGlow.rcList.Count];
 							for (int j = 0; j < intGlow.rcList.Count; j++) {
 								double nh = intGlow.getArrayValue(time, intGlow.rcHallDensity[j]);
 								holeE[j] = doc.CreateElement("peak");
 								holeE[j].InnerText = "" +  nh;
-								peakdataE2.AppendChild(holeE[j]);
+								peakdataE.AppendChild(holeE[j]);
 							}
 							double cc = intGlow.getArrayValue(time, intGlow.cbElectronDensity);
 							XmlElement ccE = doc.CreateElement("peak");
 							ccE.InnerText = "" + cc;
-							peakdataE2.AppendChild(ccE);
+							peakdataE.AppendChild(ccE);
 							double c = intGlow.getArrayValue(time, intGlow.totalCharge);
 							XmlElement cE = doc.CreateElement("peak");
 							cE.InnerText = "" + c;
-							peakdataE2.AppendChild(cE);
+							peakdataE.AppendChild(cE);
 						}
 						blkbodyE = doc.CreateElement("blkbody");
 						if (tempData == null) blkbodyE.InnerText = "_";
 						else blkbodyE.InnerText = "" + (peakConst * instrument.getRadVal(tempData.getTemp(time)));
-						peakdataE2.AppendChild(blkbodyE);
+						peakdataE.AppendChild(blkbodyE);
 						noiseE = doc.CreateElement("noise");
 						noiseE.InnerText = "" + noise;
-						peakdataE2.AppendChild(noiseE);
+						peakdataE.AppendChild(noiseE);
 
-						peakdataE.AppendChild(peakdataE2);
+						treatmentE.AppendChild(peakdataE);
 					}
 				} 
 			}
 
-			return peakdataE;
+			return treatmentE;
 		}
 
         public bool ShowTempStimLightGraph {
