@@ -316,9 +316,9 @@ namespace TlOslData
 					e.setExposure(num, 0);
 				}
 				else if ( material.materialModel == MaterialModel.Int ) {
-					int num0 = material.intModel.trapParamList.Count;
-					int numc0 = material.intModel.rcParamList.Count;
-					e.setExposure(num0, numc0);
+					int numTrap = material.intModel.trapParamList.Count;
+					int numRC = material.intModel.rcParamList.Count;
+					e.setExposure(numTrap, numRC);
 				}
 			}
 
