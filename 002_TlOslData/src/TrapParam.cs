@@ -52,18 +52,18 @@ namespace TlOslData
 		/// </summary>
 		public void setTrap(OTOR otor)
 		{
-			OTOR otor2 = new OTOR(otor);
+			OTOR copy = new OTOR(otor);
 
-			if (otor2.kineticModel != OTORKineticModel.GOK)
-				otor2.changeKineticModel(OTORKineticModel.GOK, new Parameter(1.0E10));
+			if (copy.kineticModel != OTORKineticModel.GOK)
+				copy.changeKineticModel(OTORKineticModel.GOK, new Parameter(1.0E10));
 
-			this.param[0] = new Parameter(otor2.param[0]);
-			this.param[1] = new Parameter(otor2.param[1]);
-			this.param[2] = new Parameter(otor2.param[2]);
+			this.param[0] = new Parameter(copy.param[0]);
+			this.param[1] = new Parameter(copy.param[1]);
+			this.param[2] = new Parameter(copy.param[2]);
 			// Only the value is replaced: slot 3 keeps the range and flags it already had, and
 			// takes the product of OTOR parameters 3 and 5.
-			this.param[3].val = otor2.param[3].val * otor2.param[5].val;
-			this.param[4] = new Parameter(otor2.param[4]);
+			this.param[3].val = copy.param[3].val * copy.param[5].val;
+			this.param[4] = new Parameter(copy.param[4]);
 		}
 
 		public void setDefault()
