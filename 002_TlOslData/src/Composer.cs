@@ -174,14 +174,14 @@ namespace TlOslData
 			}
 
 			// Add Exposure to expoList
-			makeNewTreatment = true;
+			bool makeNewExposure = true;
 			for ( int i = 0; i < this.exposureList.Count; i++ ) {
 				if ( expo.Equals(exposureList[i]) ) {
-					makeNewTreatment = false;
+					makeNewExposure = false;
 					break;
 				}
 			}
-			if (makeNewTreatment) this.exposureList.Add(expo);
+			if (makeNewExposure) this.exposureList.Add(expo);
 			// TlOsl mode adjust
 			this.adjustTlOslMode();
 
@@ -223,7 +223,7 @@ namespace TlOslData
 			// Find same glowData
 			Exposure expo = glowData.exposure;
 			TempData temp = glowData.tempData;
-			int indexExp = -1;
+			int indexTreatment = -1;
 
 			for ( int i = 0; i < this.treatmentList.Count; i++ ) {
 				Treatment t = this.treatmentList[i];
@@ -236,7 +236,7 @@ namespace TlOslData
 
 						// Remove the treatment that no data is contained
 						if ( t.glowDataList.Count == 1 ) {
-							indexExp = i;
+							indexTreatment = i;
 						}
 						else {
 							t.glowDataList.Remove(glowData);
@@ -245,7 +245,7 @@ namespace TlOslData
 					}
 				}
 
-				if ( 0 <= indexExp ) {
+				if ( 0 <= indexTreatment ) {
 					this.treatmentList.Remove(t);
 					break;
 				}
@@ -316,9 +316,9 @@ namespace TlOslData
 					e.setExposure(num, 0);
 				}
 				else if ( material.materialModel == MaterialModel.Int ) {
-					int num0 = material.intModel.trapParamList.Count;
-					int numc0 = material.intModel.rcParamList.Count;
-					e.setExposure(num0, numc0);
+					int numTrap = material.intModel.trapParamList.Count;
+					int numRC = material.intModel.rcParamList.Count;
+					e.setExposure(numTrap, numRC);
 				}
 			}
 
@@ -490,7 +490,7 @@ namespace TlOslData
 				for ( int i = 0; i < this.exposureList.Count; i++ ) {
 					Exposure x = this.exposureList[i];
 					for ( int j = 0; j < x.n0List.Count; j++ ) {
-						Parameter p = (Parameter)x.n0List[j];
+						Parameter p = x.n0List[j];
 						if ( p.isFixed ) continue;
 						unknowns[order++] = p.getRegulatedValue();
 					}
@@ -515,18 +515,18 @@ namespace TlOslData
 					Exposure x = this.exposureList[i];
 					// n0
 					for ( int j = 0; j < x.n0List.Count; j++ ) {
-						Parameter p = (Parameter)x.n0List[j];
+						Parameter p = x.n0List[j];
 						if ( p.isFixed ) continue;
 						unknowns[order++] = p.getRegulatedValue();
 					}
 					// m0 & nc0
 					for ( int j = 0; j < x.m0List.Count; j++ ) {
-						Parameter p = (Parameter)x.m0List[j];
+						Parameter p = x.m0List[j];
 						if ( p.isFixed ) continue;
 						unknowns[order++] = p.getRegulatedValue();
 					}
 					for ( int j = 0; j < x.nc0List.Count; j++ ) {
-						Parameter p = (Parameter)x.nc0List[j];
+						Parameter p = x.nc0List[j];
 						if ( p.isFixed ) continue;
 						unknowns[order++] = p.getRegulatedValue();
 					}
@@ -557,7 +557,7 @@ namespace TlOslData
 				for ( int i = 0; i < this.exposureList.Count; i++ ) {
 					Exposure x = this.exposureList[i];
 					for ( int j = 0; j < x.n0List.Count; j++ ) {
-						Parameter p = (Parameter)x.n0List[j];
+						Parameter p = x.n0List[j];
 						if ( p.isFixed ) continue;
 						p.setValRegVal(unknowns[order++]);
 					}
@@ -582,18 +582,18 @@ namespace TlOslData
 					Exposure x = this.exposureList[i];
 					// n0
 					for ( int j = 0; j < x.n0List.Count; j++ ) {
-						Parameter p = (Parameter)x.n0List[j];
+						Parameter p = x.n0List[j];
 						if ( p.isFixed ) continue;
 						p.setValRegVal(unknowns[order++]);
 					}
 					// m0 & nc0
 					for ( int j = 0; j < x.m0List.Count; j++ ) {
-						Parameter p = (Parameter)x.m0List[j];
+						Parameter p = x.m0List[j];
 						if ( p.isFixed ) continue;
 						p.setValRegVal(unknowns[order++]);
 					}
 					for ( int j = 0; j < x.nc0List.Count; j++ ) {
-						Parameter p = (Parameter)x.nc0List[j];
+						Parameter p = x.nc0List[j];
 						if ( p.isFixed ) continue;
 						p.setValRegVal(unknowns[order++]);
 					}
@@ -658,7 +658,7 @@ namespace TlOslData
 				for ( int i = 0; i < this.exposureList.Count; i++ ) {
 					Exposure x = this.exposureList[i];
 					for ( int j = 0; j < x.n0List.Count; j++ ) {
-						Parameter p = (Parameter)x.n0List[j];
+						Parameter p = x.n0List[j];
 						if ( p.isFixed ) continue;
 						order_++;
 						if ( order_ == order ) return p;
@@ -686,20 +686,20 @@ namespace TlOslData
 					Exposure x = this.exposureList[i];
 					// n0
 					for ( int j = 0; j < x.n0List.Count; j++ ) {
-						Parameter p = (Parameter)x.n0List[j];
+						Parameter p = x.n0List[j];
 						if ( p.isFixed ) continue;
 						order_++;
 						if ( order_ == order ) return p;
 					}
 					// m0 & nc0
 					for ( int j = 0; j < x.m0List.Count; j++ ) {
-						Parameter p = (Parameter)x.m0List[j];
+						Parameter p = x.m0List[j];
 						if ( p.isFixed ) continue;
 						order_++;
 						if ( order_ == order ) return p;
 					}
 					for ( int j = 0; j < x.nc0List.Count; j++ ) {
-						Parameter p = (Parameter)x.nc0List[j];
+						Parameter p = x.nc0List[j];
 						if ( p.isFixed ) continue;
 						order_++;
 						if ( order_ == order ) return p;

@@ -76,18 +76,18 @@ namespace TlOslData {
 			// 분석 수행 ... 
 			if (material.materialModel == MaterialModel.Otor) { 
                 int index;
-				OTOR rc;
+				OTOR otor;
 				double n0Val;
                 TlOslFtn.OTORPeak peak;
 
 				for (index = 0; index < material.otorList.Count; index++) {
-					rc = (OTOR)material.otorList[index];
+					otor = material.otorList[index];
 
 					// n0 구하기 ... 이걸 구하려면 나중에는 exposure에 의한 계산이 필요... 아래 이 방식은
 					// Exposure가 정확할 때만 정확!!...
 					n0Val = exposure.n0List[index].val;
 					
-                    peak = rc.createPeakFtn(n0Val, v0, tempData, stimLightData);
+                    peak = otor.createPeakFtn(n0Val, v0, tempData, stimLightData);
                     otorPeakList.Add(peak);
 				}
 			} else if(material.materialModel == MaterialModel.Int) {
@@ -109,17 +109,17 @@ namespace TlOslData {
 			// 분석 수행 ... 
 			if(material.materialModel == MaterialModel.Otor) {
                 int index;
-                OTOR rc;
+                OTOR otor;
 				double n0Val;
 				
 				for(index = 0; index < material.otorList.Count; index++) {
-					rc = (OTOR)material.otorList[index];
+					otor = material.otorList[index];
 					
 					// n0 구하기 ... 이걸 구하려면 나중에는 exposure에 의한 계산이 필요... 아래 이 방식은
 					// Exposure가 정확할 때만 정확!!...
 					n0Val = exposure.n0List[index].val;
 					
-                    rc.adjustPeakFtn(otorPeakList[index], n0Val, v0);
+                    otor.adjustPeakFtn(otorPeakList[index], n0Val, v0);
 				}
 			} else if(material.materialModel == MaterialModel.Int) {
 				IntModel m = material.intModel;
@@ -212,8 +212,8 @@ namespace TlOslData {
 
 		// xml로 출력
 		public XmlElement ToXML(XmlDocument doc) {
-			XmlElement peakdataE = doc.CreateElement("treatment"); // 1개의 분석결과 
-			peakdataE.SetAttribute("tag", "분석결과");
+			XmlElement treatmentE = doc.CreateElement("treatment"); // 1개의 분석결과 
+			treatmentE.SetAttribute("tag", "분석결과");
 
 			double noise = instrument.paramArray[(int)Instrument.INDEX.NOISE].val;
 			double peakConst = instrument.paramArray[(int)Instrument.INDEX.CONST].val;
@@ -228,36 +228,35 @@ namespace TlOslData {
 				// here.
 				double timeVal = (tempData != null) ? tempData.getMeasureTime() : stimLightData.getMeasureTime();
 				
-				XmlElement peakdataE2 = doc.CreateElement("peakdata");// 분석결과의 결과들 첫 줄
+				XmlElement peakdataE = doc.CreateElement("peakdata");// 분석결과의 결과들 첫 줄
 				//1st line
 				XmlElement t = doc.CreateElement("t");
 				t.InnerText = "Time";
-				peakdataE2.AppendChild(t);
+				peakdataE.AppendChild(t);
 				XmlElement k = doc.CreateElement("k");
 				k.InnerText = "Temperature";
-				peakdataE2.AppendChild(k);
+				peakdataE.AppendChild(k);
 				XmlElement s = doc.CreateElement("s");
 				s.InnerText = "Stim. Light";
-				peakdataE2.AppendChild(s);
+				peakdataE.AppendChild(s);
 				// 있으면(최대 5개까지 있을 수 있으니까)
 				XmlElement ps = doc.CreateElement("ps");
 				ps.InnerText = "Fit Value";
-				peakdataE2.AppendChild(ps);
+				peakdataE.AppendChild(ps);
 				XmlElement[] peakE = new XmlElement[otorPeakList.Count];
 				for (int i = 0; i < otorPeakList.Count; i++) {
-					OTORPeak p = (OTORPeak)otorPeakList[i];
 					peakE[i] = doc.CreateElement("peak");
 					peakE[i].InnerText = "Peak " + (i + 1);
-					peakdataE2.AppendChild(peakE[i]);
+					peakdataE.AppendChild(peakE[i]);
 				}
 				XmlElement blkbodyE = doc.CreateElement("blkbody");
 				blkbodyE.InnerText = "Background Rad.";
-				peakdataE2.AppendChild(blkbodyE);
+				peakdataE.AppendChild(blkbodyE);
 				XmlElement noiseE = doc.CreateElement("noise");
 				noiseE.InnerText = "Noise";
-				peakdataE2.AppendChild(noiseE);
+				peakdataE.AppendChild(noiseE);
 
-				peakdataE.AppendChild(peakdataE2);
+				treatmentE.AppendChild(peakdataE);
 
 				//data line
 				for (int i = 0; i < max; i++) {
@@ -267,99 +266,99 @@ namespace TlOslData {
 					string tempStr = (tempData != null) ?  ("" + tempData.getTemp(time)): "_"; 
 					string stimStr = (stimLightData != null) ?  ("" + stimLightData.getStimLight(time)): "_"; 
 
-					peakdataE2 = doc.CreateElement("peakdata");
+					peakdataE = doc.CreateElement("peakdata");
 					t = doc.CreateElement("t");
 					t.InnerText = "" + time;
-					peakdataE2.AppendChild(t);
+					peakdataE.AppendChild(t);
 					k = doc.CreateElement("k");
 					k.InnerText = tempStr;
-					peakdataE2.AppendChild(k);
+					peakdataE.AppendChild(k);
 					s = doc.CreateElement("s");
 					s.InnerText = stimStr; 
-					peakdataE2.AppendChild(s);
+					peakdataE.AppendChild(s);
 					// 있으면(최대 5개까지 있을 수 있으니까)
 					ps = doc.CreateElement("ps");
 					ps.InnerText = "" + getTLDValue(time);
-					peakdataE2.AppendChild(ps);
+					peakdataE.AppendChild(ps);
 					peakE = new XmlElement[otorPeakList.Count];
 					for (int j = 0; j < otorPeakList.Count; j++) {
-						OTORPeak p = (OTORPeak)otorPeakList[j];
+						OTORPeak p = otorPeakList[j];
 						peakE[j] = doc.CreateElement("peak");
 						peakE[j].InnerText = "" + (peakConst * p.getValue(time));
 						peakE[j].SetAttribute("index", "" + j);
-						peakdataE2.AppendChild(peakE[j]);
+						peakdataE.AppendChild(peakE[j]);
 					}
 					blkbodyE = doc.CreateElement("blkbody");
 					if (tempData == null) blkbodyE.InnerText = "_";
 					else blkbodyE.InnerText = "" + (peakConst * instrument.getRadVal(tempData.getTemp(time)));
-					peakdataE2.AppendChild(blkbodyE);
+					peakdataE.AppendChild(blkbodyE);
 					noiseE = doc.CreateElement("noise");
 					noiseE.InnerText = "" + noise;
-					peakdataE2.AppendChild(noiseE);
+					peakdataE.AppendChild(noiseE);
 				
-					peakdataE.AppendChild(peakdataE2);
+					treatmentE.AppendChild(peakdataE);
 				}
 			} else { // 데이터 있으면
 				for (int index = 0; index < gSize; index++) {
-					GlowData glowData = (GlowData)glowDataList[index];
+					GlowData glowData = glowDataList[index];
 					int size = glowData.numData;
 					
 					// Each measured curve gets its own header row followed by its data rows.
 					// Column order must match the data rows that follow, because readers pair them
 					// by position.
-					XmlElement peakdataE2 = doc.CreateElement("peakdata");// 분석결과의 결과들 첫 줄
+					XmlElement peakdataE = doc.CreateElement("peakdata");// 분석결과의 결과들 첫 줄
 					//1st line
 					XmlElement t = doc.CreateElement("t");
 					t.InnerText = "Time";
-					peakdataE2.AppendChild(t);
+					peakdataE.AppendChild(t);
 					XmlElement k = doc.CreateElement("k");
 					k.InnerText = "Temperature";
-					peakdataE2.AppendChild(k);
+					peakdataE.AppendChild(k);
 					XmlElement s = doc.CreateElement("s");
 					s.InnerText = "Stim. Light";
-					peakdataE2.AppendChild(s);
+					peakdataE.AppendChild(s);
 					// 있으면(최대 5개까지 있을 수 있으니까)
 					XmlElement rd = doc.CreateElement("rd");
 					rd.InnerText = "Meas. Data";
-					peakdataE2.AppendChild(rd);
+					peakdataE.AppendChild(rd);
 					XmlElement ps = doc.CreateElement("ps");
 					ps.InnerText = "Fit Value";
-					peakdataE2.AppendChild(ps);
+					peakdataE.AppendChild(ps);
 					if (material.materialModel == MaterialModel.Otor) {
 						XmlElement[] peakE = new XmlElement[otorPeakList.Count];
 						for (int i = 0; i < otorPeakList.Count; i++) {
 							peakE[i] = doc.CreateElement("peak");
 							peakE[i].InnerText = "Peak " + (i + 1);
-							peakdataE2.AppendChild(peakE[i]);
+							peakdataE.AppendChild(peakE[i]);
 						}
 					} else if (material.materialModel == MaterialModel.Int) {
 						XmlElement[] electronE = new XmlElement[intGlow.trapList.Count];
 						for (int i = 0; i < intGlow.trapList.Count; i++) {
 							electronE[i] = doc.CreateElement("peak");
 							electronE[i].InnerText = "n" + (i + 1);
-							peakdataE2.AppendChild(electronE[i]);
+							peakdataE.AppendChild(electronE[i]);
 						}
 						XmlElement[] holeE = new XmlElement[intGlow.rcList.Count];
 						for (int i = 0; i < intGlow.rcList.Count; i++) {
 							holeE[i] = doc.CreateElement("peak");
 							holeE[i].InnerText = "m" + (i + 1);
-							peakdataE2.AppendChild(holeE[i]);
+							peakdataE.AppendChild(holeE[i]);
 						}
 						XmlElement ccE = doc.CreateElement("peak");
 						ccE.InnerText = "nc";
-						peakdataE2.AppendChild(ccE);
+						peakdataE.AppendChild(ccE);
 						XmlElement cE = doc.CreateElement("peak");
 						cE.InnerText = "total charge (-)";
-						peakdataE2.AppendChild(cE);
+						peakdataE.AppendChild(cE);
 					}
 					XmlElement blkbodyE = doc.CreateElement("blkbody");
 					blkbodyE.InnerText = "Background Rad.";
-					peakdataE2.AppendChild(blkbodyE);
+					peakdataE.AppendChild(blkbodyE);
 					XmlElement noiseE = doc.CreateElement("noise");
 					noiseE.InnerText = "Noise";
-					peakdataE2.AppendChild(noiseE);
+					peakdataE.AppendChild(noiseE);
 
-					peakdataE.AppendChild(peakdataE2);
+					treatmentE.AppendChild(peakdataE);
 					
 					//data line
 					for (int i = 0; i < size; i++) {
@@ -367,30 +366,30 @@ namespace TlOslData {
 						string tempStr = (tempData != null) ? ("" + tempData.getTemp(time)) : "_";
                         string stimStr = (stimLightData != null) ? ("" + stimLightData.getStimLight(time)) : "_";
 
-						peakdataE2 = doc.CreateElement("peakdata");
+						peakdataE = doc.CreateElement("peakdata");
 						t = doc.CreateElement("t");
 						t.InnerText = ""+time;
-						peakdataE2.AppendChild(t);
+						peakdataE.AppendChild(t);
 						k = doc.CreateElement("k");
 						k.InnerText = tempStr;
-						peakdataE2.AppendChild(k);
+						peakdataE.AppendChild(k);
 						s = doc.CreateElement("s");
 						s.InnerText = stimStr;
-						peakdataE2.AppendChild(s);
+						peakdataE.AppendChild(s);
 						// 있으면(최대 5개까지 있을 수 있으니까)
 						rd = doc.CreateElement("rd");
 						rd.InnerText = "" + glowData.TLintensityArray[i];
-						peakdataE2.AppendChild(rd);
+						peakdataE.AppendChild(rd);
 						ps = doc.CreateElement("ps");
 						ps.InnerText = "" + getTLDValue(time);
-						peakdataE2.AppendChild(ps);
+						peakdataE.AppendChild(ps);
 						if (material.materialModel == MaterialModel.Otor) {
 							XmlElement[] peakE = new XmlElement[otorPeakList.Count];
 							for (int j = 0; j < otorPeakList.Count; j++) {
-								OTORPeak p = (OTORPeak)otorPeakList[j];
+								OTORPeak p = otorPeakList[j];
 								peakE[j] = doc.CreateElement("peak");
 								peakE[j].InnerText = "" + (peakConst * p.getValue(time));
-								peakdataE2.AppendChild(peakE[j]);
+								peakdataE.AppendChild(peakE[j]);
 							}
 						} else if(material.materialModel == MaterialModel.Int) {
 							XmlElement[] electronE = new XmlElement[intGlow.trapList.Count];
@@ -402,39 +401,38 @@ namespace TlOslData {
 								double ne = intGlow.getArrayValue(time, intGlow.trapElectronDensity[j]);
 								electronE[j] = doc.CreateElement("peak");
 								electronE[j].InnerText = "" +  ne;
-								peakdataE2.AppendChild(electronE[j]);
+								peakdataE.AppendChild(electronE[j]);
 							}
 							XmlElement[] holeE = new XmlElement[intGlow.rcList.Count];
 							for (int j = 0; j < intGlow.rcList.Count; j++) {
 								double nh = intGlow.getArrayValue(time, intGlow.rcHallDensity[j]);
-								TlOslFtn.RC rc = (TlOslFtn.RC)intGlow.rcList[j];
 								holeE[j] = doc.CreateElement("peak");
 								holeE[j].InnerText = "" +  nh;
-								peakdataE2.AppendChild(holeE[j]);
+								peakdataE.AppendChild(holeE[j]);
 							}
 							double cc = intGlow.getArrayValue(time, intGlow.cbElectronDensity);
 							XmlElement ccE = doc.CreateElement("peak");
 							ccE.InnerText = "" + cc;
-							peakdataE2.AppendChild(ccE);
+							peakdataE.AppendChild(ccE);
 							double c = intGlow.getArrayValue(time, intGlow.totalCharge);
 							XmlElement cE = doc.CreateElement("peak");
 							cE.InnerText = "" + c;
-							peakdataE2.AppendChild(cE);
+							peakdataE.AppendChild(cE);
 						}
 						blkbodyE = doc.CreateElement("blkbody");
 						if (tempData == null) blkbodyE.InnerText = "_";
 						else blkbodyE.InnerText = "" + (peakConst * instrument.getRadVal(tempData.getTemp(time)));
-						peakdataE2.AppendChild(blkbodyE);
+						peakdataE.AppendChild(blkbodyE);
 						noiseE = doc.CreateElement("noise");
 						noiseE.InnerText = "" + noise;
-						peakdataE2.AppendChild(noiseE);
+						peakdataE.AppendChild(noiseE);
 
-						peakdataE.AppendChild(peakdataE2);
+						treatmentE.AppendChild(peakdataE);
 					}
 				} 
 			}
 
-			return peakdataE;
+			return treatmentE;
 		}
 
         public bool ShowTempStimLightGraph {
@@ -543,28 +541,28 @@ namespace TlOslData {
             double[] dArray;
             int numPair;
             int gLen = glowDataList.Count, peakLen = otorPeakList.Count;
-            int i, j, count;
+            int i, j;
 
             DataSet[] ds = new DataSet[gLen]; // 측정data 표시용 DataSet를 GlowData의 개수 만큼 생성
             DataSet[] peakSet = new DataSet[peakLen]; // peak(otor개수)만큼 DataSet 생성
             DataSet tempSet, stimLightSet, sumSet;
 
             double maxEndTime = 0.0;
-            // This v0 reads the CONST parameter, not V0, so each peak and the background curve are
+            // peakConst reads the CONST parameter, not V0, so each peak and the background curve are
             // drawn with the same scale as peakConst in ToXML.
-            double v0 = instrument.paramArray[(int)Instrument.INDEX.CONST].val;
+            double peakConst = instrument.paramArray[(int)Instrument.INDEX.CONST].val;
 
 			// 측정data 그래프
             // (1) 전체 측정data를 DataSet에
 			for (i = 0; i < gLen; i++) {
-				GlowData data = (GlowData)(glowDataList[i]);
+				GlowData data = glowDataList[i];
 				numPair = data.numData;
 				
 				if (numPair > 0) {
 					dArray = new double[2 * numPair];
 					for (j = 0; j < numPair; j++) {
-						dArray[j * 2	 ] = (double)data.mTimeArray[j];
-                        dArray[j * 2 + 1] = (double)data.TLintensityArray[j];
+						dArray[j * 2	 ] = data.mTimeArray[j];
+                        dArray[j * 2 + 1] = data.TLintensityArray[j];
 					}
 					
 					ds[i] = g2D.loadDataSet(dArray, numPair);
@@ -583,7 +581,7 @@ namespace TlOslData {
 			if (material.materialModel == MaterialModel.Otor) { // 위의 GlowData 개수 + 각 otor peak(glow curve) +  + tempSet
                 if (otorPeakList.Count > 0) {
                     // sample수가 보통 150개. 따라서 150개는 보장해준다
-                    numPair = (gLen > 0) ? ((GlowData)(glowDataList[0])).numData : 150;
+                    numPair = (gLen > 0) ? glowDataList[0].numData : 150;
                     numPair = Math.Max(numPair, 150);
                     dArray = new double[2 * numPair];
 
@@ -619,7 +617,7 @@ namespace TlOslData {
                             for (j = 0; j < numPair; j++) {
                                 double xVal = j * maxEndTime / numPair;
                                 dArray[j * 2] = xVal;
-                                dArray[j * 2 + 1] = v0 * p.getValue(xVal); // (~) real (const. multified) meas. intensity
+                                dArray[j * 2 + 1] = peakConst * p.getValue(xVal); // (~) real (const. multified) meas. intensity
                             }
                             peakSet[i] = g2D.loadDataSet(dArray, numPair);
                             peakSet[i].lineStyle = DataSet.LINE;
@@ -653,7 +651,7 @@ namespace TlOslData {
                                 double time = j * maxEndTime / numPair;
                                 double tempVal = tempData.getTemp(time);
                                 dArray[j * 2] = time;
-                                dArray[j * 2 + 1] = v0 * instrument.getRadVal(tempVal);
+                                dArray[j * 2 + 1] = peakConst * instrument.getRadVal(tempVal);
                             }
 
                             tempSet = g2D.loadDataSet(dArray, numPair);
@@ -670,7 +668,7 @@ namespace TlOslData {
                 }
             } else if (material.materialModel == MaterialModel.Int) {
                 // sample수가 보통 150개. 따라서 150개는 보장해준다
-                numPair = (gLen > 0) ? ((GlowData)(glowDataList[0])).numData : 150;
+                numPair = (gLen > 0) ? glowDataList[0].numData : 150;
                 numPair = Math.Max(numPair, 150);
                 dArray = new double[2 * numPair];
 
@@ -701,7 +699,7 @@ namespace TlOslData {
                             double time = j * maxEndTime / numPair;
                             double tempVal = tempData.getTemp(time);
                             dArray[j * 2] = time;
-                            dArray[j * 2 + 1] = v0 * instrument.getRadVal(tempVal);
+                            dArray[j * 2 + 1] = peakConst * instrument.getRadVal(tempVal);
                         }
 
                         tempSet = g2D.loadDataSet(dArray, numPair);
@@ -746,7 +744,7 @@ namespace TlOslData {
                             dArray = new double[2 * numPair];
                             for (j = 0; j < numPair; j++) {
 				    	        dArray[j*2  ] = j*calcTime / (numPair-1);
-                                dArray[j * 2 + 1] = (double)intGlow.rcHallDensity[i][j];
+                                dArray[j * 2 + 1] = intGlow.rcHallDensity[i][j];
                             }
                             
                             nh[i] = g2D.loadDataSet(dArray, numPair);
@@ -799,9 +797,9 @@ namespace TlOslData {
                     if (tempData.getHeatingMethod() == HeatingMethod.Linear) { // linear
 						dArray = new double[4];
 						dArray[0] = 0.0;
-						dArray[1] = (double)tempData.getTemp0();
-						dArray[2] = (double)tempData.getMeasureTime();
-						dArray[3] = (double)(tempData.getTemp0() + tempData.getBeta() * tempData.getMeasureTime());
+						dArray[1] = tempData.getTemp0();
+						dArray[2] = tempData.getMeasureTime();
+						dArray[3] = tempData.getTemp0() + tempData.getBeta() * tempData.getMeasureTime();
 						tempSet = g2D.loadDataSet(dArray, 2);
 					} else {
 						int size = tempData.getDataList().Count;
