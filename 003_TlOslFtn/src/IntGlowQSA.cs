@@ -11,249 +11,249 @@ namespace TlOslFtn
 	{
 		protected override void remakeTLarray()
 		{
-			double num = nc0;
-			int num2 = trapList.Count;
-			double[] e = new double[num2];
-			double[] s = new double[num2];
-			double[] sigma = new double[num2];
-			double[] an = new double[num2];
-			double[] n = new double[num2];
-			double[] array = new double[num2];
-			double num3 = 0.0;
-			for (int i = 0; i < num2; i++)
+			double nc = nc0;
+			int numTrap = trapList.Count;
+			double[] e = new double[numTrap];
+			double[] s = new double[numTrap];
+			double[] sigma = new double[numTrap];
+			double[] an = new double[numTrap];
+			double[] Nt = new double[numTrap];
+			double[] n = new double[numTrap];
+			double sumOfTrap = 0.0;
+			for (int i = 0; i < numTrap; i++)
 			{
 				e[i] = trapList[i].E;
 				s[i] = trapList[i].s;
 				sigma[i] = trapList[i].sigma;
 				an[i] = trapList[i].An;
-				n[i] = trapList[i].N;
-				array[i] = trapList[i].n0;
-				num3 += array[i];
+				Nt[i] = trapList[i].N;
+				n[i] = trapList[i].n0;
+				sumOfTrap += n[i];
 			}
-			double num4 = 0.0;
-			int num5 = rcList.Count;
-			double[] rcAn = new double[num5];
-			double[] m = new double[num5];
-			bool[] isRadiative = new bool[num5];
-			for (int i = 0; i < num5; i++)
+			double sumOfCenter = 0.0;
+			int numCenter = rcList.Count;
+			double[] rcAn = new double[numCenter];
+			double[] m = new double[numCenter];
+			bool[] isRadiative = new bool[numCenter];
+			for (int i = 0; i < numCenter; i++)
 			{
 				rcAn[i] = rcList[i].An;
 				isRadiative[i] = rcList[i].isRadiative;
 				m[i] = rcList[i].m0;
-				num4 += m[i];
+				sumOfCenter += m[i];
 			}
 			// Net charge is holes minus trapped and free electrons; it is stored per sample so
 			// that drift can be seen.
-			double num6 = num4 - (num3 + num);
-			for (int i = 0; i < num2; i++)
+			double totalCharge0 = sumOfCenter - (sumOfTrap + nc);
+			for (int i = 0; i < numTrap; i++)
 			{
-				trapElectronDensity[i][0] = array[i];
+				trapElectronDensity[i][0] = n[i];
 			}
-			for (int i = 0; i < num5; i++)
+			for (int i = 0; i < numCenter; i++)
 			{
 				rcHallDensity[i][0] = m[i];
 			}
-			cbElectronDensity[0] = num;
-			totalCharge[0] = num6;
+			cbElectronDensity[0] = nc;
+			totalCharge[0] = totalCharge0;
 			// Samples are spaced so that the first lies at time zero and the last at calcTime,
 			// which requires numArray of at least 2.
 			double calcTimeStep = calcTime / (double)(numArray - 1);
 			// Scale used later to judge how large the per-step charge imbalance is relative to the
 			// largest population.
-			double maxDensity = Math.Max(num3, Math.Max(num, num4));
-			double num7 = 0.0;
-			int num8 = 10;
-			bool flag = false;
-			int num9 = 0;
-			double num10 = 0.0;
+			double maxDensity = Math.Max(sumOfTrap, Math.Max(nc, sumOfCenter));
+			double tm = 0.0;
+			int localIter = 10;
+			bool isFixedIter = false;
+			int globalIter = 0;
+			double TLarea = 0.0;
 			intGlowData[0] = 0.0;
-			for (int i = 0; i < num5; i++)
+			for (int i = 0; i < numCenter; i++)
 			{
 				if (isRadiative[i])
 				{
-					intGlowData[0] += rcAn[i] * m[i] * num;
+					intGlowData[0] += rcAn[i] * m[i] * nc;
 				}
 			}
-			num10 += intGlowData[0] * calcTimeStep;
+			TLarea += intGlowData[0] * calcTimeStep;
 			for (int i = 1; i < numArray; i++)
 			{
-				// Each output interval is split into num8 substeps, and num8 adapts between
+				// Each output interval is split into localIter substeps, and localIter adapts between
 				// intervals.
-				double num11 = calcTimeStep / (double)num8;
-				double num12 = num7;
-				double num13 = num;
-				double[] array2 = new double[num2];
-				double[] array3 = new double[num5];
-				Array.Copy(array, array2, num2);
-				Array.Copy(m, array3, num5);
-				double num14 = 0.0;
-				double num15 = 0.0;
-				double[] array4 = new double[num2];
-				double[] array5 = new double[num5];
-				for (int j = 0; j < num8; j++)
+				double dt = calcTimeStep / (double)localIter;
+				double tm_next = tm;
+				double nc_next = nc;
+				double[] n_next = new double[numTrap];
+				double[] m_next = new double[numCenter];
+				Array.Copy(n, n_next, numTrap);
+				Array.Copy(m, m_next, numCenter);
+				double dtm_sum = 0.0;
+				double dnc_sum = 0.0;
+				double[] dn_sum = new double[numTrap];
+				double[] dm_sum = new double[numCenter];
+				for (int j = 0; j < localIter; j++)
 				{
-					double[] array6 = new double[num2];
-					double num16 = 0.0;
-					double num17 = 0.0;
-					double[] array7 = new double[num5];
-					double[] array8 = new double[num2];
-					double[] array9 = new double[num2];
-					for (int k = 0; k < num2; k++)
+					double[] p = new double[numTrap];
+					double beta = 0.0;
+					double alpha = 0.0;
+					double[] gamma = new double[numCenter];
+					double[] rho = new double[numTrap];
+					double[] eta = new double[numTrap];
+					for (int k = 0; k < numTrap; k++)
 					{
 						// The release rate is taken at the substep midpoint.
-						array6[k] = pFtn(e[k], s[k], sigma[k], num12 + num11 / 2.0);
-						num16 += array6[k] * array2[k];
-						num17 += an[k] * (n[k] - array2[k]);
-						array8[k] = an[k] * n[k] * num13;
-						array9[k] = array6[k] + an[k] * num13;
+						p[k] = pFtn(e[k], s[k], sigma[k], tm_next + dt / 2.0);
+						beta += p[k] * n_next[k];
+						alpha += an[k] * (Nt[k] - n_next[k]);
+						rho[k] = an[k] * Nt[k] * nc_next;
+						eta[k] = p[k] + an[k] * nc_next;
 					}
-					for (int k = 0; k < num5; k++)
+					for (int k = 0; k < numCenter; k++)
 					{
-						num17 += rcAn[k] * array3[k];
-						array7[k] = rcAn[k] * num13;
+						alpha += rcAn[k] * m_next[k];
+						gamma[k] = rcAn[k] * nc_next;
 					}
 					// Exact solution of dx/dt = -k(x - x_eq) over one substep: delta = (x -
 					// x_eq)(e^(-k h) - 1).
-					double num18 = (num13 - num16 / num17) * expMinus1Ftn((0.0 - num17) * num11);
-					double[] array10 = new double[num2];
-					double[] array11 = new double[num5];
-					for (int k = 0; k < num2; k++)
+					double dnc1 = (nc_next - beta / alpha) * expMinus1Ftn((0.0 - alpha) * dt);
+					double[] dn1 = new double[numTrap];
+					double[] dm1 = new double[numCenter];
+					for (int k = 0; k < numTrap; k++)
 					{
-						array10[k] = (array2[k] - array8[k] / array9[k]) * expMinus1Ftn((0.0 - array9[k]) * num11);
+						dn1[k] = (n_next[k] - rho[k] / eta[k]) * expMinus1Ftn((0.0 - eta[k]) * dt);
 					}
-					for (int k = 0; k < num5; k++)
+					for (int k = 0; k < numCenter; k++)
 					{
-						array11[k] = array3[k] * expMinus1Ftn((0.0 - array7[k]) * num11);
+						dm1[k] = m_next[k] * expMinus1Ftn((0.0 - gamma[k]) * dt);
 					}
 					// Average increment over the substep, used as the corrected free-electron
 					// density for the second pass.
-					double num19 = (0.0 - num18) / num17 / num11 - (num13 - num16 / num17);
-					double[] array12 = new double[num2];
-					double[] array13 = new double[num5];
-					for (int k = 0; k < num2; k++)
+					double dnc2 = (0.0 - dnc1) / alpha / dt - (nc_next - beta / alpha);
+					double[] dn2 = new double[numTrap];
+					double[] dm2 = new double[numCenter];
+					for (int k = 0; k < numTrap; k++)
 					{
-						array12[k] = (0.0 - array10[k]) / array9[k] / num11 - (array2[k] - array8[k] / array9[k]);
+						dn2[k] = (0.0 - dn1[k]) / eta[k] / dt - (n_next[k] - rho[k] / eta[k]);
 					}
-					for (int k = 0; k < num5; k++)
+					for (int k = 0; k < numCenter; k++)
 					{
 						// A zero rate would divide by zero, and with no capture there is no change
 						// either.
-						if (array7[k] != 0.0)
+						if (gamma[k] != 0.0)
 						{
-							array13[k] = (0.0 - array11[k]) / array7[k] / num11 - array3[k];
+							dm2[k] = (0.0 - dm1[k]) / gamma[k] / dt - m_next[k];
 						}
 						else
 						{
-							array13[k] = 0.0;
+							dm2[k] = 0.0;
 						}
 					}
 					// Corrector pass: the rates are rebuilt from the predictor-averaged densities,
 					// and only these increments are kept.
-					num16 = 0.0;
-					num17 = 0.0;
-					for (int k = 0; k < num2; k++)
+					beta = 0.0;
+					alpha = 0.0;
+					for (int k = 0; k < numTrap; k++)
 					{
-						num16 += array6[k] * (array2[k] + array12[k]);
-						num17 += an[k] * (n[k] - (array2[k] + array12[k]));
-						array8[k] = an[k] * n[k] * (num13 + num19);
-						array9[k] = array6[k] + an[k] * (num13 + num19);
+						beta += p[k] * (n_next[k] + dn2[k]);
+						alpha += an[k] * (Nt[k] - (n_next[k] + dn2[k]));
+						rho[k] = an[k] * Nt[k] * (nc_next + dnc2);
+						eta[k] = p[k] + an[k] * (nc_next + dnc2);
 					}
-					for (int k = 0; k < num5; k++)
+					for (int k = 0; k < numCenter; k++)
 					{
-						num17 += rcAn[k] * (array3[k] + array13[k]);
-						array7[k] = rcAn[k] * (num13 + num19);
+						alpha += rcAn[k] * (m_next[k] + dm2[k]);
+						gamma[k] = rcAn[k] * (nc_next + dnc2);
 					}
-					num18 = (num13 - num16 / num17) * expMinus1Ftn((0.0 - num17) * num11);
-					for (int k = 0; k < num2; k++)
+					dnc1 = (nc_next - beta / alpha) * expMinus1Ftn((0.0 - alpha) * dt);
+					for (int k = 0; k < numTrap; k++)
 					{
-						array10[k] = (array2[k] - array8[k] / array9[k]) * expMinus1Ftn((0.0 - array9[k]) * num11);
+						dn1[k] = (n_next[k] - rho[k] / eta[k]) * expMinus1Ftn((0.0 - eta[k]) * dt);
 					}
-					for (int k = 0; k < num5; k++)
+					for (int k = 0; k < numCenter; k++)
 					{
-						array11[k] = array3[k] * expMinus1Ftn((0.0 - array7[k]) * num11);
+						dm1[k] = m_next[k] * expMinus1Ftn((0.0 - gamma[k]) * dt);
 					}
 					// Time and densities advance from the interval start plus accumulated
 					// increments, so rounding does not compound across intervals.
-					num12 = num7 + (num14 += num11);
-					num13 = num + (num15 += num18);
-					for (int k = 0; k < num2; k++)
+					tm_next = tm + (dtm_sum += dt);
+					nc_next = nc + (dnc_sum += dnc1);
+					for (int k = 0; k < numTrap; k++)
 					{
-						array4[k] += array10[k];
-						array2[k] = array[k] + array4[k];
+						dn_sum[k] += dn1[k];
+						n_next[k] = n[k] + dn_sum[k];
 					}
-					for (int k = 0; k < num5; k++)
+					for (int k = 0; k < numCenter; k++)
 					{
-						array5[k] += array11[k];
-						array3[k] = m[k] + array5[k];
+						dm_sum[k] += dm1[k];
+						m_next[k] = m[k] + dm_sum[k];
 					}
 				}
-				num7 = calcTimeStep * (double)i;
-				num += num15;
-				for (int k = 0; k < num2; k++)
+				tm = calcTimeStep * (double)i;
+				nc += dnc_sum;
+				for (int k = 0; k < numTrap; k++)
 				{
-					array[k] += array4[k];
+					n[k] += dn_sum[k];
 				}
-				for (int k = 0; k < num5; k++)
+				for (int k = 0; k < numCenter; k++)
 				{
-					m[k] += array5[k];
+					m[k] += dm_sum[k];
 				}
-				num3 = 0.0;
-				double num20 = 0.0;
-				for (int k = 0; k < num2; k++)
+				sumOfTrap = 0.0;
+				double dn_total = 0.0;
+				for (int k = 0; k < numTrap; k++)
 				{
-					num3 += array[k];
-					num20 += array4[k];
+					sumOfTrap += n[k];
+					dn_total += dn_sum[k];
 				}
-				num4 = 0.0;
-				double num21 = 0.0;
-				for (int k = 0; k < num5; k++)
+				sumOfCenter = 0.0;
+				double dm_total = 0.0;
+				for (int k = 0; k < numCenter; k++)
 				{
-					num4 += m[k];
-					num21 += array5[k];
+					sumOfCenter += m[k];
+					dm_total += dm_sum[k];
 				}
-				double num22 = num4 - (num3 + num);
-				double num23 = num21 - (num20 + num15);
-				// Example: an imbalance of 1e-9 of maxDensity gives -9, so num8 grows by -2. A
+				double qDy = sumOfCenter - (sumOfTrap + nc);
+				double qDy_error = dm_total - (dn_total + dnc_sum);
+				// Example: an imbalance of 1e-9 of maxDensity gives -9, so localIter grows by -2. A
 				// zero imbalance gives log of 0, which is minus infinity, and the int cast of that
 				// is undefined.
-				int num24 = (int)Math.Log10(Math.Abs(num23 / maxDensity));
-				// flag is never set in this method, so the adjustment runs every interval. num8
+				int errorOrder = (int)Math.Log10(Math.Abs(qDy_error / maxDensity));
+				// isFixedIter is never set in this method, so the adjustment runs every interval. localIter
 				// stays within 10 to 500.
-				if (!flag)
+				if (!isFixedIter)
 				{
-					num8 += num24 + 7;
-					if (num8 < 10)
+					localIter += errorOrder + 7;
+					if (localIter < 10)
 					{
-						num8 = 10;
+						localIter = 10;
 					}
-					else if (num8 > 500)
+					else if (localIter > 500)
 					{
-						num8 = 500;
+						localIter = 500;
 					}
 				}
-				num9 += num8;
+				globalIter += localIter;
 				intGlowData[i] = 0.0;
-				for (int k = 0; k < num5; k++)
+				for (int k = 0; k < numCenter; k++)
 				{
 					if (isRadiative[k])
 					{
-						intGlowData[i] += rcAn[k] * m[k] * num;
+						intGlowData[i] += rcAn[k] * m[k] * nc;
 					}
 				}
-				num10 += intGlowData[i] * calcTimeStep;
-				for (int k = 0; k < num2; k++)
+				TLarea += intGlowData[i] * calcTimeStep;
+				for (int k = 0; k < numTrap; k++)
 				{
-					trapElectronDensity[k][i] = array[k];
+					trapElectronDensity[k][i] = n[k];
 				}
-				for (int k = 0; k < num5; k++)
+				for (int k = 0; k < numCenter; k++)
 				{
 					rcHallDensity[k][i] = m[k];
 				}
-				cbElectronDensity[i] = num;
-				totalCharge[i] = num22;
+				cbElectronDensity[i] = nc;
+				totalCharge[i] = qDy;
 				// Once the free and trapped electrons are exhausted, or the holes are, the state
 				// is frozen for the remaining samples and the glow is zero.
-				if ((num < 1E-05 && num3 < 1E-05) || num4 < 1E-05)
+				if ((nc < 1E-05 && sumOfTrap < 1E-05) || sumOfCenter < 1E-05)
 				{
 					for (int k = i + 1; k < numArray; k++)
 					{
@@ -261,16 +261,16 @@ namespace TlOslFtn
 					}
 					for (int k = i + 1; k < numArray; k++)
 					{
-						for (int l = 0; l < num2; l++)
+						for (int l = 0; l < numTrap; l++)
 						{
-							trapElectronDensity[l][k] = array[l];
+							trapElectronDensity[l][k] = n[l];
 						}
-						for (int l = 0; l < num5; l++)
+						for (int l = 0; l < numCenter; l++)
 						{
 							rcHallDensity[l][k] = m[l];
 						}
-						cbElectronDensity[k] = num;
-						totalCharge[k] = num22;
+						cbElectronDensity[k] = nc;
+						totalCharge[k] = qDy;
 					}
 					break;
 				}
