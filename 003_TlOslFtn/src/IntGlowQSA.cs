@@ -57,7 +57,7 @@ namespace TlOslFtn
 			totalCharge[0] = totalCharge0;
 			// Samples are spaced so that the first lies at time zero and the last at calcTime,
 			// which requires numArray of at least 2.
-			double calcTimeStep = calcTime / (double)(numArray - 1);
+			double calcTimeStep = calcTime / (numArray - 1);
 			// Scale used later to judge how large the per-step charge imbalance is relative to the
 			// largest population.
 			double maxDensity = Math.Max(sumOfTrap, Math.Max(nc, sumOfCenter));
@@ -79,7 +79,7 @@ namespace TlOslFtn
 			{
 				// Each output interval is split into localIter substeps, and localIter adapts between
 				// intervals.
-				double dt = calcTimeStep / (double)localIter;
+				double dt = calcTimeStep / localIter;
 				double tm_next = tm;
 				double nc_next = nc;
 				double[] n_next = new double[numTrap];
@@ -114,25 +114,25 @@ namespace TlOslFtn
 					}
 					// Exact solution of dx/dt = -k(x - x_eq) over one substep: delta = (x -
 					// x_eq)(e^(-k h) - 1).
-					double dnc1 = (nc_next - beta / alpha) * expMinus1Ftn((0.0 - alpha) * dt);
+					double dnc1 = (nc_next - beta / alpha) * expMinus1Ftn(-alpha * dt);
 					double[] dn1 = new double[numTrap];
 					double[] dm1 = new double[numCenter];
 					for (int k = 0; k < numTrap; k++)
 					{
-						dn1[k] = (n_next[k] - rho[k] / eta[k]) * expMinus1Ftn((0.0 - eta[k]) * dt);
+						dn1[k] = (n_next[k] - rho[k] / eta[k]) * expMinus1Ftn(-eta[k] * dt);
 					}
 					for (int k = 0; k < numCenter; k++)
 					{
-						dm1[k] = m_next[k] * expMinus1Ftn((0.0 - gamma[k]) * dt);
+						dm1[k] = m_next[k] * expMinus1Ftn(-gamma[k] * dt);
 					}
 					// Average increment over the substep, used as the corrected free-electron
 					// density for the second pass.
-					double dnc2 = (0.0 - dnc1) / alpha / dt - (nc_next - beta / alpha);
+					double dnc2 = -dnc1 / alpha / dt - (nc_next - beta / alpha);
 					double[] dn2 = new double[numTrap];
 					double[] dm2 = new double[numCenter];
 					for (int k = 0; k < numTrap; k++)
 					{
-						dn2[k] = (0.0 - dn1[k]) / eta[k] / dt - (n_next[k] - rho[k] / eta[k]);
+						dn2[k] = -dn1[k] / eta[k] / dt - (n_next[k] - rho[k] / eta[k]);
 					}
 					for (int k = 0; k < numCenter; k++)
 					{
@@ -140,7 +140,7 @@ namespace TlOslFtn
 						// either.
 						if (gamma[k] != 0.0)
 						{
-							dm2[k] = (0.0 - dm1[k]) / gamma[k] / dt - m_next[k];
+							dm2[k] = -dm1[k] / gamma[k] / dt - m_next[k];
 						}
 						else
 						{
@@ -163,14 +163,14 @@ namespace TlOslFtn
 						alpha += rcAn[k] * (m_next[k] + dm2[k]);
 						gamma[k] = rcAn[k] * (nc_next + dnc2);
 					}
-					dnc1 = (nc_next - beta / alpha) * expMinus1Ftn((0.0 - alpha) * dt);
+					dnc1 = (nc_next - beta / alpha) * expMinus1Ftn(-alpha * dt);
 					for (int k = 0; k < numTrap; k++)
 					{
-						dn1[k] = (n_next[k] - rho[k] / eta[k]) * expMinus1Ftn((0.0 - eta[k]) * dt);
+						dn1[k] = (n_next[k] - rho[k] / eta[k]) * expMinus1Ftn(-eta[k] * dt);
 					}
 					for (int k = 0; k < numCenter; k++)
 					{
-						dm1[k] = m_next[k] * expMinus1Ftn((0.0 - gamma[k]) * dt);
+						dm1[k] = m_next[k] * expMinus1Ftn(-gamma[k] * dt);
 					}
 					// Time and densities advance from the interval start plus accumulated
 					// increments, so rounding does not compound across intervals.
@@ -187,7 +187,7 @@ namespace TlOslFtn
 						m_next[k] = m[k] + dm_sum[k];
 					}
 				}
-				tm = calcTimeStep * (double)i;
+				tm = calcTimeStep * i;
 				nc += dnc_sum;
 				for (int k = 0; k < numTrap; k++)
 				{
@@ -289,7 +289,7 @@ namespace TlOslFtn
 		{
 			if (-0.0001 < x && x < 0.0001)
 			{
-				return x * (1.0 + x * (0.5 + x * (0.16666666666666666 + x * (1.0 / 24.0 + x / 120.0))));
+				return x * (1.0 + x * (0.5 + x * (1.0 / 6.0 + x * (1.0 / 24.0 + x / 120.0))));
 			}
 			return Math.Exp(x) - 1.0;
 		}
