@@ -31,52 +31,52 @@ namespace TlOslFtn
 		}
 		protected override void remakeTLarray()
 		{
-			double num = this.calcTime / (double)(OTORPeak.numArray - 1);
+			double measInterval = this.calcTime / (numArray - 1);
 			if (this.tempData != null && this.stimLightData == null)
 			{
-				for (int i = 0; i < OTORPeak.numArray; i++)
+				for (int i = 0; i < numArray; i++)
 				{
-					double num2 = num * (double)i;
-					double temp = this.tempData.getTemp(num2);
-					double num3 = this.tempData.ft(this.s, this.E, num2);
-					double num4 = this.s * TLmath.Boltzman(this.E, temp);
-					double num5 = (this.b - 1.0) * num3;
+					double tm = measInterval * i;
+					double temp = this.tempData.getTemp(tm);
+					double ftm = this.tempData.ft(this.s, this.E, tm);
+					double prob = this.s * TLmath.Boltzman(this.E, temp);
+					double exArg = (this.b - 1.0) * ftm;
 					// Uses n0 times rate divided by Ex((b-1)F) raised to b*F, where F is the
-					// integrated rate. TLmath.Ex is not shown here.
-					this.otorPeakData[i] = this.n0 * num4 / Math.Pow(TLmath.Ex(num5), this.b * num3);
+					// integrated rate.
+					this.otorPeakData[i] = this.n0 * prob / Math.Pow(TLmath.Ex(exArg), this.b * ftm);
 				}
 			}
 			else if (this.tempData == null && this.stimLightData != null)
 			{
-				for (int i = 0; i < OTORPeak.numArray; i++)
+				for (int i = 0; i < numArray; i++)
 				{
-					double num2 = num * (double)i;
-					double stimLight = this.stimLightData.getStimLight(num2);
-					double num3 = this.stimLightData.ft(this.sigma, num2);
-					double num4 = this.sigma * stimLight;
-					double num5 = (this.b - 1.0) * num3;
-					this.otorPeakData[i] = this.n0 * num4 / Math.Pow(TLmath.Ex(num5), this.b * num3);
+					double tm = measInterval * i;
+					double stimLight = this.stimLightData.getStimLight(tm);
+					double ftm = this.stimLightData.ft(this.sigma, tm);
+					double prob = this.sigma * stimLight;
+					double exArg = (this.b - 1.0) * ftm;
+					this.otorPeakData[i] = this.n0 * prob / Math.Pow(TLmath.Ex(exArg), this.b * ftm);
 				}
 			}
 			else if (this.tempData != null && this.stimLightData != null)
 			{
-				for (int i = 0; i < OTORPeak.numArray; i++)
+				for (int i = 0; i < numArray; i++)
 				{
-					double num2 = num * (double)i;
-					double temp = this.tempData.getTemp(num2);
-					double stimLight = this.stimLightData.getStimLight(num2);
+					double tm = measInterval * i;
+					double temp = this.tempData.getTemp(tm);
+					double stimLight = this.stimLightData.getStimLight(tm);
 					// Under combined stimulation, the thermal and optical integrated rates and
 					// instantaneous rates add together.
-					double num3 = this.tempData.ft(this.s, this.E, num2) + this.stimLightData.ft(this.sigma, num2);
-					double num4 = this.s * TLmath.Boltzman(this.E, temp) + this.sigma * stimLight;
-					double num5 = (this.b - 1.0) * num3;
-					this.otorPeakData[i] = this.n0 * num4 / Math.Pow(TLmath.Ex(num5), this.b * num3);
+					double ftm = this.tempData.ft(this.s, this.E, tm) + this.stimLightData.ft(this.sigma, tm);
+					double prob = this.s * TLmath.Boltzman(this.E, temp) + this.sigma * stimLight;
+					double exArg = (this.b - 1.0) * ftm;
+					this.otorPeakData[i] = this.n0 * prob / Math.Pow(TLmath.Ex(exArg), this.b * ftm);
 				}
 			}
 			else
 			{
 				// With no stimulation source, the peak is zero throughout.
-				for (int i = 0; i < OTORPeak.numArray; i++)
+				for (int i = 0; i < numArray; i++)
 				{
 					this.otorPeakData[i] = 0.0;
 				}
