@@ -101,9 +101,9 @@ namespace TlOslFtn
 			}
 			// The initial conduction-band density defaults to fixed, so fitting leaves it out
 			// unless it is unfixed.
-			Parameter parameter2 = new Parameter(10000000000.0, 10.0, 100000.0, 0.1, 10000000000.0, true, "nc0");
-			parameter2.isFixed = true;
-			nc0List.Add(parameter2);
+			Parameter nc0Parameter = new Parameter(10000000000.0, 10.0, 100000.0, 0.1, 10000000000.0, true, "nc0");
+			nc0Parameter.isFixed = true;
+			nc0List.Add(nc0Parameter);
 		}
 		public static Parameter getDefaultExpParameter()
 		{
@@ -111,32 +111,32 @@ namespace TlOslFtn
 		}
 		public int getNumberOfParam()
 		{
-			int num = 0;
+			int count = 0;
 			for (int i = 0; i < n0List.Count; i++)
 			{
-				num++;
+				count++;
 			}
 			for (int i = 0; i < m0List.Count; i++)
 			{
-				num++;
+				count++;
 			}
 			for (int i = 0; i < nc0List.Count; i++)
 			{
-				num++;
+				count++;
 			}
-			return num;
+			return count;
 		}
 		/// <summary>
 		/// Counts only the non-fixed parameters, meaning those free to vary.
 		/// </summary>
 		public int getUnknownsDimension()
 		{
-			int num = 0;
+			int count = 0;
 			foreach (Parameter n0 in n0List)
 			{
 				if (!n0.isFixed)
 				{
-					num++;
+					count++;
 				}
 			}
 			if (m0List != null)
@@ -145,7 +145,7 @@ namespace TlOslFtn
 				{
 					if (!m0.isFixed)
 					{
-						num++;
+						count++;
 					}
 				}
 			}
@@ -155,11 +155,11 @@ namespace TlOslFtn
 				{
 					if (!nc0.isFixed)
 					{
-						num++;
+						count++;
 					}
 				}
 			}
-			return num;
+			return count;
 		}
 		public override string ToString()
 		{

@@ -52,7 +52,7 @@ namespace TlOslFtn
 			this.measureTime = timeArray[timeArray.Length - 1] - timeArray[0];
 			this.timeArray = new double[timeArray.Length];
 			this.intStimLightArray = new double[timeArray.Length];
-			double num = 0.0;
+			double integral = 0.0;
 			for (int i = 0; i < timeArray.Length; i++)
 			{
 				this.timeArray[i] = timeArray[i];
@@ -63,8 +63,8 @@ namespace TlOslFtn
 				else
 				{
 					// Trapezoid example: intensities 2 and 4 over 0.5 s add 1.5.
-					num += (stimLightArray[i - 1] + stimLightArray[i]) / 2.0 * (timeArray[i] - timeArray[i - 1]);
-					this.intStimLightArray[i] = num;
+					integral += (stimLightArray[i - 1] + stimLightArray[i]) / 2.0 * (timeArray[i] - timeArray[i - 1]);
+					this.intStimLightArray[i] = integral;
 				}
 			}
 		}
@@ -105,40 +105,39 @@ namespace TlOslFtn
 		}
 		public string TinyReport()
 		{
-			string text = "";
-			return text + "Random Stimulation Light";
+			return "Random Stimulation Light";
 		}
 		public XmlElement ToXML(XmlDocument doc)
 		{
-			XmlElement xmlElement = doc.CreateElement("stimLightData");
-			xmlElement.SetAttribute("tag", this.__tag);
-			xmlElement.SetAttribute("stimulationMethod", "Random");
+			XmlElement stimLightDataElement = doc.CreateElement("stimLightData");
+			stimLightDataElement.SetAttribute("tag", this.__tag);
+			stimLightDataElement.SetAttribute("stimulationMethod", "Random");
 			for (int i = 0; i < this.dataList.Count; i++)
 			{
-				XmlElement xmlElement2 = doc.CreateElement("data");
-				XmlElement xmlElement3 = doc.CreateElement("t");
-				XmlElement xmlElement4 = doc.CreateElement("l");
-				xmlElement3.InnerText = ((PointD)this.dataList[i]).X+"";
-				xmlElement4.InnerText = ((PointD)this.dataList[i]).Y+"";
-				xmlElement2.AppendChild(xmlElement3);
-				xmlElement2.AppendChild(xmlElement4);
-				xmlElement.AppendChild(xmlElement2);
+				XmlElement dataElement = doc.CreateElement("data");
+				XmlElement timeElement = doc.CreateElement("t");
+				XmlElement lightElement = doc.CreateElement("l");
+				timeElement.InnerText = ((PointD)this.dataList[i]).X+"";
+				lightElement.InnerText = ((PointD)this.dataList[i]).Y+"";
+				dataElement.AppendChild(timeElement);
+				dataElement.AppendChild(lightElement);
+				stimLightDataElement.AppendChild(dataElement);
 			}
-			return xmlElement;
+			return stimLightDataElement;
 		}
 		public void setFromXML(XmlElement stimLightDataElement)
 		{
 			this.__tag = stimLightDataElement.GetAttribute("tag");
 			XmlNodeList xmlNodeList = stimLightDataElement.SelectNodes("data");
-			double[] array = new double[xmlNodeList.Count];
-			double[] array2 = new double[xmlNodeList.Count];
+			double[] timeArray = new double[xmlNodeList.Count];
+			double[] stimLightArray = new double[xmlNodeList.Count];
 			for (int i = 0; i < xmlNodeList.Count; i++)
 			{
-				XmlElement xmlElement = (XmlElement)xmlNodeList.Item(i);
-				array[i] = Convert.ToDouble(xmlElement.SelectSingleNode("t").InnerText);
-				array2[i] = Convert.ToDouble(xmlElement.SelectSingleNode("l").InnerText);
+				XmlElement dataElement = (XmlElement)xmlNodeList.Item(i);
+				timeArray[i] = Convert.ToDouble(dataElement.SelectSingleNode("t").InnerText);
+				stimLightArray[i] = Convert.ToDouble(dataElement.SelectSingleNode("l").InnerText);
 			}
-			this.setStimLightData(array, array2);
+			this.setStimLightData(timeArray, stimLightArray);
 			this.timeCache = -1000.0;
 		}
 		public double ft(double sigma, double time)
@@ -161,9 +160,9 @@ namespace TlOslFtn
 			{
 				double stimLight = this.getStimLight(time);
 				double y = ((PointD)this.dataList[arrayIndex]).Y;
-				double num = time - this.timeArray[arrayIndex];
+				double restTime = time - this.timeArray[arrayIndex];
 				// The partial-interval trapezoid is added to the integral at sample arrayIndex.
-				return this.intStimLightArray[arrayIndex] + (y + stimLight) / 2.0 * num;
+				return this.intStimLightArray[arrayIndex] + (y + stimLight) / 2.0 * restTime;
 			}
 			return this.intStimLightArray[arrayIndex];
 		}
@@ -173,13 +172,13 @@ namespace TlOslFtn
 		/// </summary>
 		private int getArrayIndex(double time)
 		{
-			int num = 0;
-			int num2 = this.dataList.Count - 1;
-			if (time < ((PointD)this.dataList[num]).X)
+			int leftIndex = 0;
+			int rightIndex = this.dataList.Count - 1;
+			if (time < ((PointD)this.dataList[leftIndex]).X)
 			{
 				return -2;
 			}
-			if (time > ((PointD)this.dataList[num2]).X)
+			if (time > ((PointD)this.dataList[rightIndex]).X)
 			{
 				return -1;
 			}
@@ -187,27 +186,27 @@ namespace TlOslFtn
 			{
 				return this.arrayIndexCache;
 			}
-			while (num2 - num > 1)
+			while (rightIndex - leftIndex > 1)
 			{
-				int num3 = num + (num2 - num >> 1);
-				if (time < ((PointD)this.dataList[num3]).X)
+				int midIndex = leftIndex + (rightIndex - leftIndex >> 1);
+				if (time < ((PointD)this.dataList[midIndex]).X)
 				{
-					num2 = num3;
+					rightIndex = midIndex;
 				}
 				else
 				{
-					if (time <= ((PointD)this.dataList[num3]).X)
+					if (time <= ((PointD)this.dataList[midIndex]).X)
 					{
 						this.timeCache = time;
-						this.arrayIndexCache = num3;
-						return num3;
+						this.arrayIndexCache = midIndex;
+						return midIndex;
 					}
-					num = num3;
+					leftIndex = midIndex;
 				}
 			}
 			this.timeCache = time;
-			this.arrayIndexCache = num;
-			return num;
+			this.arrayIndexCache = leftIndex;
+			return leftIndex;
 		}
 	}
 }
