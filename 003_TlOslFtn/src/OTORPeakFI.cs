@@ -172,72 +172,71 @@ namespace TlOslFtn
                    ncn = nc_prev,
                    nm = m_prev,
                    s_prev = 0,
-                   ncave = 0,
-                   save = 0;
+                   nave = 0,
+                   ncave = 0;
 
 
                 for (int n_ops = 1; n_ops <= localIter; n_ops++)
                 {
-                    // The return values are assigned across names: nc1 receives Ftn2 (dnc/dt) but
-                    // is passed as the n argument, and n1 receives Ftn3 but is passed as nc. The
-                    // same pairing continues through every stage and into the state update below.
+                    // m1, n1 and nc1 receive Ftn1, Ftn2 and Ftn3 (dm/dt, dn/dt and dnc/dt) times dt.
+                    // The same pairing continues through every stage and into the state update below.
                     double m1 = dt * Ftn1(ntm, nm, nn, ncn);//Non-radiative, m loss
-                    double nc1 = dt * Ftn2(ntm, nm, nn, ncn);
-                    double n1 = dt * Ftn3(ntm, nm, nn, ncn);//Radiative, n loss
+                    double n1 = dt * Ftn2(ntm, nm, nn, ncn);
+                    double nc1 = dt * Ftn3(ntm, nm, nn, ncn);//Radiative, nc loss
 
                     // Stage points and weights here are the Fehlberg tableau coefficients: 1/4,
                     // 3/8, 12/13, 1 and 1/2 of dt.
-                    double m2 = dt * Ftn1(ntm + dt / 4, nm + m1 / 4, nn + nc1 / 4, ncn + n1 / 4);
-                    double nc2 = dt * Ftn2(ntm + dt / 4, nm + m1 / 4, nn + nc1 / 4, ncn + n1 / 4);
-                    double n2 = dt * Ftn3(ntm + dt / 4, nm + m1 / 4, nn + nc1 / 4, ncn + n1 / 4);
+                    double m2 = dt * Ftn1(ntm + dt / 4, nm + m1 / 4, nn + n1 / 4, ncn + nc1 / 4);
+                    double n2 = dt * Ftn2(ntm + dt / 4, nm + m1 / 4, nn + n1 / 4, ncn + nc1 / 4);
+                    double nc2 = dt * Ftn3(ntm + dt / 4, nm + m1 / 4, nn + n1 / 4, ncn + nc1 / 4);
 
-                    double m3 = dt * Ftn1(ntm + 3 * dt / 8, nm + 3 * m1 / 32 + 9 * m2 / 32, nn + 3 * nc1 / 32 + 9 * nc2 / 32, ncn + 3 * n1 / 32 + 9 * n2 / 32);
-                    double nc3 = dt * Ftn2(ntm + 3 * dt / 8, nm + 3 * m1 / 32 + 9 * m2 / 32, nn + 3 * nc1 / 32 + 9 * nc2 / 32, ncn + 3 * n1 / 32 + 9 * n2 / 32);
-                    double n3 = dt * Ftn3(ntm + 3 * dt / 8, nm + 3 * m1 / 32 + 9 * m2 / 32, nn + 3 * nc1 / 32 + 9 * nc2 / 32, ncn + 3 * n1 / 32 + 9 * n2 / 32);
+                    double m3 = dt * Ftn1(ntm + 3 * dt / 8, nm + 3 * m1 / 32 + 9 * m2 / 32, nn + 3 * n1 / 32 + 9 * n2 / 32, ncn + 3 * nc1 / 32 + 9 * nc2 / 32);
+                    double n3 = dt * Ftn2(ntm + 3 * dt / 8, nm + 3 * m1 / 32 + 9 * m2 / 32, nn + 3 * n1 / 32 + 9 * n2 / 32, ncn + 3 * nc1 / 32 + 9 * nc2 / 32);
+                    double nc3 = dt * Ftn3(ntm + 3 * dt / 8, nm + 3 * m1 / 32 + 9 * m2 / 32, nn + 3 * n1 / 32 + 9 * n2 / 32, ncn + 3 * nc1 / 32 + 9 * nc2 / 32);
 
-                    double m4 = dt * Ftn1(ntm + 12 * dt / 13, nm + 1932 * m1 / 2197 - 7200 * m2 / 2197 + 7296 * m3 / 2197, nn + 1932 * nc1 / 2197 - 7200 * nc2 / 2197 + 7296 * nc3 / 2197, ncn + 1932 * n1 / 2197 - 7200 * n2 / 2197 + 7296 * n3 / 2197);
-                    double nc4 = dt * Ftn2(ntm + 12 * dt / 13, nm + 1932 * m1 / 2197 - 7200 * m2 / 2197 + 7296 * m3 / 2197, nn + 1932 * nc1 / 2197 - 7200 * nc2 / 2197 + 7296 * nc3 / 2197, ncn + 1932 * n1 / 2197 - 7200 * n2 / 2197 + 7296 * n3 / 2197);
-                    double n4 = dt * Ftn3(ntm + 12 * dt / 13, nm + 1932 * m1 / 2197 - 7200 * m2 / 2197 + 7296 * m3 / 2197, nn + 1932 * nc1 / 2197 - 7200 * nc2 / 2197 + 7296 * nc3 / 2197, ncn + 1932 * n1 / 2197 - 7200 * n2 / 2197 + 7296 * n3 / 2197);
+                    double m4 = dt * Ftn1(ntm + 12 * dt / 13, nm + 1932 * m1 / 2197 - 7200 * m2 / 2197 + 7296 * m3 / 2197, nn + 1932 * n1 / 2197 - 7200 * n2 / 2197 + 7296 * n3 / 2197, ncn + 1932 * nc1 / 2197 - 7200 * nc2 / 2197 + 7296 * nc3 / 2197);
+                    double n4 = dt * Ftn2(ntm + 12 * dt / 13, nm + 1932 * m1 / 2197 - 7200 * m2 / 2197 + 7296 * m3 / 2197, nn + 1932 * n1 / 2197 - 7200 * n2 / 2197 + 7296 * n3 / 2197, ncn + 1932 * nc1 / 2197 - 7200 * nc2 / 2197 + 7296 * nc3 / 2197);
+                    double nc4 = dt * Ftn3(ntm + 12 * dt / 13, nm + 1932 * m1 / 2197 - 7200 * m2 / 2197 + 7296 * m3 / 2197, nn + 1932 * n1 / 2197 - 7200 * n2 / 2197 + 7296 * n3 / 2197, ncn + 1932 * nc1 / 2197 - 7200 * nc2 / 2197 + 7296 * nc3 / 2197);
 
                     double m5 = dt * Ftn1(ntm + dt, nm + 439 * m1 / 216 - 8 * m2 + 3680 * m3 / 513 - 845 * m4 / 4104,
-                                          nn + 439 * nc1 / 216 - 8 * nc2 + 3680 * nc3 / 513 - 845 * nc4 / 4104,
-                                          ncn + 439 * n1 / 216 - 8 * n2 + 3680 * n3 / 513 - 845 * n4 / 4104);
+                                          nn + 439 * n1 / 216 - 8 * n2 + 3680 * n3 / 513 - 845 * n4 / 4104,
+                                          ncn + 439 * nc1 / 216 - 8 * nc2 + 3680 * nc3 / 513 - 845 * nc4 / 4104);
 
-                    double nc5 = dt * Ftn2(ntm + dt, nm + 439 * m1 / 216 - 8 * m2 + 3680 * m3 / 513 - 845 * m4 / 4104,
-                                          nn + 439 * nc1 / 216 - 8 * nc2 + 3680 * nc3 / 513 - 845 * nc4 / 4104,
-                                          ncn + 439 * n1 / 216 - 8 * n2 + 3680 * n3 / 513 - 845 * n4 / 4104);
+                    double n5 = dt * Ftn2(ntm + dt, nm + 439 * m1 / 216 - 8 * m2 + 3680 * m3 / 513 - 845 * m4 / 4104,
+                                          nn + 439 * n1 / 216 - 8 * n2 + 3680 * n3 / 513 - 845 * n4 / 4104,
+                                          ncn + 439 * nc1 / 216 - 8 * nc2 + 3680 * nc3 / 513 - 845 * nc4 / 4104);
 
-                    double n5 = dt * Ftn3(ntm + dt, nm + 439 * m1 / 216 - 8 * m2 + 3680 * m3 / 513 - 845 * m4 / 4104,
-                                          nn + 439 * nc1 / 216 - 8 * nc2 + 3680 * nc3 / 513 - 845 * nc4 / 4104,
-                                          ncn + 439 * n1 / 216 - 8 * n2 + 3680 * n3 / 513 - 845 * n4 / 4104);
+                    double nc5 = dt * Ftn3(ntm + dt, nm + 439 * m1 / 216 - 8 * m2 + 3680 * m3 / 513 - 845 * m4 / 4104,
+                                          nn + 439 * n1 / 216 - 8 * n2 + 3680 * n3 / 513 - 845 * n4 / 4104,
+                                          ncn + 439 * nc1 / 216 - 8 * nc2 + 3680 * nc3 / 513 - 845 * nc4 / 4104);
 
                     double m6 = dt * Ftn1(ntm + dt / 2, nm - 8 * m1 / 27 + 2 * m2 - 3544 * m3 / 2565 + 1859 * m4 / 4104 - 11 * m5 / 40,
-                        nn - 8 * nc1 / 27 + 2 * nc2 - 3544 * nc3 / 2565 + 1859 * nc4 / 4104 - 11 * nc5 / 40,
-                        ncn - 8 * n1 / 27 + 2 * n2 - 3544 * n3 / 2565 + 1859 * n4 / 4104 - 11 * n5 / 40);
+                        nn - 8 * n1 / 27 + 2 * n2 - 3544 * n3 / 2565 + 1859 * n4 / 4104 - 11 * n5 / 40,
+                        ncn - 8 * nc1 / 27 + 2 * nc2 - 3544 * nc3 / 2565 + 1859 * nc4 / 4104 - 11 * nc5 / 40);
 
-                    double nc6 = dt * Ftn2(ntm + dt / 2, nm - 8 * m1 / 27 + 2 * m2 - 3544 * m3 / 2565 + 1859 * m4 / 4104 - 11 * m5 / 40,
-                        nn - 8 * nc1 / 27 + 2 * nc2 - 3544 * nc3 / 2565 + 1859 * nc4 / 4104 - 11 * nc5 / 40,
-                        ncn - 8 * n1 / 27 + 2 * n2 - 3544 * n3 / 2565 + 1859 * n4 / 4104 - 11 * n5 / 40);
+                    double n6 = dt * Ftn2(ntm + dt / 2, nm - 8 * m1 / 27 + 2 * m2 - 3544 * m3 / 2565 + 1859 * m4 / 4104 - 11 * m5 / 40,
+                        nn - 8 * n1 / 27 + 2 * n2 - 3544 * n3 / 2565 + 1859 * n4 / 4104 - 11 * n5 / 40,
+                        ncn - 8 * nc1 / 27 + 2 * nc2 - 3544 * nc3 / 2565 + 1859 * nc4 / 4104 - 11 * nc5 / 40);
 
-                    double n6 = dt * Ftn3(ntm + dt / 2, nm - 8 * m1 / 27 + 2 * m2 - 3544 * m3 / 2565 + 1859 * m4 / 4104 - 11 * m5 / 40,
-                        nn - 8 * nc1 / 27 + 2 * nc2 - 3544 * nc3 / 2565 + 1859 * nc4 / 4104 - 11 * nc5 / 40,
-                        ncn - 8 * n1 / 27 + 2 * n2 - 3544 * n3 / 2565 + 1859 * n4 / 4104 - 11 * n5 / 40);
+                    double nc6 = dt * Ftn3(ntm + dt / 2, nm - 8 * m1 / 27 + 2 * m2 - 3544 * m3 / 2565 + 1859 * m4 / 4104 - 11 * m5 / 40,
+                        nn - 8 * n1 / 27 + 2 * n2 - 3544 * n3 / 2565 + 1859 * n4 / 4104 - 11 * n5 / 40,
+                        ncn - 8 * nc1 / 27 + 2 * nc2 - 3544 * nc3 / 2565 + 1859 * nc4 / 4104 - 11 * nc5 / 40);
 
                     // Fourth-order combination of stages 1, 3, 4 and 5; stage 6 is computed but
                     // not used in the step.
                     double rm = 25 * m1 / 216 + 1408 * m3 / 2565 + 2197 * m4 / 4104 - m5 / 5;
-                    double rnc = 25 * nc1 / 216 + 1408 * nc3 / 2565 + 2197 * nc4 / 4104 - nc5 / 5;
-                    double rn = 25 * n1 / 216 + 1408 * n3 / 2565+ 2197 * n4 / 4104 - n5 / 5;
+                    double rn = 25 * n1 / 216 + 1408 * n3 / 2565 + 2197 * n4 / 4104 - n5 / 5;
+                    double rnc = 25 * nc1 / 216 + 1408 * nc3 / 2565+ 2197 * nc4 / 4104 - nc5 / 5;
 
                     s_prev += dt;
                     mave += rm;
+                    nave += rn;
                     ncave += rnc;
-                    save += rn;
 
                     ntm = tm + s_prev;
                     nm = m_prev + mave;
-                    nn = n_prev + ncave;
-                    ncn = nc_prev + save;
+                    nn = n_prev + nave;
+                    ncn = nc_prev + ncave;
 
                     // Stops when the populations drop below 1e-10 or any state becomes NaN; the
                     // check takes effect only after all substeps of this output step.
@@ -257,8 +256,8 @@ namespace TlOslFtn
                 tm = Dt * index;
 
                 m_prev += mave;
-                n_prev += ncave;
-                nc_prev += save;
+                n_prev += nave;
+                nc_prev += ncave;
 
                 // Intensity is Am*m*nc; negatives from overshoot are clipped to zero.
                 otorPeakData[index] = (Am * m_prev * nc_prev);
@@ -361,18 +360,18 @@ namespace TlOslFtn
             return (-Am * mm * ncm);
         }
         /// <summary>
-        /// dnc/dt
+        /// dn/dt
         /// </summary>
         private double Ftn2(double tm, double mm, double nm, double ncm)
         {
             return (-nm * pFtn(tm) + R * Am * (N - nm) * ncm );
         }
         /// <summary>
-        /// dn/dt
+        /// dnc/dt
         /// </summary>
         private double Ftn3(double tm, double mm, double nm, double ncm)
         {
-            // dn/dt is set so that d(m - n - nc)/dt is zero, keeping m - n - nc constant.
+            // dnc/dt is set so that d(m - n - nc)/dt is zero, keeping m - n - nc constant.
             return (Ftn1(tm, mm, nm, ncm) - Ftn2(tm, mm, nm, ncm));
         }
         /// <summary>
