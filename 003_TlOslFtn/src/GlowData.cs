@@ -583,8 +583,6 @@ namespace TlOslFtn
                 {
                     glowDataElement.SetAttribute("heatingRatio", "" + __tempData.getBeta());
 
-                    glowDataElement.SetAttribute("heatingRatio", "" + __tempData.getBeta());
-
                     if (__tempProtocol.isFixedRange == true)
                     {
                         glowDataElement.SetAttribute("tempStart", "" + __tempProtocol.tempStart);

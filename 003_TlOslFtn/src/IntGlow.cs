@@ -197,7 +197,7 @@ namespace TlOslFtn
       rtnVal = intGlowData[valueIndex] * (measInterval - restTime) / measInterval
         + intGlowData[valueIndex + 1] * restTime / measInterval;
       // The interpolated intensity is clamped at zero.
-      return rtnVal = Math.Max(rtnVal, 0.0);
+      return Math.Max(rtnVal, 0.0);
     }
 
     /// <summary>

@@ -375,8 +375,7 @@ namespace TlOslFtn
             return (Ftn1(tm, mm, nm, ncm) - Ftn2(tm, mm, nm, ncm));
         }
         /// <summary>
-        /// These variants take the logarithms of the populations as arguments; they are not called
-        /// from the code shown.
+        /// These variants take the logarithms of the populations as arguments; they are not called.
         /// </summary>
         private double Ftn1Ln(double tm, double mm, double nm, double ncm)
         {

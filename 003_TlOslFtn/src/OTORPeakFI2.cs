@@ -374,7 +374,7 @@ namespace TlOslFtn
 
         /// <summary>
         /// Integrates over a transformed variable with adaptive step dx, then interpolates the
-        /// points onto the uniform time grid. It is not called from the code shown.
+        /// points onto the uniform time grid. It is not called.
         /// </summary>
         private void remakeTLarrayBackup()
         {
