@@ -150,46 +150,46 @@ namespace TlOslUserCtrl
 
         private void vsArray_ValChange(object sender, ValChangeEventArgs e)
         {
-            double battx = e.Val;
+            double val = e.Val;
             int which = which_vsArray(sender);
             if (which == 0)
             {
-                editingExposure.val = battx;
+                editingExposure.val = val;
             }
             else
             {
                 int ind = editingTrap.getIndex(which - 1, composer.tlOslMode);
-                editingTrap.param[ind].val = battx;
+                editingTrap.param[ind].val = val;
             }
             // Only value changes redraw; min/max changes alter slider bounds, not the curve.
             plotGraph();
         }
         private void vsArray_MinValChange(object sender, ValChangeEventArgs e)
         {
-            double battx = e.Val;
+            double val = e.Val;
             int which = which_vsArray(sender);
             if (which == 0)
             {
-                editingExposure.minVal = battx;
+                editingExposure.minVal = val;
             }
             else
             {
                 int ind = editingTrap.getIndex(which - 1, composer.tlOslMode);
-                editingTrap.param[ind].minVal = battx;
+                editingTrap.param[ind].minVal = val;
             }
         }
         private void vsArray_MaxValChange(object sender, ValChangeEventArgs e)
         {
-            double battx = e.Val;
+            double val = e.Val;
             int which = which_vsArray(sender);
             if (which == 0)
             {
-                editingExposure.maxVal = battx;
+                editingExposure.maxVal = val;
             }
             else
             {
                 int ind = editingTrap.getIndex(which - 1, composer.tlOslMode);
-                editingTrap.param[ind].maxVal = battx;
+                editingTrap.param[ind].maxVal = val;
             }
         }
 
