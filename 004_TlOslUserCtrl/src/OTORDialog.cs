@@ -30,7 +30,7 @@ namespace TlOslUserCtrl
         private Parameter editingExposure = null;
         
         private Parameter n0Backup = null;
-        private OTOR ototBackup = null;
+        private OTOR otorBackup = null;
        
        
         private ArrayList trap_n0ListBackup = null;
@@ -230,7 +230,7 @@ namespace TlOslUserCtrl
                 // Copies are taken before any slider changes the live objects. Revert and Cancel
                 // restore the live objects from these copies.
                 n0Backup = new Parameter(editingExposure);
-                ototBackup = new OTOR(editingOTOR);
+                otorBackup = new OTOR(editingOTOR);
                 
                 // Each exposure's n0 entry for this trap is kept so that revertAll can reinsert
                 // the trap into every exposure after a Remove.
@@ -451,7 +451,7 @@ namespace TlOslUserCtrl
             if (MessageBox.Show("Are you sure to remove " + (currTrapIndex + 1) + "(th) trap? \n\n If remove trap, The trap imformation can not recover", "Alert - Remove Trap", MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk) == DialogResult.OK)
             {
                 // The removal only marks the trap as deleted in this dialog. revertAll can
-                // reinsert it from ototBackup and trap_n0ListBackup while the dialog is open.
+                // reinsert it from otorBackup and trap_n0ListBackup while the dialog is open.
                 composer.removeOTOR(currTrapIndex);
                 isDeleted = true;
 
@@ -489,16 +489,16 @@ namespace TlOslUserCtrl
 
                     btRemove.Enabled = true;
 
-                    // A fresh copy is made so that ototBackup stays unchanged if the user reverts
+                    // A fresh copy is made so that otorBackup stays unchanged if the user reverts
                     // again later. The n0 list holds the live objects, so the edited n0 is restored.
-                    editingOTOR = new OTOR(ototBackup);
+                    editingOTOR = new OTOR(otorBackup);
                     composer.addOTOR(currTrapIndex, editingOTOR, trap_n0ListBackup);
                     editingExposure.setParameter(n0Backup);
                 }
                 else
                 {
                     editingExposure.setParameter(n0Backup);
-                    editingOTOR.setOTOR(ototBackup);
+                    editingOTOR.setOTOR(otorBackup);
                 }
             }
             else
