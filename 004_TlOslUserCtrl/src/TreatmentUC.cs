@@ -338,7 +338,7 @@ namespace TlOslUserCtrl
 			Axis tmpAxis=null;
 			for(int i=0;i<axisList.Count;i++)
 			{
-				if(((Axis)axisList[i]).getAxisPos()== 5)
+				if(((Axis)axisList[i]).getAxisPos()== (int)AxisPosition.AxisLoc.BOTTOM)
 				{
 					tmpAxis = (Axis)axisList[i];
 					break;
@@ -348,7 +348,7 @@ namespace TlOslUserCtrl
 			{
 				val = tmpAxis.getDouble(e.X);
 			}
-			// Rounded to a whole second. If no axis has position 5, -999 is returned.
+			// Rounded to a whole second. If no axis is at the bottom, -999 is returned.
 			return Math.Round(val,0);
 		}
 
@@ -361,7 +361,7 @@ namespace TlOslUserCtrl
 
 			for(int i=0;i<axisList.Count;i++)
 			{
-				if(((Axis)axisList[i]).getAxisPos()== 3)
+				if(((Axis)axisList[i]).getAxisPos()== (int)AxisPosition.AxisLoc.RIGHT)
 				{
 					tmpAxis = (Axis)axisList[i];
 					break;
@@ -372,7 +372,7 @@ namespace TlOslUserCtrl
 			{
 				val = tmpAxis.getDouble(e.Y);
 			}
-			// Rounded to a whole degree. If no axis has position 3, -999 is returned.
+			// Rounded to a whole degree. If no axis is on the right, -999 is returned.
 			return Math.Round(val,0);
 		}
 		
