@@ -224,8 +224,8 @@ namespace TlOslUserCtrl
         {
             if (isEditingMode)
             {
-                editingOTOR = (OTOR)currTreatment.material.otorList[currTrapIndex];
-                editingExposure = (Parameter)currTreatment.exposure.n0List[currTrapIndex];
+                editingOTOR = currTreatment.material.otorList[currTrapIndex];
+                editingExposure = currTreatment.exposure.n0List[currTrapIndex];
 
                 // Copies are taken before any slider changes the live objects. Revert and Cancel
                 // restore the live objects from these copies.
@@ -237,7 +237,7 @@ namespace TlOslUserCtrl
                 trap_n0ListBackup = new ArrayList();
                 List<Exposure> ExposureList = composer.exposureList;
                 for (int i = 0; i < ExposureList.Count; i++)
-                    trap_n0ListBackup.Add(((Exposure)ExposureList[i]).n0List[currTrapIndex]);
+                    trap_n0ListBackup.Add(ExposureList[i].n0List[currTrapIndex]);
             }
             else
             {
@@ -372,7 +372,7 @@ namespace TlOslUserCtrl
             // null or disposed.
             for (int i = 0; i < vsArray.Length; i++)
             {
-                if (vsArray[i].Equals((ValueUC)sender))
+                if (vsArray[i].Equals(sender))
                     return i;
             }
 
@@ -425,7 +425,7 @@ namespace TlOslUserCtrl
                 // receives its entry for currTrapIndex only here.
                 composer.addOTOR(currTrapIndex, editingOTOR, n0List);
 
-                editingExposure = (Parameter)currTreatment.exposure.n0List[currTrapIndex];
+                editingExposure = currTreatment.exposure.n0List[currTrapIndex];
             }
 
             // The glow function is rebuilt because the trap set or the model changed. This happens

@@ -221,7 +221,7 @@ namespace TlOslUserCtrl
         private int which_vsArray(object sender)
         {
             for(int i=0; i<this.vsArray.Length; i++) {
-                if(this.vsArray[i].Equals((ValueUC)sender)) 	return i ;
+                if(this.vsArray[i].Equals(sender)) 	return i ;
             }
             return -1 ;
         }

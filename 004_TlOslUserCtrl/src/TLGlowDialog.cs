@@ -186,7 +186,7 @@ namespace TlOslUserCtrl
 
             if(selectedIndex < n)
             {
-                exposure = (Exposure)composer.exposureList[selectedIndex];
+                exposure = composer.exposureList[selectedIndex];
             }
             else
             {

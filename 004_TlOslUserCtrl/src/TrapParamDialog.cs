@@ -196,7 +196,7 @@ namespace TlOslUserCtrl
         private int which_vsArray(object sender)
         {
             for (int ii = 0; ii < vsArray.Length; ii++)
-                if (vsArray[ii].Equals((ValueUC)sender))
+                if (vsArray[ii].Equals(sender))
                     return ii;
 
             // Returns -1 when sender is not one of the sliders.

@@ -156,7 +156,7 @@ namespace TlOslUserCtrl
 				int rowh=15;
 				for(int i=0;i<__treatment.glowDataList.Count;i++)
 				{
-					GlowData gd = (GlowData)__treatment.glowDataList[i];
+					GlowData gd = __treatment.glowDataList[i];
 					int dim = gd.numData;
 					TabPage p = new System.Windows.Forms.TabPage();
 					Label label1 = new System.Windows.Forms.Label();

@@ -172,7 +172,7 @@ namespace TlOslUserCtrl
 			double v;
 			// The fraction is not clamped, so dragging past either end of the track yields values
 			// outside lowerVal..upperVal until the caller clamps them.
-			double pos = ((double)x-sp)/len;
+			double pos = (x-sp)/len;
 			if(isLogScale)
 			{
 				// Inverse of getPosition: the fraction is turned back into a value by
