@@ -233,7 +233,6 @@ namespace TlOslUserCtrl
                 // same string instance each time.
                 if(this.cbRCModel.SelectedItem==(object)RCParam.getRCModelStr(this.editingRC.rcModel)) return ;
 
-                RCModel oldModel = this.editingRC.rcModel ;
                 this.editingRC.changeRCModel(RCParam.getRCModel((string)this.cbRCModel.SelectedItem));
  
             } else {
