@@ -9,7 +9,7 @@ using TlOslData;
 namespace TlOslUserCtrl
 {
 	/// <summary>
-	/// Dialog for the dataset description and the shared material description. It also shows a
+	/// Dialog for the glow data description and the shared material description. It also shows a
 	/// read-only summary of the temperature profile.
 	/// </summary>
 	public class GlowDataInfoDialog : System.Windows.Forms.Form
