@@ -221,7 +221,7 @@ namespace TlOslUserCtrl
         private int which_vsArray(object sender)
         {
             for(int i=0; i<this.vsArray.Length; i++) {
-                if(this.vsArray[i].Equals((ValueUC)sender)) 	return i ;
+                if(this.vsArray[i].Equals(sender)) 	return i ;
             }
             return -1 ;
         }
@@ -233,7 +233,6 @@ namespace TlOslUserCtrl
                 // same string instance each time.
                 if(this.cbRCModel.SelectedItem==(object)RCParam.getRCModelStr(this.editingRC.rcModel)) return ;
 
-                RCModel oldModel = this.editingRC.rcModel ;
                 this.editingRC.changeRCModel(RCParam.getRCModel((string)this.cbRCModel.SelectedItem));
  
             } else {
