@@ -55,21 +55,21 @@ namespace TolAnal {
             RegistryKey pkgKey = quanovanKey.OpenSubKey("TL/OSL Analyzer");
             quanovanKey.Close();
             if (pkgKey==null) return;
-            RegistryKey tempProtocolKey = pkgKey.OpenSubKey("View Protocol");
+            RegistryKey protocolKey = pkgKey.OpenSubKey("View Protocol");
             pkgKey.Close();
-            if (tempProtocolKey==null) {
+            if (protocolKey==null) {
                 return;
             } else try {
                 // Booleans are written through SetValue as their ToString text, so "True" is
                 // compared here; a missing value reads as false.
-                viewProtocol.showData = ((string)tempProtocolKey.GetValue("Show Data")=="True")?true:false;
-                viewProtocol.showTempGraph = ((string)tempProtocolKey.GetValue("Show Temperature Graph")=="True")?true:false;
-                viewProtocol.showEachTrapGraph = ((string)tempProtocolKey.GetValue("Show Each Trap Graph")=="True")?true:false;
-                viewProtocol.fillEachTrapGraph = ((string)tempProtocolKey.GetValue("Fill Each Trap Graph")=="True")?true:false;
-                viewProtocol.showSumGraph = ((string)tempProtocolKey.GetValue("Show Sum Graph")=="True")?true:false;
+                viewProtocol.showData = ((string)protocolKey.GetValue("Show Data")=="True")?true:false;
+                viewProtocol.showTempGraph = ((string)protocolKey.GetValue("Show Temperature Graph")=="True")?true:false;
+                viewProtocol.showEachTrapGraph = ((string)protocolKey.GetValue("Show Each Trap Graph")=="True")?true:false;
+                viewProtocol.fillEachTrapGraph = ((string)protocolKey.GetValue("Fill Each Trap Graph")=="True")?true:false;
+                viewProtocol.showSumGraph = ((string)protocolKey.GetValue("Show Sum Graph")=="True")?true:false;
             } catch {
             } finally {
-                tempProtocolKey.Close();
+                protocolKey.Close();
             }
         }
         private void SaveTempProtocol() {
@@ -235,7 +235,7 @@ namespace TolAnal {
                 int savedCount = 0;
                 for (int i=0; i<baseFileName.recentProjectFileNameArray.Length; i++) {
                     string fileName =
-                        (string)baseFileName.recentProjectFileNameArray[i];
+                        baseFileName.recentProjectFileNameArray[i];
                     if (isExistDir(fileName)) {
                         baseFileKey.SetValue("Recent Project File "+(++savedCount), fileName);
                     }
@@ -257,17 +257,17 @@ namespace TolAnal {
             if (baseFileKey==null) {
                 return;
             } else try {
-                object o;
+                string value;
                 // Assigning the latest project file also pushes it onto the recent list, and the
                 // recent entries read below overwrite that list from slot 0.
-                if ((o = (string)baseFileKey.GetValue("Latest Data File")) != null) {
-                    baseFileName.latestDataFileName = (string)o;
+                if ((value = (string)baseFileKey.GetValue("Latest Data File")) != null) {
+                    baseFileName.latestDataFileName = value;
                 }
-                if ((o = (string)baseFileKey.GetValue("Latest Project File")) != null) {
-                    baseFileName.latestProjectFileName = (string)o;
+                if ((value = (string)baseFileKey.GetValue("Latest Project File")) != null) {
+                    baseFileName.latestProjectFileName = value;
                 }
-                if ((o = (string)baseFileKey.GetValue("Latest Material File")) != null) {
-                    baseFileName.latestMaterialFileName = (string)o;
+                if ((value = (string)baseFileKey.GetValue("Latest Material File")) != null) {
+                    baseFileName.latestMaterialFileName = value;
                 }
                 int appendCount = 0;
                 for (int i=0; i<baseFileName.recentProjectFileNameArray.Length; i++) {
