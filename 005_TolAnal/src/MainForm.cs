@@ -191,22 +191,22 @@ namespace TolAnal
                 if ( isProjectFilePathFiexed ) s += "'Yes' - save project data file to " + (new FileInfo( currentProjectFilePath )).Name + ",\r\n";
                 else                           s += "'Yes' - save project data with asking file name,\r\n";
                 s += "'No' - discard data,\r\n'Cancel' - cancel this action";
-                int choice = (int)MessageBox.Show(
+                DialogResult choice = MessageBox.Show(
                     s, 
                     "Save the Project Data Alert", 
                     System.Windows.Forms.MessageBoxButtons.YesNoCancel);
                 // Yes saves and continues, No drops changes and continues, and Cancel stops the
                 // caller's action. Without unsaved changes the result is always true.
                 switch(choice) {
-                    case (int)DialogResult.Yes :
+                    case DialogResult.Yes :
                         // When no path is set yet, saving goes through Save Project As and its
                         // file dialog. A cancelled dialog or a failed save leaves the project
                         // modified, which stops the caller's action as Cancel does.
                         tmiSaveProject_Click(this, new EventArgs());
                         return !composer.isModified;
-                    case (int)DialogResult.No :
+                    case DialogResult.No :
                         return true;
-                    case (int)DialogResult.Cancel :
+                    case DialogResult.Cancel :
                         return false;
                 }
             } // if
@@ -277,7 +277,7 @@ namespace TolAnal
 			// have data ?
 			bool hasData = false;
 			for ( int index = 0; index < composer.treatmentList.Count; index++ ) {
-				Treatment treatment = (Treatment)composer.treatmentList[index];
+				Treatment treatment = composer.treatmentList[index];
 				if ( treatment.glowDataList.Count > 0 ) {
 					hasData = true;
 					break;
@@ -296,7 +296,7 @@ namespace TolAnal
 				tmiEditGlowData.DropDownItems.Clear();
 				// selectedPageNumber indexes treatmentList. This runs only when hasData found a
 				// treatment, so the list is not empty.
-				Treatment treatment               = (Treatment)composer.treatmentList[composerUC.selectedPageNumber];
+				Treatment treatment               = composer.treatmentList[composerUC.selectedPageNumber];
 				for (int index = 0; index < treatment.glowDataList.Count; index++) {
 					ToolStripMenuItem glowDataItem  = new ToolStripMenuItem();
 					tmiSaveGlowData.DropDownItems.Add( glowDataItem );
@@ -328,7 +328,7 @@ namespace TolAnal
 				tmiPlotTempStimLightGraph.Enabled   = true;
 				tmiEditDataSet.Enabled              = true;
 				tmiEditDataSet.DropDownItems.Clear();
-				Treatment treatment                 = (Treatment)composer.treatmentList[composerUC.selectedPageNumber];
+				Treatment treatment                 = composer.treatmentList[composerUC.selectedPageNumber];
 				for ( int index = 0; index < composer.treatmentList.Count; index++ ) {
 					ToolStripMenuItem dataItem      = new ToolStripMenuItem();
 					tmiEditDataSet.DropDownItems.Add( dataItem );
@@ -455,11 +455,11 @@ namespace TolAnal
         }
         private void SaveGlowData(int glowDataIndex)
         {
-            Treatment treatment = (Treatment)composer.treatmentList[composerUC.selectedPageNumber];
+            Treatment treatment = composer.treatmentList[composerUC.selectedPageNumber];
             // SaveGlowData serves both the menu and the control's GlowDataSave event. Either way
             // it uses the currently selected data set.
             if (treatment == null) return;
-            GlowData glowData = (GlowData)treatment.glowDataList[glowDataIndex];
+            GlowData glowData = treatment.glowDataList[glowDataIndex];
             if (glowData == null) return;
             saveFileDialog.Title = "Save Glow Data [Data Set #" + (composerUC.selectedPageNumber + 1) + 
                 " : Glow Data #" + (glowDataIndex + 1) + "]";
@@ -481,7 +481,7 @@ namespace TolAnal
         private void miEditDataSetEach_Click(object sender, System.EventArgs e)
         {
             int treatmentIndex = System.Convert.ToInt16(((ToolStripMenuItem)sender).Name);
-            Treatment treatment = (Treatment)composer.treatmentList[treatmentIndex];
+            Treatment treatment = composer.treatmentList[treatmentIndex];
             if (treatment == null) return;
 
             TreatmentInfoDialog treatmentInfoDialog    = new TreatmentInfoDialog();
@@ -493,9 +493,9 @@ namespace TolAnal
         private void miEditGlowDataEach_Click(object sender, System.EventArgs e)
         {
             int glowDataIndex     = System.Convert.ToInt16(((ToolStripMenuItem)sender).Name);
-            Treatment treatment   = (Treatment)composer.treatmentList[composerUC.selectedPageNumber];
+            Treatment treatment   = composer.treatmentList[composerUC.selectedPageNumber];
             if (treatment == null) return;
-            GlowData glowData     = (GlowData)treatment.glowDataList[glowDataIndex];
+            GlowData glowData     = treatment.glowDataList[glowDataIndex];
             GlowDataInfoDialog glowDataInfoDialog   = new GlowDataInfoDialog();
             glowDataInfoDialog.Text                 = "Data Set #" + (composerUC.selectedPageNumber + 1) + " - Glow Data #" + (glowDataIndex + 1);
             glowDataInfoDialog.glowData             = glowData;
@@ -939,8 +939,8 @@ namespace TolAnal
             for ( int alphaIndex = 2; alphaIndex <= 20; alphaIndex++ ) {
                 // alphaIndex 2..20 gives alpha 0.10..1.00 in steps of 0.05. m0 is n0/alpha, so
                 // alpha 0.5 gives m0 = 2e9.
-                double alphaValue = ((double)alphaIndex) * 0.05;
-                trueOTOR.param[6].val = (double)n0 / alphaValue;
+                double alphaValue = alphaIndex * 0.05;
+                trueOTOR.param[6].val = n0 / alphaValue;
                 // The tag pads alpha*100 to three digits. Index 2 gives "_a010", index 19 gives
                 // "_a095" and index 20 gives "_a100". This keeps file names sorting in alpha
                 // order.
@@ -1234,7 +1234,7 @@ namespace TolAnal
             Parameter n0          = new Parameter(1e9);
             OTOR trueOTOR        = new OTOR( OTORKineticModel.FI_sca );
             TempData tempData     = new TempData( 5.0, 300.0, 60.0 );
-            OTORPeak peak         = trueOTOR.createPeakFtn( n0.val, (new Parameter(1.0)).val, tempData, null );
+            OTORPeak peak         = trueOTOR.createPeakFtn( n0.val, 1.0, tempData, null );
             trueOTOR.param[4].val = 1e+10; // N
             trueOTOR.param[5].val = 1e-7; // Am
             trueOTOR.param[7].val = 0.0001; // mc0
@@ -1321,7 +1321,7 @@ namespace TolAnal
                     }
                 // alpha versus sigma
                 for ( int alphaIndex = 1; alphaIndex <= 20; alphaIndex++ ) {
-                    trueOTOR.param[6].val   = n0.val / (((double)alphaIndex) * 0.05);
+                    trueOTOR.param[6].val   = n0.val / (alphaIndex * 0.05);
                     // This loop starts at 1, so the first tag is "_a005" for alpha 0.05. The m0
                     // for that run is 2e10.
                     if ( alphaIndex < 2 ) tag2 = "_a00"  + (alphaIndex * 5);
@@ -1332,7 +1332,7 @@ namespace TolAnal
                     tag       = "AlphaVar" + tag3 + tag5 + tag4 + tag2;
                     // The peak function was built before the loop. It is refreshed here after m0
                     // and R change, so the written curve reflects the current parameters.
-                    trueOTOR.adjustPeakFtn( peak, n0.val, (new Parameter(1.0)).val );
+                    trueOTOR.adjustPeakFtn( peak, n0.val, 1.0 );
                     string message1 = "n0 = " + String.Format("{0:E}",n0.val) + ", " +
                                       "E = " + String.Format("{0:G}", trueOTOR.param[0].val) + ", " +
                                       "s = " + String.Format("{0:E}", trueOTOR.param[1].val) + ", " +
