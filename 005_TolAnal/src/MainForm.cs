@@ -890,10 +890,10 @@ namespace TolAnal
 			TempData tempData             = dataFactory.makeTempData_LM(300, 300, 0);
 			StimLightData stimLightData   = dataFactory.makeStimLightData_LM(500, 0.1);
             string tag            = "";
-            string tag2           = "";
-            string tag3           = "";
-            string tag4           = "";
-            string tag5           = "";
+            string alphaTag       = "";
+            string eTag           = "";
+            string rTag           = "";
+            string sTag           = "";
             // All logs, result tables, simulated .dat files and fitted .tlp files go into the
             // folder of the last opened project. Files with the same name are overwritten.
             string logFileName    = Path.Combine(Path.GetDirectoryName(registry.baseFileName.latestProjectFileName), "AnalysisLog.txt");
@@ -944,12 +944,12 @@ namespace TolAnal
                 // The tag pads alpha*100 to three digits. Index 2 gives "_a010", index 19 gives
                 // "_a095" and index 20 gives "_a100". This keeps file names sorting in alpha
                 // order.
-                if ( alphaIndex < 2 ) tag2 = "_a00"  + (alphaIndex * 5);
+                if ( alphaIndex < 2 ) alphaTag = "_a00"  + (alphaIndex * 5);
                 else {
-                    if ( alphaIndex < 20 ) tag2 = "_a0" + (alphaIndex * 5);
-                    else tag2 = "_a100";
+                    if ( alphaIndex < 20 ) alphaTag = "_a0" + (alphaIndex * 5);
+                    else alphaTag = "_a100";
                 }
-                tag       = "AlphaVar" + tag3 + tag4 + tag5 + tag2;
+                tag       = "AlphaVar" + eTag + rTag + sTag + alphaTag;
                 string message1 = "n0 = " + String.Format("{0:E}",n0) + ", " +
                                   "sigma = " + String.Format("{0:G}", trueOTOR.param[2].val) + ", " + 
                                   "R = " + String.Format("{0:G}", trueOTOR.param[3].val) + ", " +
@@ -1240,10 +1240,10 @@ namespace TolAnal
             trueOTOR.param[7].val = 0.0001; // mc0
 
             string tag            = "";
-            string tag2           = "";
-            string tag3           = "";
-            string tag4           = "";
-            string tag5           = "";
+            string alphaTag       = "";
+            string eTag           = "";
+            string rTag           = "";
+            string sTag           = "";
             string logFileName    = Path.Combine(Path.GetDirectoryName(registry.baseFileName.latestProjectFileName), "AnalysisLog.txt");
             try { File.Delete(logFileName); } catch ( Exception ) {}
             string resultGA2FileName    = Path.Combine(Path.GetDirectoryName(registry.baseFileName.latestProjectFileName), "GA2Result.txt");
@@ -1274,49 +1274,49 @@ namespace TolAnal
                 switch( trapIndex ) {
                     case 0 :
                         trueOTOR.param[0].val = 1.0; // E
-                        tag3                  = "_E10";
+                        eTag                  = "_E10";
                     break;
                     case 1 :
                         trueOTOR.param[0].val = 1.3; // E
-                        tag3                  = "_E13";
+                        eTag                  = "_E13";
                     break;
                     case 2 :
                         trueOTOR.param[0].val = 1.6; // E
-                        tag3                  = "_E16";
+                        eTag                  = "_E16";
                     break;
                 }
                 for ( int sIndex = 1; sIndex < 2; sIndex++ ) {
                     switch ( sIndex ) {
                          case 0 :
                             trueOTOR.param[1].val = 1e+12; // s
-                            tag5  = "_s12";
+                            sTag  = "_s12";
                         break;
                          case 1 :
                             trueOTOR.param[1].val = 1e+14; // s
-                            tag5  = "_s14";
+                            sTag  = "_s14";
                         break;
                          case 2 :
                             trueOTOR.param[1].val = 1e+16; // s
-                            tag5  = "_s16";
+                            sTag  = "_s16";
                         break;
                     }
                 for ( int RIndex = 0; RIndex < 4; RIndex++ ) {
                     switch( RIndex ) {
                         case 0 : 
                             trueOTOR.param[3].val = 1.0; // R
-                            tag4       = "_R1";
+                            rTag       = "_R1";
                         break;
                         case 1 : 
                             trueOTOR.param[3].val = 0.1; // R
-                            tag4       = "_R2";
+                            rTag       = "_R2";
                         break;
                         case 2 : 
                             trueOTOR.param[3].val = 0.01; // R
-                            tag4       = "_R3";
+                            rTag       = "_R3";
                         break;
                         case 3 : 
                             trueOTOR.param[3].val = 0.001; // R
-                            tag4       = "_R4";
+                            rTag       = "_R4";
                         break;
                     }
                 // alpha versus sigma
@@ -1324,12 +1324,12 @@ namespace TolAnal
                     trueOTOR.param[6].val   = n0.val / (alphaIndex * 0.05);
                     // This loop starts at 1, so the first tag is "_a005" for alpha 0.05. The m0
                     // for that run is 2e10.
-                    if ( alphaIndex < 2 ) tag2 = "_a00"  + (alphaIndex * 5);
+                    if ( alphaIndex < 2 ) alphaTag = "_a00"  + (alphaIndex * 5);
                     else {
-                        if ( alphaIndex < 20 ) tag2 = "_a0" + (alphaIndex * 5);
-                        else tag2 = "_a100";
+                        if ( alphaIndex < 20 ) alphaTag = "_a0" + (alphaIndex * 5);
+                        else alphaTag = "_a100";
                     }
-                    tag       = "AlphaVar" + tag3 + tag5 + tag4 + tag2;
+                    tag       = "AlphaVar" + eTag + sTag + rTag + alphaTag;
                     // The peak function was built before the loop. It is refreshed here after m0
                     // and R change, so the written curve reflects the current parameters.
                     trueOTOR.adjustPeakFtn( peak, n0.val, 1.0 );
