@@ -950,7 +950,7 @@ namespace TolAnal
                     else alphaTag = "_a100";
                 }
                 tag       = "AlphaVar" + eTag + rTag + sTag + alphaTag;
-                string message1 = "n0 = " + String.Format("{0:E}",n0) + ", " +
+                string conditionText = "n0 = " + String.Format("{0:E}",n0) + ", " +
                                   "sigma = " + String.Format("{0:G}", trueOTOR.param[2].val) + ", " + 
                                   "R = " + String.Format("{0:G}", trueOTOR.param[3].val) + ", " +
                                   "N = " + String.Format("{0:E}", trueOTOR.param[4].val) + ", " +
@@ -975,11 +975,11 @@ namespace TolAnal
 			                        out isDefinedBeta, out isCase3, isDefinedTemp);
                 // Tag holds the generating condition text. It is later folded into composer.tag
                 // for the saved project.
-                glowData.Tag          = message1;
+                glowData.Tag          = conditionText;
                 // One log writer and one summary writer are opened per alpha value and closed
                 // after all methods for that alpha have run.
                 StreamWriter writer   = new StreamWriter(logFileName, true);
-                writer.WriteLine(filePath + " : " + message1);
+                writer.WriteLine(filePath + " : " + conditionText);
                 StreamWriter sumWriter  = new StreamWriter(logSumFileName, true);
                 // A summary line is alpha, then the GA2 f, then the MOK alpha, then the GOK b. The
                 // GOK case uses WriteLine, which ends the line, so the order of methods matters.
@@ -1020,14 +1020,14 @@ namespace TolAnal
 									new TempProtocol(true, tempData.getBeta(), true,
 									tempData.getTemp(0), tempData.getTemp(tempData.getMeasureTime())),
 			                        out isDefinedBeta, out isCase3, isDefinedTemp);
-					glowData.Tag        = message1;
+					glowData.Tag        = conditionText;
 					composer.addData( glowData );
 					composerUC.allAdjust();
 					adjustForm();
 
 					OTOR newOTOR    = new OTOR();
 
-					string otherMessage = "Generation Condition (by FI) : " + message1;
+					string otherMessage = "Generation Condition (by FI) : " + conditionText;
 					string modelMessage = "";
 					// f is n0/m0, which is alpha, clamped to [0.01, 0.99]. At alpha 1.0 it becomes
 					// 0.99, and at alpha 0.1 it stays 0.1. GOK starts from f+1, so its value falls
@@ -1129,65 +1129,65 @@ namespace TolAnal
 					}
 
 					// The left half of each result row lists the generating parameters. The right
-					// half, message4, lists the fitted ones. A tab pair separates them, matching
-					// the header.
-					string message3 = String.Format("{0:E}\t{1:E}\t{2:G}\t{3:E}\t{4:E}\t{5:E}\t{6:G}\t{7:E}\t\t",
+					// half, fittedParamText, lists the fitted ones. A tab pair separates them,
+					// matching the header.
+					string trueParamText = String.Format("{0:E}\t{1:E}\t{2:G}\t{3:E}\t{4:E}\t{5:E}\t{6:G}\t{7:E}\t\t",
 						n0, trueOTOR.param[2].val, trueOTOR.param[3].val, trueOTOR.param[4].val,
 						trueOTOR.param[5].val, trueOTOR.param[6].val, n0 / trueOTOR.param[6].val, trueOTOR.param[7].val );
-					string message4       = "";
+					string fittedParamText = "";
 					switch( methodIndex ) {
 						case 0 : 
 							StreamWriter writer31  = new StreamWriter(resultGA2FileName, true);
-							message4 = String.Format(
+							fittedParamText = String.Format(
 								"{0:E}\t{1:E}\t{2:G}\t{3:E}\t{4:G}\t{5:G}\t{6}",
 								tmpN0, newOTOR.param[2].val, newOTOR.param[3].val, newOTOR.param[4].val,
 								newOTOR.param[5].val, fomValue, modelMessage );
-							writer31.WriteLine( message3 + message4 );
+							writer31.WriteLine( trueParamText + fittedParamText );
 							writer31.Close();
 						break;
 						case 1 : 
 							StreamWriter writer32  = new StreamWriter(resultGAFileName, true);
-							message4 = String.Format(
+							fittedParamText = String.Format(
 								"{0:E}\t{1:E}\t{2:G}\t{3:E}\t{4:G}\t{5}",
 								tmpN0, newOTOR.param[2].val, newOTOR.param[3].val, newOTOR.param[4].val,
 								fomValue, modelMessage );
-							writer32.WriteLine( message3 + message4 );
+							writer32.WriteLine( trueParamText + fittedParamText );
 							writer32.Close();
 						break;
 						case 2 :
 							StreamWriter writer33  = new StreamWriter(resultMOKFileName, true);
-							message4 = String.Format(
+							fittedParamText = String.Format(
 								"{0:E}\t{1:E}\t{2:G}\t{3:G}\t{4}",
 								tmpN0, newOTOR.param[2].val, newOTOR.param[3].val,
 								fomValue, modelMessage );
-							writer33.WriteLine( message3 + message4 );
+							writer33.WriteLine( trueParamText + fittedParamText );
 							writer33.Close();
 						break;
 						case 3 :
 							StreamWriter writer34  = new StreamWriter(resultGOKFileName, true);
-							message4 = String.Format(
+							fittedParamText = String.Format(
 								"{0:E}\t{1:E}\t{2:G}\t{3:G}\t{4}",
 								tmpN0, newOTOR.param[2].val, newOTOR.param[3].val,
 								fomValue, modelMessage );
-							writer34.WriteLine( message3 + message4 );
+							writer34.WriteLine( trueParamText + fittedParamText );
 							writer34.Close();
 						break;
 						case 4 :
 							StreamWriter writer35  = new StreamWriter(result1OKFileName, true);
-							message4 = String.Format(
+							fittedParamText = String.Format(
 								"{0:E}\t{1:E}\t{2:G}\t{3}",
 								tmpN0, newOTOR.param[2].val,
 								fomValue, modelMessage );
-							writer35.WriteLine( message3 + message4 );
+							writer35.WriteLine( trueParamText + fittedParamText );
 							writer35.Close();
 						break;
 						case 5 :
 							StreamWriter writer36  = new StreamWriter(result2OKFileName, true);
-							message4 = String.Format(
+							fittedParamText = String.Format(
 								"{0:E}\t{1:E}\t{2:G}\t{3}",
 								tmpN0, newOTOR.param[2].val,
 								fomValue, modelMessage );
-							writer36.WriteLine( message3 + message4 );
+							writer36.WriteLine( trueParamText + fittedParamText );
 							writer36.Close();
 						break;
 					}
@@ -1333,7 +1333,7 @@ namespace TolAnal
                     // The peak function was built before the loop. It is refreshed here after m0
                     // and R change, so the written curve reflects the current parameters.
                     trueOTOR.adjustPeakFtn( peak, n0.val, 1.0 );
-                    string message1 = "n0 = " + String.Format("{0:E}",n0.val) + ", " +
+                    string conditionText = "n0 = " + String.Format("{0:E}",n0.val) + ", " +
                                       "E = " + String.Format("{0:G}", trueOTOR.param[0].val) + ", " +
                                       "s = " + String.Format("{0:E}", trueOTOR.param[1].val) + ", " +
                                       "R = " + String.Format("{0:G}", trueOTOR.param[3].val) + ", " +
@@ -1359,7 +1359,7 @@ namespace TolAnal
                     }
                     writer.Close();
                     StreamWriter logWriter  = new StreamWriter(logFileName, true);
-                    logWriter.WriteLine(filePath + " : " + message1);
+                    logWriter.WriteLine(filePath + " : " + conditionText);
 
                     for ( int methodIndex = 0; methodIndex < 4; methodIndex++) {
                     composer.isModified               = false;
@@ -1374,14 +1374,14 @@ namespace TolAnal
                                        new TempProtocol(true, tempData.getBeta(), true,
 									   tempData.getTemp(0), tempData.getTemp(tempData.getMeasureTime())),
 			                           out isDefinedBeta, out isCase3, isDefinedTemp);
-                    glowData.Tag          = message1;
+                    glowData.Tag          = conditionText;
                     composer.addData( glowData );
                     composerUC.allAdjust();
                     adjustForm();
 
                     TlOslData.OTOR newOTOR    = new TlOslData.OTOR();
 
-                    string otherMessage = "Generation Condition (by FI) : " + message1;
+                    string otherMessage = "Generation Condition (by FI) : " + conditionText;
                     string modelMessage = "";
                     // f is n0/m0, which is alpha, clamped to [0.01, 0.99] as in Auto Generate.
                     double f = Math.Max(0.01, Math.Min(0.99, n0.val / trueOTOR.param[6].val));
@@ -1454,50 +1454,50 @@ namespace TolAnal
                     logWriter.WriteLine("n0 = " + tmpN0);
                     logWriter.WriteLine( newOTOR );
 
-                    // message3 is a format string here, unlike the other routine where it holds
-                    // formatted text. Its nine slots must match the nine arguments that follow.
-                    String message3       = "{0:E}\t{1:G}\t{2:E}\t{3:G}\t{4:E}\t{5:E}\t{6:E}\t{7:G}\t{8:E}\t\t";
-                    String message = String.Format(
-                        message3,
+                    // trueParamFormat lays out the generating half of each result row. Its nine
+                    // slots must match the nine arguments that follow.
+                    String trueParamFormat = "{0:E}\t{1:G}\t{2:E}\t{3:G}\t{4:E}\t{5:E}\t{6:E}\t{7:G}\t{8:E}\t\t";
+                    String trueParamText = String.Format(
+                        trueParamFormat,
                         n0.val, trueOTOR.param[0].val, trueOTOR.param[1].val,
                         trueOTOR.param[2].val, trueOTOR.param[3].val, trueOTOR.param[4].val,
                         trueOTOR.param[5].val, (n0.val / trueOTOR.param[6].val), trueOTOR.param[6].val );
-                    String message4       = "";
+                    String fittedParamText = "";
                     switch( methodIndex ) {
                         case 0 : 
                             StreamWriter writer31  = new StreamWriter(resultGA2FileName, true);
-                             message4 = String.Format(
+                             fittedParamText = String.Format(
                                 "{0:E}\t{1:G}\t{2:E}\t{3:G}\t{4:E}\t{5:G}\t{6:G}\t{7}",
                                  tmpN0, newOTOR.param[0].val, newOTOR.param[1].val, newOTOR.param[2].val,
                                  newOTOR.param[3].val, newOTOR.param[4].val, fomValue, modelMessage );
-                             writer31.WriteLine( message + message4 );
+                             writer31.WriteLine( trueParamText + fittedParamText );
                             writer31.Close();
                         break;
                         case 1 : 
                             StreamWriter writer32  = new StreamWriter(resultGAFileName, true);
-                             message4 = String.Format(
+                             fittedParamText = String.Format(
                                  "{0:E}\t{1:G}\t{2:E}\t{3:G}\t{4:E}\t{5:G}\t{6}",
                                  tmpN0, newOTOR.param[0].val, newOTOR.param[1].val, newOTOR.param[2].val,
                                  newOTOR.param[3].val, fomValue, modelMessage );
-                             writer32.WriteLine( message + message4 );
+                             writer32.WriteLine( trueParamText + fittedParamText );
                             writer32.Close();
                         break;
                         case 2 :
                             StreamWriter writer33  = new StreamWriter(resultMOKFileName, true);
-                             message4 = String.Format(
+                             fittedParamText = String.Format(
                                  "{0:E}\t{1:G}\t{2:E}\t{3:G}\t{4:G}\t{5}",
                                  tmpN0, newOTOR.param[0].val, newOTOR.param[1].val, newOTOR.param[2].val,
                                  fomValue, modelMessage );
-                             writer33.WriteLine( message + message4 );
+                             writer33.WriteLine( trueParamText + fittedParamText );
                             writer33.Close();
                         break;
                         case 3 :
                             StreamWriter writer34  = new StreamWriter(resultGOKFileName, true);
-                             message4 = String.Format(
+                             fittedParamText = String.Format(
                                  "{0:E}\t{1:G}\t{2:E}\t{3:G}\t{4:G}\t{5}",
                                  tmpN0, newOTOR.param[0].val, newOTOR.param[1].val, newOTOR.param[2].val,
                                  fomValue, modelMessage );
-                             writer34.WriteLine( message + message4 );
+                             writer34.WriteLine( trueParamText + fittedParamText );
                             writer34.Close();
                         break;
                     }
