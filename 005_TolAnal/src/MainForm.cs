@@ -910,30 +910,30 @@ namespace TolAnal
             string result2OKFileName    = Path.Combine(Path.GetDirectoryName(registry.baseFileName.latestProjectFileName), "2OKResult.txt");
             // The result tables are recreated with a header only (append false). Each fit then
             // appends one row, opened with append true.
-            StreamWriter writer1  = new StreamWriter(resultGA2FileName, false);
-            writer1.WriteLine("no\tsigma\tR\tN\tAm\tm0\talpha\tnc0\t\t" +
+            StreamWriter headerGA2Writer = new StreamWriter(resultGA2FileName, false);
+            headerGA2Writer.WriteLine("no\tsigma\tR\tN\tAm\tm0\talpha\tnc0\t\t" +
                               "no\tsigma\tR\tN\talpha\tFOM(%)");
-            writer1.Close();
-            StreamWriter writer2  = new StreamWriter(resultGAFileName, false);
-            writer2.WriteLine("no\tsigma\tR\tN\tAm\tm0\talpha\tnc0\t\t" +
+            headerGA2Writer.Close();
+            StreamWriter headerGAWriter = new StreamWriter(resultGAFileName, false);
+            headerGAWriter.WriteLine("no\tsigma\tR\tN\tAm\tm0\talpha\tnc0\t\t" +
                               "no\tsigma\tR\tN\tFOM(%)");
-            writer2.Close();
-            StreamWriter writer3  = new StreamWriter(resultMOKFileName, false);
-            writer3.WriteLine("no\tsigma\tR\tN\tAm\tm0\talpha\tnc0\t\t" +
+            headerGAWriter.Close();
+            StreamWriter headerMOKWriter = new StreamWriter(resultMOKFileName, false);
+            headerMOKWriter.WriteLine("no\tsigma\tR\tN\tAm\tm0\talpha\tnc0\t\t" +
                               "no\tsigma\talpha\tFOM(%)");
-            writer3.Close();
-            StreamWriter writer4  = new StreamWriter(resultGOKFileName, false);
-            writer4.WriteLine("no\tsigmaR\tN\tAm\tm0\talpha\tnc0\t\t" +
+            headerMOKWriter.Close();
+            StreamWriter headerGOKWriter = new StreamWriter(resultGOKFileName, false);
+            headerGOKWriter.WriteLine("no\tsigmaR\tN\tAm\tm0\talpha\tnc0\t\t" +
                               "no\tsigma\tb\tFOM(%)");
-            writer4.Close();
-            StreamWriter writer5  = new StreamWriter(result1OKFileName, false);
-            writer5.WriteLine("no\tsigma\tR\tN\tAm\tm0\talpha\tnc0\t\t" +
+            headerGOKWriter.Close();
+            StreamWriter header1OKWriter = new StreamWriter(result1OKFileName, false);
+            header1OKWriter.WriteLine("no\tsigma\tR\tN\tAm\tm0\talpha\tnc0\t\t" +
                               "no\tsigma\talpha\tFOM(%)");
-            writer5.Close();
-            StreamWriter writer6  = new StreamWriter(result2OKFileName, false);
-            writer6.WriteLine("no\tsigmaR\tN\tAm\tm0\talpha\tnc0\t\t" +
+            header1OKWriter.Close();
+            StreamWriter header2OKWriter = new StreamWriter(result2OKFileName, false);
+            header2OKWriter.WriteLine("no\tsigmaR\tN\tAm\tm0\talpha\tnc0\t\t" +
                               "no\tsigma\tb\tFOM(%)");
-            writer6.Close();
+            header2OKWriter.Close();
         
             // alpha versus sigma
             for ( int alphaIndex = 2; alphaIndex <= 20; alphaIndex++ ) {
@@ -1137,58 +1137,58 @@ namespace TolAnal
 					string fittedParamText = "";
 					switch( methodIndex ) {
 						case 0 : 
-							StreamWriter writer31  = new StreamWriter(resultGA2FileName, true);
+							StreamWriter rowGA2Writer = new StreamWriter(resultGA2FileName, true);
 							fittedParamText = String.Format(
 								"{0:E}\t{1:E}\t{2:G}\t{3:E}\t{4:G}\t{5:G}\t{6}",
 								tmpN0, newOTOR.param[2].val, newOTOR.param[3].val, newOTOR.param[4].val,
 								newOTOR.param[5].val, fomValue, modelMessage );
-							writer31.WriteLine( trueParamText + fittedParamText );
-							writer31.Close();
+							rowGA2Writer.WriteLine( trueParamText + fittedParamText );
+							rowGA2Writer.Close();
 						break;
 						case 1 : 
-							StreamWriter writer32  = new StreamWriter(resultGAFileName, true);
+							StreamWriter rowGAWriter = new StreamWriter(resultGAFileName, true);
 							fittedParamText = String.Format(
 								"{0:E}\t{1:E}\t{2:G}\t{3:E}\t{4:G}\t{5}",
 								tmpN0, newOTOR.param[2].val, newOTOR.param[3].val, newOTOR.param[4].val,
 								fomValue, modelMessage );
-							writer32.WriteLine( trueParamText + fittedParamText );
-							writer32.Close();
+							rowGAWriter.WriteLine( trueParamText + fittedParamText );
+							rowGAWriter.Close();
 						break;
 						case 2 :
-							StreamWriter writer33  = new StreamWriter(resultMOKFileName, true);
+							StreamWriter rowMOKWriter = new StreamWriter(resultMOKFileName, true);
 							fittedParamText = String.Format(
 								"{0:E}\t{1:E}\t{2:G}\t{3:G}\t{4}",
 								tmpN0, newOTOR.param[2].val, newOTOR.param[3].val,
 								fomValue, modelMessage );
-							writer33.WriteLine( trueParamText + fittedParamText );
-							writer33.Close();
+							rowMOKWriter.WriteLine( trueParamText + fittedParamText );
+							rowMOKWriter.Close();
 						break;
 						case 3 :
-							StreamWriter writer34  = new StreamWriter(resultGOKFileName, true);
+							StreamWriter rowGOKWriter = new StreamWriter(resultGOKFileName, true);
 							fittedParamText = String.Format(
 								"{0:E}\t{1:E}\t{2:G}\t{3:G}\t{4}",
 								tmpN0, newOTOR.param[2].val, newOTOR.param[3].val,
 								fomValue, modelMessage );
-							writer34.WriteLine( trueParamText + fittedParamText );
-							writer34.Close();
+							rowGOKWriter.WriteLine( trueParamText + fittedParamText );
+							rowGOKWriter.Close();
 						break;
 						case 4 :
-							StreamWriter writer35  = new StreamWriter(result1OKFileName, true);
+							StreamWriter row1OKWriter = new StreamWriter(result1OKFileName, true);
 							fittedParamText = String.Format(
 								"{0:E}\t{1:E}\t{2:G}\t{3}",
 								tmpN0, newOTOR.param[2].val,
 								fomValue, modelMessage );
-							writer35.WriteLine( trueParamText + fittedParamText );
-							writer35.Close();
+							row1OKWriter.WriteLine( trueParamText + fittedParamText );
+							row1OKWriter.Close();
 						break;
 						case 5 :
-							StreamWriter writer36  = new StreamWriter(result2OKFileName, true);
+							StreamWriter row2OKWriter = new StreamWriter(result2OKFileName, true);
 							fittedParamText = String.Format(
 								"{0:E}\t{1:E}\t{2:G}\t{3}",
 								tmpN0, newOTOR.param[2].val,
 								fomValue, modelMessage );
-							writer36.WriteLine( trueParamText + fittedParamText );
-							writer36.Close();
+							row2OKWriter.WriteLine( trueParamText + fittedParamText );
+							row2OKWriter.Close();
 						break;
 					}
 
@@ -1206,25 +1206,25 @@ namespace TolAnal
 				// and up as a percent of maxValue. The third is the measured value minus each row,
 				// as a percent of maxValue. With maxValue 200, measured 50 and fitted 48, the
 				// blocks give 25 and 24, then 1 for the residual.
-				StreamWriter writer10     = new StreamWriter( errFilePath, false );
+				StreamWriter errWriter    = new StreamWriter( errFilePath, false );
 				for ( int index1 = 0; index1 < glowData.mTimeArray.Length/2; index1++) {
 					for ( int index2 = 0; index2 < dataList.GetLength(0); index2++ ) {
-						writer10.Write( String.Format("{0:G},", dataList[index2, index1]) );
+						errWriter.Write( String.Format("{0:G},", dataList[index2, index1]) );
 					}
-					writer10.Write(", , ,");
+					errWriter.Write(", , ,");
 					// The percent blocks start at row 2, so time and light are left out. The
 					// measured curve is always compared against itself first, which gives a
 					// residual of 0.
 					for ( int index2 = 2; index2 < dataList.GetLength(0); index2++ ) {
-						writer10.Write( String.Format("{0:G},", dataList[index2, index1] / maxValue * 100 ) );
+						errWriter.Write( String.Format("{0:G},", dataList[index2, index1] / maxValue * 100 ) );
 					}
-					writer10.Write(", , ,");
+					errWriter.Write(", , ,");
 					for ( int index2 = 2; index2 < dataList.GetLength(0); index2++ ) {
-						writer10.Write( String.Format("{0:G},", (dataList[2, index1]-dataList[index2, index1]) / maxValue * 100 ) );
+						errWriter.Write( String.Format("{0:G},", (dataList[2, index1]-dataList[index2, index1]) / maxValue * 100 ) );
 					}
-					writer10.WriteLine();
+					errWriter.WriteLine();
 				} // out for
-				writer10.Close();
+				errWriter.Close();
 				writer.Close();
 				sumWriter.Close();
             }
@@ -1250,22 +1250,22 @@ namespace TolAnal
             string resultGAFileName     = Path.Combine(Path.GetDirectoryName(registry.baseFileName.latestProjectFileName), "GAResult.txt");
             string resultMOKFileName    = Path.Combine(Path.GetDirectoryName(registry.baseFileName.latestProjectFileName), "MOKResult.txt");
             string resultGOKFileName    = Path.Combine(Path.GetDirectoryName(registry.baseFileName.latestProjectFileName), "GOKResult.txt");
-            StreamWriter writer1  = new StreamWriter(resultGA2FileName, false);
-            writer1.WriteLine("no\tsigma\tR\tN\tAm\tm0\talpha\tnc0\t\t" +
+            StreamWriter headerGA2Writer = new StreamWriter(resultGA2FileName, false);
+            headerGA2Writer.WriteLine("no\tsigma\tR\tN\tAm\tm0\talpha\tnc0\t\t" +
                               "no\tsigma\tR\tN\talpha\tFOM(%)");
-            writer1.Close();
-            StreamWriter writer2  = new StreamWriter(resultGAFileName, false);
-            writer2.WriteLine("no\tsigma\tR\tN\tAm\tm0\talpha\tnc0\t\t" +
+            headerGA2Writer.Close();
+            StreamWriter headerGAWriter = new StreamWriter(resultGAFileName, false);
+            headerGAWriter.WriteLine("no\tsigma\tR\tN\tAm\tm0\talpha\tnc0\t\t" +
                               "no\tsigma\tR\tN\tFOM(%)");
-            writer2.Close();
-            StreamWriter writer3  = new StreamWriter(resultMOKFileName, false);
-            writer3.WriteLine("no\tsigma\tR\tN\tAm\tm0\talpha\tnc0\t\t" +
+            headerGAWriter.Close();
+            StreamWriter headerMOKWriter = new StreamWriter(resultMOKFileName, false);
+            headerMOKWriter.WriteLine("no\tsigma\tR\tN\tAm\tm0\talpha\tnc0\t\t" +
                               "no\tsigma\talpha\tFOM(%)");
-            writer3.Close();
-            StreamWriter writer4  = new StreamWriter(resultGOKFileName, false);
-            writer4.WriteLine("no\tsigmaR\tN\tAm\tm0\talpha\tnc0\t\t" +
+            headerMOKWriter.Close();
+            StreamWriter headerGOKWriter = new StreamWriter(resultGOKFileName, false);
+            headerGOKWriter.WriteLine("no\tsigmaR\tN\tAm\tm0\talpha\tnc0\t\t" +
                               "no\tsigma\tb\tFOM(%)");
-            writer4.Close();
+            headerGOKWriter.Close();
         
             // trapIndex and sIndex each run over the single value 1. Every run therefore uses E =
             // 1.3 and s = 1e14. R takes 4 values and alpha 20 values, which gives 80 simulated
@@ -1465,40 +1465,40 @@ namespace TolAnal
                     String fittedParamText = "";
                     switch( methodIndex ) {
                         case 0 : 
-                            StreamWriter writer31  = new StreamWriter(resultGA2FileName, true);
+                            StreamWriter rowGA2Writer = new StreamWriter(resultGA2FileName, true);
                              fittedParamText = String.Format(
                                 "{0:E}\t{1:G}\t{2:E}\t{3:G}\t{4:E}\t{5:G}\t{6:G}\t{7}",
                                  tmpN0, newOTOR.param[0].val, newOTOR.param[1].val, newOTOR.param[2].val,
                                  newOTOR.param[3].val, newOTOR.param[4].val, fomValue, modelMessage );
-                             writer31.WriteLine( trueParamText + fittedParamText );
-                            writer31.Close();
+                             rowGA2Writer.WriteLine( trueParamText + fittedParamText );
+                            rowGA2Writer.Close();
                         break;
                         case 1 : 
-                            StreamWriter writer32  = new StreamWriter(resultGAFileName, true);
+                            StreamWriter rowGAWriter = new StreamWriter(resultGAFileName, true);
                              fittedParamText = String.Format(
                                  "{0:E}\t{1:G}\t{2:E}\t{3:G}\t{4:E}\t{5:G}\t{6}",
                                  tmpN0, newOTOR.param[0].val, newOTOR.param[1].val, newOTOR.param[2].val,
                                  newOTOR.param[3].val, fomValue, modelMessage );
-                             writer32.WriteLine( trueParamText + fittedParamText );
-                            writer32.Close();
+                             rowGAWriter.WriteLine( trueParamText + fittedParamText );
+                            rowGAWriter.Close();
                         break;
                         case 2 :
-                            StreamWriter writer33  = new StreamWriter(resultMOKFileName, true);
+                            StreamWriter rowMOKWriter = new StreamWriter(resultMOKFileName, true);
                              fittedParamText = String.Format(
                                  "{0:E}\t{1:G}\t{2:E}\t{3:G}\t{4:G}\t{5}",
                                  tmpN0, newOTOR.param[0].val, newOTOR.param[1].val, newOTOR.param[2].val,
                                  fomValue, modelMessage );
-                             writer33.WriteLine( trueParamText + fittedParamText );
-                            writer33.Close();
+                             rowMOKWriter.WriteLine( trueParamText + fittedParamText );
+                            rowMOKWriter.Close();
                         break;
                         case 3 :
-                            StreamWriter writer34  = new StreamWriter(resultGOKFileName, true);
+                            StreamWriter rowGOKWriter = new StreamWriter(resultGOKFileName, true);
                              fittedParamText = String.Format(
                                  "{0:E}\t{1:G}\t{2:E}\t{3:G}\t{4:G}\t{5}",
                                  tmpN0, newOTOR.param[0].val, newOTOR.param[1].val, newOTOR.param[2].val,
                                  fomValue, modelMessage );
-                             writer34.WriteLine( trueParamText + fittedParamText );
-                            writer34.Close();
+                             rowGOKWriter.WriteLine( trueParamText + fittedParamText );
+                            rowGOKWriter.Close();
                         break;
                     }
                     } // methodIndex
