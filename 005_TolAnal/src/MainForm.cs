@@ -989,20 +989,20 @@ namespace TolAnal
 				// get one fitted curve per method, as row methodIndex+3. Only every second sample
 				// is kept, so 1000 samples give 500 columns.
 				double[,] dataList    = new double[7, glowData.mTimeArray.Length/2];
-				for ( int index1 = 0; index1 < glowData.mTimeArray.Length/2; index1++) {
-					// Index1*2 reads the even samples only. Time, light and intensity stay aligned
-					// because all three use the same index.
-					dataList[0, index1] = glowData.mTimeArray[index1*2];
-					dataList[1, index1] = stimLightData.getStimLight(dataList[0, index1]);
-					dataList[2, index1] = glowData.TLintensityArray[index1*2];
+				for ( int sampleIndex = 0; sampleIndex < glowData.mTimeArray.Length/2; sampleIndex++) {
+					// sampleIndex*2 reads the even samples only. Time, light and intensity stay
+					// aligned because all three use the same index.
+					dataList[0, sampleIndex] = glowData.mTimeArray[sampleIndex*2];
+					dataList[1, sampleIndex] = stimLightData.getStimLight(dataList[0, sampleIndex]);
+					dataList[2, sampleIndex] = glowData.TLintensityArray[sampleIndex*2];
 				}
 
 				// get maximum intensity
 				double maxValue       = double.MinValue;
 				// The maximum is taken over every sample, not just the even ones kept in dataList,
 				// so it can be slightly above any value written to the CSV.
-				for ( int index1 = 0; index1 < glowData.TLintensityArray.Length; index1++ ) {
-					maxValue = Math.Max(maxValue, glowData.TLintensityArray[index1]);
+				for ( int sampleIndex = 0; sampleIndex < glowData.TLintensityArray.Length; sampleIndex++ ) {
+					maxValue = Math.Max(maxValue, glowData.TLintensityArray[sampleIndex]);
 				}
 
 				// Each pass starts a fresh project from the same simulated file. The fit from one
@@ -1103,10 +1103,9 @@ namespace TolAnal
 					writer.WriteLine("Result of Deconvolution");
 					double fomValue       = composer.getFOMvalue();
 					writer.WriteLine("% FOM = " + fomValue);
-					// tmpN0 is the fitted n0, which may differ from the 1e9 used to generate the
-					// data.
-					double tmpN0          = composer.exposureList[0].n0List[0].val;
-					writer.WriteLine("n0 = " + tmpN0);
+					// The fitted n0 may differ from the 1e9 used to generate the data.
+					double fittedN0       = composer.exposureList[0].n0List[0].val;
+					writer.WriteLine("n0 = " + fittedN0);
 					writer.WriteLine(newOTOR);
 
 					// add more
@@ -1140,7 +1139,7 @@ namespace TolAnal
 							StreamWriter rowGA2Writer = new StreamWriter(resultGA2FileName, true);
 							fittedParamText = String.Format(
 								"{0:E}\t{1:E}\t{2:G}\t{3:E}\t{4:G}\t{5:G}\t{6}",
-								tmpN0, newOTOR.param[2].val, newOTOR.param[3].val, newOTOR.param[4].val,
+								fittedN0, newOTOR.param[2].val, newOTOR.param[3].val, newOTOR.param[4].val,
 								newOTOR.param[5].val, fomValue, modelMessage );
 							rowGA2Writer.WriteLine( trueParamText + fittedParamText );
 							rowGA2Writer.Close();
@@ -1149,7 +1148,7 @@ namespace TolAnal
 							StreamWriter rowGAWriter = new StreamWriter(resultGAFileName, true);
 							fittedParamText = String.Format(
 								"{0:E}\t{1:E}\t{2:G}\t{3:E}\t{4:G}\t{5}",
-								tmpN0, newOTOR.param[2].val, newOTOR.param[3].val, newOTOR.param[4].val,
+								fittedN0, newOTOR.param[2].val, newOTOR.param[3].val, newOTOR.param[4].val,
 								fomValue, modelMessage );
 							rowGAWriter.WriteLine( trueParamText + fittedParamText );
 							rowGAWriter.Close();
@@ -1158,7 +1157,7 @@ namespace TolAnal
 							StreamWriter rowMOKWriter = new StreamWriter(resultMOKFileName, true);
 							fittedParamText = String.Format(
 								"{0:E}\t{1:E}\t{2:G}\t{3:G}\t{4}",
-								tmpN0, newOTOR.param[2].val, newOTOR.param[3].val,
+								fittedN0, newOTOR.param[2].val, newOTOR.param[3].val,
 								fomValue, modelMessage );
 							rowMOKWriter.WriteLine( trueParamText + fittedParamText );
 							rowMOKWriter.Close();
@@ -1167,7 +1166,7 @@ namespace TolAnal
 							StreamWriter rowGOKWriter = new StreamWriter(resultGOKFileName, true);
 							fittedParamText = String.Format(
 								"{0:E}\t{1:E}\t{2:G}\t{3:G}\t{4}",
-								tmpN0, newOTOR.param[2].val, newOTOR.param[3].val,
+								fittedN0, newOTOR.param[2].val, newOTOR.param[3].val,
 								fomValue, modelMessage );
 							rowGOKWriter.WriteLine( trueParamText + fittedParamText );
 							rowGOKWriter.Close();
@@ -1176,7 +1175,7 @@ namespace TolAnal
 							StreamWriter row1OKWriter = new StreamWriter(result1OKFileName, true);
 							fittedParamText = String.Format(
 								"{0:E}\t{1:E}\t{2:G}\t{3}",
-								tmpN0, newOTOR.param[2].val,
+								fittedN0, newOTOR.param[2].val,
 								fomValue, modelMessage );
 							row1OKWriter.WriteLine( trueParamText + fittedParamText );
 							row1OKWriter.Close();
@@ -1185,17 +1184,17 @@ namespace TolAnal
 							StreamWriter row2OKWriter = new StreamWriter(result2OKFileName, true);
 							fittedParamText = String.Format(
 								"{0:E}\t{1:E}\t{2:G}\t{3}",
-								tmpN0, newOTOR.param[2].val,
+								fittedN0, newOTOR.param[2].val,
 								fomValue, modelMessage );
 							row2OKWriter.WriteLine( trueParamText + fittedParamText );
 							row2OKWriter.Close();
 						break;
 					}
 
-					for ( int index1 = 0; index1 < glowData.mTimeArray.Length/2; index1++) {
+					for ( int sampleIndex = 0; sampleIndex < glowData.mTimeArray.Length/2; sampleIndex++) {
 						// The fitted curve is evaluated at the same kept times as the measured
 						// row, so the columns line up in the CSV.
-						dataList[methodIndex+3, index1] = composer.treatmentList[0].getTLValue(dataList[0, index1]);
+						dataList[methodIndex+3, sampleIndex] = composer.treatmentList[0].getTLValue(dataList[0, sampleIndex]);
 					}
 				} // methodIndex
 
@@ -1207,20 +1206,20 @@ namespace TolAnal
 				// as a percent of maxValue. With maxValue 200, measured 50 and fitted 48, the
 				// blocks give 25 and 24, then 1 for the residual.
 				StreamWriter errWriter    = new StreamWriter( errFilePath, false );
-				for ( int index1 = 0; index1 < glowData.mTimeArray.Length/2; index1++) {
-					for ( int index2 = 0; index2 < dataList.GetLength(0); index2++ ) {
-						errWriter.Write( String.Format("{0:G},", dataList[index2, index1]) );
+				for ( int sampleIndex = 0; sampleIndex < glowData.mTimeArray.Length/2; sampleIndex++) {
+					for ( int rowIndex = 0; rowIndex < dataList.GetLength(0); rowIndex++ ) {
+						errWriter.Write( String.Format("{0:G},", dataList[rowIndex, sampleIndex]) );
 					}
 					errWriter.Write(", , ,");
 					// The percent blocks start at row 2, so time and light are left out. The
 					// measured curve is always compared against itself first, which gives a
 					// residual of 0.
-					for ( int index2 = 2; index2 < dataList.GetLength(0); index2++ ) {
-						errWriter.Write( String.Format("{0:G},", dataList[index2, index1] / maxValue * 100 ) );
+					for ( int rowIndex = 2; rowIndex < dataList.GetLength(0); rowIndex++ ) {
+						errWriter.Write( String.Format("{0:G},", dataList[rowIndex, sampleIndex] / maxValue * 100 ) );
 					}
 					errWriter.Write(", , ,");
-					for ( int index2 = 2; index2 < dataList.GetLength(0); index2++ ) {
-						errWriter.Write( String.Format("{0:G},", (dataList[2, index1]-dataList[index2, index1]) / maxValue * 100 ) );
+					for ( int rowIndex = 2; rowIndex < dataList.GetLength(0); rowIndex++ ) {
+						errWriter.Write( String.Format("{0:G},", (dataList[2, sampleIndex]-dataList[rowIndex, sampleIndex]) / maxValue * 100 ) );
 					}
 					errWriter.WriteLine();
 				} // out for
@@ -1450,8 +1449,8 @@ namespace TolAnal
                     logWriter.WriteLine("Result of Deconvolution");
                     double fomValue       = composer.getFOMvalue();
                     logWriter.WriteLine("% FOM = " + fomValue);
-                    double tmpN0          = composer.exposureList[0].n0List[0].val;
-                    logWriter.WriteLine("n0 = " + tmpN0);
+                    double fittedN0       = composer.exposureList[0].n0List[0].val;
+                    logWriter.WriteLine("n0 = " + fittedN0);
                     logWriter.WriteLine( newOTOR );
 
                     // trueParamFormat lays out the generating half of each result row. Its nine
@@ -1468,7 +1467,7 @@ namespace TolAnal
                             StreamWriter rowGA2Writer = new StreamWriter(resultGA2FileName, true);
                              fittedParamText = String.Format(
                                 "{0:E}\t{1:G}\t{2:E}\t{3:G}\t{4:E}\t{5:G}\t{6:G}\t{7}",
-                                 tmpN0, newOTOR.param[0].val, newOTOR.param[1].val, newOTOR.param[2].val,
+                                 fittedN0, newOTOR.param[0].val, newOTOR.param[1].val, newOTOR.param[2].val,
                                  newOTOR.param[3].val, newOTOR.param[4].val, fomValue, modelMessage );
                              rowGA2Writer.WriteLine( trueParamText + fittedParamText );
                             rowGA2Writer.Close();
@@ -1477,7 +1476,7 @@ namespace TolAnal
                             StreamWriter rowGAWriter = new StreamWriter(resultGAFileName, true);
                              fittedParamText = String.Format(
                                  "{0:E}\t{1:G}\t{2:E}\t{3:G}\t{4:E}\t{5:G}\t{6}",
-                                 tmpN0, newOTOR.param[0].val, newOTOR.param[1].val, newOTOR.param[2].val,
+                                 fittedN0, newOTOR.param[0].val, newOTOR.param[1].val, newOTOR.param[2].val,
                                  newOTOR.param[3].val, fomValue, modelMessage );
                              rowGAWriter.WriteLine( trueParamText + fittedParamText );
                             rowGAWriter.Close();
@@ -1486,7 +1485,7 @@ namespace TolAnal
                             StreamWriter rowMOKWriter = new StreamWriter(resultMOKFileName, true);
                              fittedParamText = String.Format(
                                  "{0:E}\t{1:G}\t{2:E}\t{3:G}\t{4:G}\t{5}",
-                                 tmpN0, newOTOR.param[0].val, newOTOR.param[1].val, newOTOR.param[2].val,
+                                 fittedN0, newOTOR.param[0].val, newOTOR.param[1].val, newOTOR.param[2].val,
                                  fomValue, modelMessage );
                              rowMOKWriter.WriteLine( trueParamText + fittedParamText );
                             rowMOKWriter.Close();
@@ -1495,7 +1494,7 @@ namespace TolAnal
                             StreamWriter rowGOKWriter = new StreamWriter(resultGOKFileName, true);
                              fittedParamText = String.Format(
                                  "{0:E}\t{1:G}\t{2:E}\t{3:G}\t{4:G}\t{5}",
-                                 tmpN0, newOTOR.param[0].val, newOTOR.param[1].val, newOTOR.param[2].val,
+                                 fittedN0, newOTOR.param[0].val, newOTOR.param[1].val, newOTOR.param[2].val,
                                  fomValue, modelMessage );
                              rowGOKWriter.WriteLine( trueParamText + fittedParamText );
                             rowGOKWriter.Close();
