@@ -298,16 +298,16 @@ namespace TolAnal
 				// treatment, so the list is not empty.
 				Treatment treatment               = composer.treatmentList[composerUC.selectedPageNumber];
 				for (int index = 0; index < treatment.glowDataList.Count; index++) {
-					ToolStripMenuItem glowDataItem  = new ToolStripMenuItem();
-					tmiSaveGlowData.DropDownItems.Add( glowDataItem );
-					glowDataItem.Text               = "Glow Data #" + (index+1);
-					glowDataItem.Name               = "" + index;
-					glowDataItem.Click              += new System.EventHandler(this.tmiSaveGlowDataEach_Click);
-					ToolStripMenuItem glowDataItem2 = new ToolStripMenuItem();
-					tmiEditGlowData.DropDownItems.Add( glowDataItem2 );
-					glowDataItem2.Name              = "" + index;;
-					glowDataItem2.Text              = "Glow Data #" + (index+1);
-					glowDataItem2.Click             += new System.EventHandler(this.miEditGlowDataEach_Click);
+					ToolStripMenuItem saveGlowDataItem = new ToolStripMenuItem();
+					tmiSaveGlowData.DropDownItems.Add( saveGlowDataItem );
+					saveGlowDataItem.Text           = "Glow Data #" + (index+1);
+					saveGlowDataItem.Name           = "" + index;
+					saveGlowDataItem.Click          += new System.EventHandler(this.tmiSaveGlowDataEach_Click);
+					ToolStripMenuItem editGlowDataItem = new ToolStripMenuItem();
+					tmiEditGlowData.DropDownItems.Add( editGlowDataItem );
+					editGlowDataItem.Name           = "" + index;
+					editGlowDataItem.Text           = "Glow Data #" + (index+1);
+					editGlowDataItem.Click          += new System.EventHandler(this.miEditGlowDataEach_Click);
 				}
 			}
 			else {
@@ -586,9 +586,9 @@ namespace TolAnal
                         composer.isModified             = false;
                     break;
                     case 2 :
-                        XmlDocument document2          = TLXmlUtil.getDefaultDoc();
-                        document2.AppendChild( composer.ToXML( document2, true ) );
-                        TLXmlUtil.Xml2Html( document2, Application.StartupPath + "\\" + "TolAnalReport.xsl", saveFileDialog.FileName );
+                        XmlDocument reportDocument     = TLXmlUtil.getDefaultDoc();
+                        reportDocument.AppendChild( composer.ToXML( reportDocument, true ) );
+                        TLXmlUtil.Xml2Html( reportDocument, Application.StartupPath + "\\" + "TolAnalReport.xsl", saveFileDialog.FileName );
                     break;
                 }
                                         
@@ -607,17 +607,17 @@ namespace TolAnal
             bool isCase3 = false;
             bool isDefinedTemp = true;
             if (openFileDialog.ShowDialog() == DialogResult.OK) {
-                String s              = openFileDialog.FileName;
+                String dataFilePath   = openFileDialog.FileName;
                 switch (openFileDialog.FilterIndex) {
                     case 1 :
                         // The .tld reader returns its own temperature protocol through ref. It is
                         // reset so a leftover value cannot count as found.
                         tempProtocol  = null;
-                        glowData      = TLFileUtil.readXmlTLDataFile(new Exposure(), s, ref tempProtocol);
+                        glowData      = TLFileUtil.readXmlTLDataFile(new Exposure(), dataFilePath, ref tempProtocol);
                         isTLDfile     = true;
                     break;
                     default :
-                        glowData      = TLFileUtil.readTxtTLDataFile(new Exposure(), s, tempProtocol,
+                        glowData      = TLFileUtil.readTxtTLDataFile(new Exposure(), dataFilePath, tempProtocol,
 							out isDefinedBeta, out isCase3, isDefinedTemp);
                     break;
                 }
@@ -633,24 +633,24 @@ namespace TolAnal
                     glowDialog.isCase3        = isCase3;
                     if ( glowDialog.ShowDialog() == DialogResult.OK ) {
                         composer.isModified   = true;
-                        registry.baseFileName.latestDataFileName = s;
+                        registry.baseFileName.latestDataFileName = dataFilePath;
 						// The file is read again with the exposure chosen in the dialog, which
 						// creates a new GlowData. The tag entered earlier is carried over by hand.
 						string localTag = glowData.Tag;
 						switch (openFileDialog.FilterIndex) {
 							case 1 :
 							if ( tempProtocol != null )
-								glowData      = TLFileUtil.readXmlTLDataFile(glowDialog.exposure, s, ref tempProtocol);
+								glowData      = TLFileUtil.readXmlTLDataFile(glowDialog.exposure, dataFilePath, ref tempProtocol);
 							else
-								glowData      = TLFileUtil.readXmlTLDataFile(glowDialog.exposure, s, ref registry.tempProtocol);
+								glowData      = TLFileUtil.readXmlTLDataFile(glowDialog.exposure, dataFilePath, ref registry.tempProtocol);
 							break;
 							default :
-								glowData      = TLFileUtil.readTxtTLDataFile(glowDialog.exposure, s, registry.tempProtocol,
+								glowData      = TLFileUtil.readTxtTLDataFile(glowDialog.exposure, dataFilePath, registry.tempProtocol,
 								out isDefinedBeta, out isCase3, isDefinedTemp);
 							break;
 						}
 						glowData.Tag		  = localTag;
-                        glowData.FilePath     = s;
+                        glowData.FilePath     = dataFilePath;
                         composer.addData(glowData);
                         composerUC.allAdjust();
                         adjustForm();
@@ -712,8 +712,8 @@ namespace TolAnal
                 rootElement.AppendChild( element );
 				// Exposures are written as children of the material element, not of the list root.
 				for (int index = 0; index < composer.exposureList.Count; index++ ) {
-					XmlElement element2         = composer.exposureList[index].ToXML(document);
-					element.AppendChild( element2 );
+					XmlElement exposureElement  = composer.exposureList[index].ToXML(document);
+					element.AppendChild( exposureElement );
 				}
                 document.Save(saveFileDialog.FileName);
             }
