@@ -33,8 +33,7 @@ namespace TolAnal {
                 return glowData;
 			} catch {
 				return null;
-			} finally {
-			} 
+			}
 		}
 
         public static GlowData readTxtTLDataFile(Exposure exposure, string FileName,
