@@ -191,22 +191,22 @@ namespace TolAnal
                 if ( isProjectFilePathFiexed ) s += "'Yes' - save project data file to " + (new FileInfo( currentProjectFilePath )).Name + ",\r\n";
                 else                           s += "'Yes' - save project data with asking file name,\r\n";
                 s += "'No' - discard data,\r\n'Cancel' - cancel this action";
-                int choice = (int)MessageBox.Show(
+                DialogResult choice = MessageBox.Show(
                     s, 
                     "Save the Project Data Alert", 
                     System.Windows.Forms.MessageBoxButtons.YesNoCancel);
                 // Yes saves and continues, No drops changes and continues, and Cancel stops the
                 // caller's action. Without unsaved changes the result is always true.
                 switch(choice) {
-                    case (int)DialogResult.Yes :
+                    case DialogResult.Yes :
                         // When no path is set yet, saving goes through Save Project As and its
                         // file dialog. A cancelled dialog or a failed save leaves the project
                         // modified, which stops the caller's action as Cancel does.
                         tmiSaveProject_Click(this, new EventArgs());
                         return !composer.isModified;
-                    case (int)DialogResult.No :
+                    case DialogResult.No :
                         return true;
-                    case (int)DialogResult.Cancel :
+                    case DialogResult.Cancel :
                         return false;
                 }
             } // if
@@ -277,7 +277,7 @@ namespace TolAnal
 			// have data ?
 			bool hasData = false;
 			for ( int index = 0; index < composer.treatmentList.Count; index++ ) {
-				Treatment treatment = (Treatment)composer.treatmentList[index];
+				Treatment treatment = composer.treatmentList[index];
 				if ( treatment.glowDataList.Count > 0 ) {
 					hasData = true;
 					break;
@@ -296,18 +296,18 @@ namespace TolAnal
 				tmiEditGlowData.DropDownItems.Clear();
 				// selectedPageNumber indexes treatmentList. This runs only when hasData found a
 				// treatment, so the list is not empty.
-				Treatment treatment               = (Treatment)composer.treatmentList[composerUC.selectedPageNumber];
+				Treatment treatment               = composer.treatmentList[composerUC.selectedPageNumber];
 				for (int index = 0; index < treatment.glowDataList.Count; index++) {
-					ToolStripMenuItem glowDataItem  = new ToolStripMenuItem();
-					tmiSaveGlowData.DropDownItems.Add( glowDataItem );
-					glowDataItem.Text               = "Glow Data #" + (index+1);
-					glowDataItem.Name               = "" + index;
-					glowDataItem.Click              += new System.EventHandler(this.tmiSaveGlowDataEach_Click);
-					ToolStripMenuItem glowDataItem2 = new ToolStripMenuItem();
-					tmiEditGlowData.DropDownItems.Add( glowDataItem2 );
-					glowDataItem2.Name              = "" + index;;
-					glowDataItem2.Text              = "Glow Data #" + (index+1);
-					glowDataItem2.Click             += new System.EventHandler(this.miEditGlowDataEach_Click);
+					ToolStripMenuItem saveGlowDataItem = new ToolStripMenuItem();
+					tmiSaveGlowData.DropDownItems.Add( saveGlowDataItem );
+					saveGlowDataItem.Text           = "Glow Data #" + (index+1);
+					saveGlowDataItem.Name           = "" + index;
+					saveGlowDataItem.Click          += new System.EventHandler(this.tmiSaveGlowDataEach_Click);
+					ToolStripMenuItem editGlowDataItem = new ToolStripMenuItem();
+					tmiEditGlowData.DropDownItems.Add( editGlowDataItem );
+					editGlowDataItem.Name           = "" + index;
+					editGlowDataItem.Text           = "Glow Data #" + (index+1);
+					editGlowDataItem.Click          += new System.EventHandler(this.miEditGlowDataEach_Click);
 				}
 			}
 			else {
@@ -328,7 +328,7 @@ namespace TolAnal
 				tmiPlotTempStimLightGraph.Enabled   = true;
 				tmiEditDataSet.Enabled              = true;
 				tmiEditDataSet.DropDownItems.Clear();
-				Treatment treatment                 = (Treatment)composer.treatmentList[composerUC.selectedPageNumber];
+				Treatment treatment                 = composer.treatmentList[composerUC.selectedPageNumber];
 				for ( int index = 0; index < composer.treatmentList.Count; index++ ) {
 					ToolStripMenuItem dataItem      = new ToolStripMenuItem();
 					tmiEditDataSet.DropDownItems.Add( dataItem );
@@ -455,11 +455,11 @@ namespace TolAnal
         }
         private void SaveGlowData(int glowDataIndex)
         {
-            Treatment treatment = (Treatment)composer.treatmentList[composerUC.selectedPageNumber];
+            Treatment treatment = composer.treatmentList[composerUC.selectedPageNumber];
             // SaveGlowData serves both the menu and the control's GlowDataSave event. Either way
             // it uses the currently selected data set.
             if (treatment == null) return;
-            GlowData glowData = (GlowData)treatment.glowDataList[glowDataIndex];
+            GlowData glowData = treatment.glowDataList[glowDataIndex];
             if (glowData == null) return;
             saveFileDialog.Title = "Save Glow Data [Data Set #" + (composerUC.selectedPageNumber + 1) + 
                 " : Glow Data #" + (glowDataIndex + 1) + "]";
@@ -481,7 +481,7 @@ namespace TolAnal
         private void miEditDataSetEach_Click(object sender, System.EventArgs e)
         {
             int treatmentIndex = System.Convert.ToInt16(((ToolStripMenuItem)sender).Name);
-            Treatment treatment = (Treatment)composer.treatmentList[treatmentIndex];
+            Treatment treatment = composer.treatmentList[treatmentIndex];
             if (treatment == null) return;
 
             TreatmentInfoDialog treatmentInfoDialog    = new TreatmentInfoDialog();
@@ -493,9 +493,9 @@ namespace TolAnal
         private void miEditGlowDataEach_Click(object sender, System.EventArgs e)
         {
             int glowDataIndex     = System.Convert.ToInt16(((ToolStripMenuItem)sender).Name);
-            Treatment treatment   = (Treatment)composer.treatmentList[composerUC.selectedPageNumber];
+            Treatment treatment   = composer.treatmentList[composerUC.selectedPageNumber];
             if (treatment == null) return;
-            GlowData glowData     = (GlowData)treatment.glowDataList[glowDataIndex];
+            GlowData glowData     = treatment.glowDataList[glowDataIndex];
             GlowDataInfoDialog glowDataInfoDialog   = new GlowDataInfoDialog();
             glowDataInfoDialog.Text                 = "Data Set #" + (composerUC.selectedPageNumber + 1) + " - Glow Data #" + (glowDataIndex + 1);
             glowDataInfoDialog.glowData             = glowData;
@@ -586,9 +586,9 @@ namespace TolAnal
                         composer.isModified             = false;
                     break;
                     case 2 :
-                        XmlDocument document2          = TLXmlUtil.getDefaultDoc();
-                        document2.AppendChild( composer.ToXML( document2, true ) );
-                        TLXmlUtil.Xml2Html( document2, Application.StartupPath + "\\" + "TolAnalReport.xsl", saveFileDialog.FileName );
+                        XmlDocument reportDocument     = TLXmlUtil.getDefaultDoc();
+                        reportDocument.AppendChild( composer.ToXML( reportDocument, true ) );
+                        TLXmlUtil.Xml2Html( reportDocument, Application.StartupPath + "\\" + "TolAnalReport.xsl", saveFileDialog.FileName );
                     break;
                 }
                                         
@@ -607,17 +607,17 @@ namespace TolAnal
             bool isCase3 = false;
             bool isDefinedTemp = true;
             if (openFileDialog.ShowDialog() == DialogResult.OK) {
-                String s              = openFileDialog.FileName;
+                String dataFilePath   = openFileDialog.FileName;
                 switch (openFileDialog.FilterIndex) {
                     case 1 :
                         // The .tld reader returns its own temperature protocol through ref. It is
                         // reset so a leftover value cannot count as found.
                         tempProtocol  = null;
-                        glowData      = TLFileUtil.readXmlTLDataFile(new Exposure(), s, ref tempProtocol);
+                        glowData      = TLFileUtil.readXmlTLDataFile(new Exposure(), dataFilePath, ref tempProtocol);
                         isTLDfile     = true;
                     break;
                     default :
-                        glowData      = TLFileUtil.readTxtTLDataFile(new Exposure(), s, tempProtocol,
+                        glowData      = TLFileUtil.readTxtTLDataFile(new Exposure(), dataFilePath, tempProtocol,
 							out isDefinedBeta, out isCase3, isDefinedTemp);
                     break;
                 }
@@ -633,24 +633,24 @@ namespace TolAnal
                     glowDialog.isCase3        = isCase3;
                     if ( glowDialog.ShowDialog() == DialogResult.OK ) {
                         composer.isModified   = true;
-                        registry.baseFileName.latestDataFileName = s;
+                        registry.baseFileName.latestDataFileName = dataFilePath;
 						// The file is read again with the exposure chosen in the dialog, which
 						// creates a new GlowData. The tag entered earlier is carried over by hand.
 						string localTag = glowData.Tag;
 						switch (openFileDialog.FilterIndex) {
 							case 1 :
 							if ( tempProtocol != null )
-								glowData      = TLFileUtil.readXmlTLDataFile(glowDialog.exposure, s, ref tempProtocol);
+								glowData      = TLFileUtil.readXmlTLDataFile(glowDialog.exposure, dataFilePath, ref tempProtocol);
 							else
-								glowData      = TLFileUtil.readXmlTLDataFile(glowDialog.exposure, s, ref registry.tempProtocol);
+								glowData      = TLFileUtil.readXmlTLDataFile(glowDialog.exposure, dataFilePath, ref registry.tempProtocol);
 							break;
 							default :
-								glowData      = TLFileUtil.readTxtTLDataFile(glowDialog.exposure, s, registry.tempProtocol,
+								glowData      = TLFileUtil.readTxtTLDataFile(glowDialog.exposure, dataFilePath, registry.tempProtocol,
 								out isDefinedBeta, out isCase3, isDefinedTemp);
 							break;
 						}
 						glowData.Tag		  = localTag;
-                        glowData.FilePath     = s;
+                        glowData.FilePath     = dataFilePath;
                         composer.addData(glowData);
                         composerUC.allAdjust();
                         adjustForm();
@@ -712,8 +712,8 @@ namespace TolAnal
                 rootElement.AppendChild( element );
 				// Exposures are written as children of the material element, not of the list root.
 				for (int index = 0; index < composer.exposureList.Count; index++ ) {
-					XmlElement element2         = composer.exposureList[index].ToXML(document);
-					element.AppendChild( element2 );
+					XmlElement exposureElement  = composer.exposureList[index].ToXML(document);
+					element.AppendChild( exposureElement );
 				}
                 document.Save(saveFileDialog.FileName);
             }
@@ -890,10 +890,10 @@ namespace TolAnal
 			TempData tempData             = dataFactory.makeTempData_LM(300, 300, 0);
 			StimLightData stimLightData   = dataFactory.makeStimLightData_LM(500, 0.1);
             string tag            = "";
-            string tag2           = "";
-            string tag3           = "";
-            string tag4           = "";
-            string tag5           = "";
+            string alphaTag       = "";
+            string eTag           = "";
+            string rTag           = "";
+            string sTag           = "";
             // All logs, result tables, simulated .dat files and fitted .tlp files go into the
             // folder of the last opened project. Files with the same name are overwritten.
             string logFileName    = Path.Combine(Path.GetDirectoryName(registry.baseFileName.latestProjectFileName), "AnalysisLog.txt");
@@ -910,47 +910,47 @@ namespace TolAnal
             string result2OKFileName    = Path.Combine(Path.GetDirectoryName(registry.baseFileName.latestProjectFileName), "2OKResult.txt");
             // The result tables are recreated with a header only (append false). Each fit then
             // appends one row, opened with append true.
-            StreamWriter writer1  = new StreamWriter(resultGA2FileName, false);
-            writer1.WriteLine("no\tsigma\tR\tN\tAm\tm0\talpha\tnc0\t\t" +
+            StreamWriter headerGA2Writer = new StreamWriter(resultGA2FileName, false);
+            headerGA2Writer.WriteLine("no\tsigma\tR\tN\tAm\tm0\talpha\tnc0\t\t" +
                               "no\tsigma\tR\tN\talpha\tFOM(%)");
-            writer1.Close();
-            StreamWriter writer2  = new StreamWriter(resultGAFileName, false);
-            writer2.WriteLine("no\tsigma\tR\tN\tAm\tm0\talpha\tnc0\t\t" +
+            headerGA2Writer.Close();
+            StreamWriter headerGAWriter = new StreamWriter(resultGAFileName, false);
+            headerGAWriter.WriteLine("no\tsigma\tR\tN\tAm\tm0\talpha\tnc0\t\t" +
                               "no\tsigma\tR\tN\tFOM(%)");
-            writer2.Close();
-            StreamWriter writer3  = new StreamWriter(resultMOKFileName, false);
-            writer3.WriteLine("no\tsigma\tR\tN\tAm\tm0\talpha\tnc0\t\t" +
+            headerGAWriter.Close();
+            StreamWriter headerMOKWriter = new StreamWriter(resultMOKFileName, false);
+            headerMOKWriter.WriteLine("no\tsigma\tR\tN\tAm\tm0\talpha\tnc0\t\t" +
                               "no\tsigma\talpha\tFOM(%)");
-            writer3.Close();
-            StreamWriter writer4  = new StreamWriter(resultGOKFileName, false);
-            writer4.WriteLine("no\tsigmaR\tN\tAm\tm0\talpha\tnc0\t\t" +
+            headerMOKWriter.Close();
+            StreamWriter headerGOKWriter = new StreamWriter(resultGOKFileName, false);
+            headerGOKWriter.WriteLine("no\tsigmaR\tN\tAm\tm0\talpha\tnc0\t\t" +
                               "no\tsigma\tb\tFOM(%)");
-            writer4.Close();
-            StreamWriter writer5  = new StreamWriter(result1OKFileName, false);
-            writer5.WriteLine("no\tsigma\tR\tN\tAm\tm0\talpha\tnc0\t\t" +
+            headerGOKWriter.Close();
+            StreamWriter header1OKWriter = new StreamWriter(result1OKFileName, false);
+            header1OKWriter.WriteLine("no\tsigma\tR\tN\tAm\tm0\talpha\tnc0\t\t" +
                               "no\tsigma\talpha\tFOM(%)");
-            writer5.Close();
-            StreamWriter writer6  = new StreamWriter(result2OKFileName, false);
-            writer6.WriteLine("no\tsigmaR\tN\tAm\tm0\talpha\tnc0\t\t" +
+            header1OKWriter.Close();
+            StreamWriter header2OKWriter = new StreamWriter(result2OKFileName, false);
+            header2OKWriter.WriteLine("no\tsigmaR\tN\tAm\tm0\talpha\tnc0\t\t" +
                               "no\tsigma\tb\tFOM(%)");
-            writer6.Close();
+            header2OKWriter.Close();
         
             // alpha versus sigma
             for ( int alphaIndex = 2; alphaIndex <= 20; alphaIndex++ ) {
                 // alphaIndex 2..20 gives alpha 0.10..1.00 in steps of 0.05. m0 is n0/alpha, so
                 // alpha 0.5 gives m0 = 2e9.
-                double alphaValue = ((double)alphaIndex) * 0.05;
-                trueOTOR.param[6].val = (double)n0 / alphaValue;
+                double alphaValue = alphaIndex * 0.05;
+                trueOTOR.param[6].val = n0 / alphaValue;
                 // The tag pads alpha*100 to three digits. Index 2 gives "_a010", index 19 gives
                 // "_a095" and index 20 gives "_a100". This keeps file names sorting in alpha
                 // order.
-                if ( alphaIndex < 2 ) tag2 = "_a00"  + (alphaIndex * 5);
+                if ( alphaIndex < 2 ) alphaTag = "_a00"  + (alphaIndex * 5);
                 else {
-                    if ( alphaIndex < 20 ) tag2 = "_a0" + (alphaIndex * 5);
-                    else tag2 = "_a100";
+                    if ( alphaIndex < 20 ) alphaTag = "_a0" + (alphaIndex * 5);
+                    else alphaTag = "_a100";
                 }
-                tag       = "AlphaVar" + tag3 + tag4 + tag5 + tag2;
-                string message1 = "n0 = " + String.Format("{0:E}",n0) + ", " +
+                tag       = "AlphaVar" + eTag + rTag + sTag + alphaTag;
+                string conditionText = "n0 = " + String.Format("{0:E}",n0) + ", " +
                                   "sigma = " + String.Format("{0:G}", trueOTOR.param[2].val) + ", " + 
                                   "R = " + String.Format("{0:G}", trueOTOR.param[3].val) + ", " +
                                   "N = " + String.Format("{0:E}", trueOTOR.param[4].val) + ", " +
@@ -975,11 +975,11 @@ namespace TolAnal
 			                        out isDefinedBeta, out isCase3, isDefinedTemp);
                 // Tag holds the generating condition text. It is later folded into composer.tag
                 // for the saved project.
-                glowData.Tag          = message1;
+                glowData.Tag          = conditionText;
                 // One log writer and one summary writer are opened per alpha value and closed
                 // after all methods for that alpha have run.
                 StreamWriter writer   = new StreamWriter(logFileName, true);
-                writer.WriteLine(filePath + " : " + message1);
+                writer.WriteLine(filePath + " : " + conditionText);
                 StreamWriter sumWriter  = new StreamWriter(logSumFileName, true);
                 // A summary line is alpha, then the GA2 f, then the MOK alpha, then the GOK b. The
                 // GOK case uses WriteLine, which ends the line, so the order of methods matters.
@@ -989,20 +989,20 @@ namespace TolAnal
 				// get one fitted curve per method, as row methodIndex+3. Only every second sample
 				// is kept, so 1000 samples give 500 columns.
 				double[,] dataList    = new double[7, glowData.mTimeArray.Length/2];
-				for ( int index1 = 0; index1 < glowData.mTimeArray.Length/2; index1++) {
-					// Index1*2 reads the even samples only. Time, light and intensity stay aligned
-					// because all three use the same index.
-					dataList[0, index1] = glowData.mTimeArray[index1*2];
-					dataList[1, index1] = stimLightData.getStimLight(dataList[0, index1]);
-					dataList[2, index1] = glowData.TLintensityArray[index1*2];
+				for ( int sampleIndex = 0; sampleIndex < glowData.mTimeArray.Length/2; sampleIndex++) {
+					// sampleIndex*2 reads the even samples only. Time, light and intensity stay
+					// aligned because all three use the same index.
+					dataList[0, sampleIndex] = glowData.mTimeArray[sampleIndex*2];
+					dataList[1, sampleIndex] = stimLightData.getStimLight(dataList[0, sampleIndex]);
+					dataList[2, sampleIndex] = glowData.TLintensityArray[sampleIndex*2];
 				}
 
 				// get maximum intensity
 				double maxValue       = double.MinValue;
 				// The maximum is taken over every sample, not just the even ones kept in dataList,
 				// so it can be slightly above any value written to the CSV.
-				for ( int index1 = 0; index1 < glowData.TLintensityArray.Length; index1++ ) {
-					maxValue = Math.Max(maxValue, glowData.TLintensityArray[index1]);
+				for ( int sampleIndex = 0; sampleIndex < glowData.TLintensityArray.Length; sampleIndex++ ) {
+					maxValue = Math.Max(maxValue, glowData.TLintensityArray[sampleIndex]);
 				}
 
 				// Each pass starts a fresh project from the same simulated file. The fit from one
@@ -1020,14 +1020,14 @@ namespace TolAnal
 									new TempProtocol(true, tempData.getBeta(), true,
 									tempData.getTemp(0), tempData.getTemp(tempData.getMeasureTime())),
 			                        out isDefinedBeta, out isCase3, isDefinedTemp);
-					glowData.Tag        = message1;
+					glowData.Tag        = conditionText;
 					composer.addData( glowData );
 					composerUC.allAdjust();
 					adjustForm();
 
 					OTOR newOTOR    = new OTOR();
 
-					string otherMessage = "Generation Condition (by FI) : " + message1;
+					string otherMessage = "Generation Condition (by FI) : " + conditionText;
 					string modelMessage = "";
 					// f is n0/m0, which is alpha, clamped to [0.01, 0.99]. At alpha 1.0 it becomes
 					// 0.99, and at alpha 0.1 it stays 0.1. GOK starts from f+1, so its value falls
@@ -1103,10 +1103,9 @@ namespace TolAnal
 					writer.WriteLine("Result of Deconvolution");
 					double fomValue       = composer.getFOMvalue();
 					writer.WriteLine("% FOM = " + fomValue);
-					// tmpN0 is the fitted n0, which may differ from the 1e9 used to generate the
-					// data.
-					double tmpN0          = composer.exposureList[0].n0List[0].val;
-					writer.WriteLine("n0 = " + tmpN0);
+					// The fitted n0 may differ from the 1e9 used to generate the data.
+					double fittedN0       = composer.exposureList[0].n0List[0].val;
+					writer.WriteLine("n0 = " + fittedN0);
 					writer.WriteLine(newOTOR);
 
 					// add more
@@ -1129,73 +1128,73 @@ namespace TolAnal
 					}
 
 					// The left half of each result row lists the generating parameters. The right
-					// half, message4, lists the fitted ones. A tab pair separates them, matching
-					// the header.
-					string message3 = String.Format("{0:E}\t{1:E}\t{2:G}\t{3:E}\t{4:E}\t{5:E}\t{6:G}\t{7:E}\t\t",
+					// half, fittedParamText, lists the fitted ones. A tab pair separates them,
+					// matching the header.
+					string trueParamText = String.Format("{0:E}\t{1:E}\t{2:G}\t{3:E}\t{4:E}\t{5:E}\t{6:G}\t{7:E}\t\t",
 						n0, trueOTOR.param[2].val, trueOTOR.param[3].val, trueOTOR.param[4].val,
 						trueOTOR.param[5].val, trueOTOR.param[6].val, n0 / trueOTOR.param[6].val, trueOTOR.param[7].val );
-					string message4       = "";
+					string fittedParamText = "";
 					switch( methodIndex ) {
 						case 0 : 
-							StreamWriter writer31  = new StreamWriter(resultGA2FileName, true);
-							message4 = String.Format(
+							StreamWriter rowGA2Writer = new StreamWriter(resultGA2FileName, true);
+							fittedParamText = String.Format(
 								"{0:E}\t{1:E}\t{2:G}\t{3:E}\t{4:G}\t{5:G}\t{6}",
-								tmpN0, newOTOR.param[2].val, newOTOR.param[3].val, newOTOR.param[4].val,
+								fittedN0, newOTOR.param[2].val, newOTOR.param[3].val, newOTOR.param[4].val,
 								newOTOR.param[5].val, fomValue, modelMessage );
-							writer31.WriteLine( message3 + message4 );
-							writer31.Close();
+							rowGA2Writer.WriteLine( trueParamText + fittedParamText );
+							rowGA2Writer.Close();
 						break;
 						case 1 : 
-							StreamWriter writer32  = new StreamWriter(resultGAFileName, true);
-							message4 = String.Format(
+							StreamWriter rowGAWriter = new StreamWriter(resultGAFileName, true);
+							fittedParamText = String.Format(
 								"{0:E}\t{1:E}\t{2:G}\t{3:E}\t{4:G}\t{5}",
-								tmpN0, newOTOR.param[2].val, newOTOR.param[3].val, newOTOR.param[4].val,
+								fittedN0, newOTOR.param[2].val, newOTOR.param[3].val, newOTOR.param[4].val,
 								fomValue, modelMessage );
-							writer32.WriteLine( message3 + message4 );
-							writer32.Close();
+							rowGAWriter.WriteLine( trueParamText + fittedParamText );
+							rowGAWriter.Close();
 						break;
 						case 2 :
-							StreamWriter writer33  = new StreamWriter(resultMOKFileName, true);
-							message4 = String.Format(
+							StreamWriter rowMOKWriter = new StreamWriter(resultMOKFileName, true);
+							fittedParamText = String.Format(
 								"{0:E}\t{1:E}\t{2:G}\t{3:G}\t{4}",
-								tmpN0, newOTOR.param[2].val, newOTOR.param[3].val,
+								fittedN0, newOTOR.param[2].val, newOTOR.param[3].val,
 								fomValue, modelMessage );
-							writer33.WriteLine( message3 + message4 );
-							writer33.Close();
+							rowMOKWriter.WriteLine( trueParamText + fittedParamText );
+							rowMOKWriter.Close();
 						break;
 						case 3 :
-							StreamWriter writer34  = new StreamWriter(resultGOKFileName, true);
-							message4 = String.Format(
+							StreamWriter rowGOKWriter = new StreamWriter(resultGOKFileName, true);
+							fittedParamText = String.Format(
 								"{0:E}\t{1:E}\t{2:G}\t{3:G}\t{4}",
-								tmpN0, newOTOR.param[2].val, newOTOR.param[3].val,
+								fittedN0, newOTOR.param[2].val, newOTOR.param[3].val,
 								fomValue, modelMessage );
-							writer34.WriteLine( message3 + message4 );
-							writer34.Close();
+							rowGOKWriter.WriteLine( trueParamText + fittedParamText );
+							rowGOKWriter.Close();
 						break;
 						case 4 :
-							StreamWriter writer35  = new StreamWriter(result1OKFileName, true);
-							message4 = String.Format(
+							StreamWriter row1OKWriter = new StreamWriter(result1OKFileName, true);
+							fittedParamText = String.Format(
 								"{0:E}\t{1:E}\t{2:G}\t{3}",
-								tmpN0, newOTOR.param[2].val,
+								fittedN0, newOTOR.param[2].val,
 								fomValue, modelMessage );
-							writer35.WriteLine( message3 + message4 );
-							writer35.Close();
+							row1OKWriter.WriteLine( trueParamText + fittedParamText );
+							row1OKWriter.Close();
 						break;
 						case 5 :
-							StreamWriter writer36  = new StreamWriter(result2OKFileName, true);
-							message4 = String.Format(
+							StreamWriter row2OKWriter = new StreamWriter(result2OKFileName, true);
+							fittedParamText = String.Format(
 								"{0:E}\t{1:E}\t{2:G}\t{3}",
-								tmpN0, newOTOR.param[2].val,
+								fittedN0, newOTOR.param[2].val,
 								fomValue, modelMessage );
-							writer36.WriteLine( message3 + message4 );
-							writer36.Close();
+							row2OKWriter.WriteLine( trueParamText + fittedParamText );
+							row2OKWriter.Close();
 						break;
 					}
 
-					for ( int index1 = 0; index1 < glowData.mTimeArray.Length/2; index1++) {
+					for ( int sampleIndex = 0; sampleIndex < glowData.mTimeArray.Length/2; sampleIndex++) {
 						// The fitted curve is evaluated at the same kept times as the measured
 						// row, so the columns line up in the CSV.
-						dataList[methodIndex+3, index1] = composer.treatmentList[0].getTLValue(dataList[0, index1]);
+						dataList[methodIndex+3, sampleIndex] = composer.treatmentList[0].getTLValue(dataList[0, sampleIndex]);
 					}
 				} // methodIndex
 
@@ -1206,25 +1205,25 @@ namespace TolAnal
 				// and up as a percent of maxValue. The third is the measured value minus each row,
 				// as a percent of maxValue. With maxValue 200, measured 50 and fitted 48, the
 				// blocks give 25 and 24, then 1 for the residual.
-				StreamWriter writer10     = new StreamWriter( errFilePath, false );
-				for ( int index1 = 0; index1 < glowData.mTimeArray.Length/2; index1++) {
-					for ( int index2 = 0; index2 < dataList.GetLength(0); index2++ ) {
-						writer10.Write( String.Format("{0:G},", dataList[index2, index1]) );
+				StreamWriter errWriter    = new StreamWriter( errFilePath, false );
+				for ( int sampleIndex = 0; sampleIndex < glowData.mTimeArray.Length/2; sampleIndex++) {
+					for ( int rowIndex = 0; rowIndex < dataList.GetLength(0); rowIndex++ ) {
+						errWriter.Write( String.Format("{0:G},", dataList[rowIndex, sampleIndex]) );
 					}
-					writer10.Write(", , ,");
+					errWriter.Write(", , ,");
 					// The percent blocks start at row 2, so time and light are left out. The
 					// measured curve is always compared against itself first, which gives a
 					// residual of 0.
-					for ( int index2 = 2; index2 < dataList.GetLength(0); index2++ ) {
-						writer10.Write( String.Format("{0:G},", dataList[index2, index1] / maxValue * 100 ) );
+					for ( int rowIndex = 2; rowIndex < dataList.GetLength(0); rowIndex++ ) {
+						errWriter.Write( String.Format("{0:G},", dataList[rowIndex, sampleIndex] / maxValue * 100 ) );
 					}
-					writer10.Write(", , ,");
-					for ( int index2 = 2; index2 < dataList.GetLength(0); index2++ ) {
-						writer10.Write( String.Format("{0:G},", (dataList[2, index1]-dataList[index2, index1]) / maxValue * 100 ) );
+					errWriter.Write(", , ,");
+					for ( int rowIndex = 2; rowIndex < dataList.GetLength(0); rowIndex++ ) {
+						errWriter.Write( String.Format("{0:G},", (dataList[2, sampleIndex]-dataList[rowIndex, sampleIndex]) / maxValue * 100 ) );
 					}
-					writer10.WriteLine();
+					errWriter.WriteLine();
 				} // out for
-				writer10.Close();
+				errWriter.Close();
 				writer.Close();
 				sumWriter.Close();
             }
@@ -1234,38 +1233,38 @@ namespace TolAnal
             Parameter n0          = new Parameter(1e9);
             OTOR trueOTOR        = new OTOR( OTORKineticModel.FI_sca );
             TempData tempData     = new TempData( 5.0, 300.0, 60.0 );
-            OTORPeak peak         = trueOTOR.createPeakFtn( n0.val, (new Parameter(1.0)).val, tempData, null );
+            OTORPeak peak         = trueOTOR.createPeakFtn( n0.val, 1.0, tempData, null );
             trueOTOR.param[4].val = 1e+10; // N
             trueOTOR.param[5].val = 1e-7; // Am
             trueOTOR.param[7].val = 0.0001; // mc0
 
             string tag            = "";
-            string tag2           = "";
-            string tag3           = "";
-            string tag4           = "";
-            string tag5           = "";
+            string alphaTag       = "";
+            string eTag           = "";
+            string rTag           = "";
+            string sTag           = "";
             string logFileName    = Path.Combine(Path.GetDirectoryName(registry.baseFileName.latestProjectFileName), "AnalysisLog.txt");
             try { File.Delete(logFileName); } catch ( Exception ) {}
             string resultGA2FileName    = Path.Combine(Path.GetDirectoryName(registry.baseFileName.latestProjectFileName), "GA2Result.txt");
             string resultGAFileName     = Path.Combine(Path.GetDirectoryName(registry.baseFileName.latestProjectFileName), "GAResult.txt");
             string resultMOKFileName    = Path.Combine(Path.GetDirectoryName(registry.baseFileName.latestProjectFileName), "MOKResult.txt");
             string resultGOKFileName    = Path.Combine(Path.GetDirectoryName(registry.baseFileName.latestProjectFileName), "GOKResult.txt");
-            StreamWriter writer1  = new StreamWriter(resultGA2FileName, false);
-            writer1.WriteLine("no\tsigma\tR\tN\tAm\tm0\talpha\tnc0\t\t" +
+            StreamWriter headerGA2Writer = new StreamWriter(resultGA2FileName, false);
+            headerGA2Writer.WriteLine("no\tsigma\tR\tN\tAm\tm0\talpha\tnc0\t\t" +
                               "no\tsigma\tR\tN\talpha\tFOM(%)");
-            writer1.Close();
-            StreamWriter writer2  = new StreamWriter(resultGAFileName, false);
-            writer2.WriteLine("no\tsigma\tR\tN\tAm\tm0\talpha\tnc0\t\t" +
+            headerGA2Writer.Close();
+            StreamWriter headerGAWriter = new StreamWriter(resultGAFileName, false);
+            headerGAWriter.WriteLine("no\tsigma\tR\tN\tAm\tm0\talpha\tnc0\t\t" +
                               "no\tsigma\tR\tN\tFOM(%)");
-            writer2.Close();
-            StreamWriter writer3  = new StreamWriter(resultMOKFileName, false);
-            writer3.WriteLine("no\tsigma\tR\tN\tAm\tm0\talpha\tnc0\t\t" +
+            headerGAWriter.Close();
+            StreamWriter headerMOKWriter = new StreamWriter(resultMOKFileName, false);
+            headerMOKWriter.WriteLine("no\tsigma\tR\tN\tAm\tm0\talpha\tnc0\t\t" +
                               "no\tsigma\talpha\tFOM(%)");
-            writer3.Close();
-            StreamWriter writer4  = new StreamWriter(resultGOKFileName, false);
-            writer4.WriteLine("no\tsigmaR\tN\tAm\tm0\talpha\tnc0\t\t" +
+            headerMOKWriter.Close();
+            StreamWriter headerGOKWriter = new StreamWriter(resultGOKFileName, false);
+            headerGOKWriter.WriteLine("no\tsigmaR\tN\tAm\tm0\talpha\tnc0\t\t" +
                               "no\tsigma\tb\tFOM(%)");
-            writer4.Close();
+            headerGOKWriter.Close();
         
             // trapIndex and sIndex each run over the single value 1. Every run therefore uses E =
             // 1.3 and s = 1e14. R takes 4 values and alpha 20 values, which gives 80 simulated
@@ -1274,66 +1273,66 @@ namespace TolAnal
                 switch( trapIndex ) {
                     case 0 :
                         trueOTOR.param[0].val = 1.0; // E
-                        tag3                  = "_E10";
+                        eTag                  = "_E10";
                     break;
                     case 1 :
                         trueOTOR.param[0].val = 1.3; // E
-                        tag3                  = "_E13";
+                        eTag                  = "_E13";
                     break;
                     case 2 :
                         trueOTOR.param[0].val = 1.6; // E
-                        tag3                  = "_E16";
+                        eTag                  = "_E16";
                     break;
                 }
                 for ( int sIndex = 1; sIndex < 2; sIndex++ ) {
                     switch ( sIndex ) {
                          case 0 :
                             trueOTOR.param[1].val = 1e+12; // s
-                            tag5  = "_s12";
+                            sTag  = "_s12";
                         break;
                          case 1 :
                             trueOTOR.param[1].val = 1e+14; // s
-                            tag5  = "_s14";
+                            sTag  = "_s14";
                         break;
                          case 2 :
                             trueOTOR.param[1].val = 1e+16; // s
-                            tag5  = "_s16";
+                            sTag  = "_s16";
                         break;
                     }
                 for ( int RIndex = 0; RIndex < 4; RIndex++ ) {
                     switch( RIndex ) {
                         case 0 : 
                             trueOTOR.param[3].val = 1.0; // R
-                            tag4       = "_R1";
+                            rTag       = "_R1";
                         break;
                         case 1 : 
                             trueOTOR.param[3].val = 0.1; // R
-                            tag4       = "_R2";
+                            rTag       = "_R2";
                         break;
                         case 2 : 
                             trueOTOR.param[3].val = 0.01; // R
-                            tag4       = "_R3";
+                            rTag       = "_R3";
                         break;
                         case 3 : 
                             trueOTOR.param[3].val = 0.001; // R
-                            tag4       = "_R4";
+                            rTag       = "_R4";
                         break;
                     }
                 // alpha versus sigma
                 for ( int alphaIndex = 1; alphaIndex <= 20; alphaIndex++ ) {
-                    trueOTOR.param[6].val   = n0.val / (((double)alphaIndex) * 0.05);
+                    trueOTOR.param[6].val   = n0.val / (alphaIndex * 0.05);
                     // This loop starts at 1, so the first tag is "_a005" for alpha 0.05. The m0
                     // for that run is 2e10.
-                    if ( alphaIndex < 2 ) tag2 = "_a00"  + (alphaIndex * 5);
+                    if ( alphaIndex < 2 ) alphaTag = "_a00"  + (alphaIndex * 5);
                     else {
-                        if ( alphaIndex < 20 ) tag2 = "_a0" + (alphaIndex * 5);
-                        else tag2 = "_a100";
+                        if ( alphaIndex < 20 ) alphaTag = "_a0" + (alphaIndex * 5);
+                        else alphaTag = "_a100";
                     }
-                    tag       = "AlphaVar" + tag3 + tag5 + tag4 + tag2;
+                    tag       = "AlphaVar" + eTag + sTag + rTag + alphaTag;
                     // The peak function was built before the loop. It is refreshed here after m0
                     // and R change, so the written curve reflects the current parameters.
-                    trueOTOR.adjustPeakFtn( peak, n0.val, (new Parameter(1.0)).val );
-                    string message1 = "n0 = " + String.Format("{0:E}",n0.val) + ", " +
+                    trueOTOR.adjustPeakFtn( peak, n0.val, 1.0 );
+                    string conditionText = "n0 = " + String.Format("{0:E}",n0.val) + ", " +
                                       "E = " + String.Format("{0:G}", trueOTOR.param[0].val) + ", " +
                                       "s = " + String.Format("{0:E}", trueOTOR.param[1].val) + ", " +
                                       "R = " + String.Format("{0:G}", trueOTOR.param[3].val) + ", " +
@@ -1359,7 +1358,7 @@ namespace TolAnal
                     }
                     writer.Close();
                     StreamWriter logWriter  = new StreamWriter(logFileName, true);
-                    logWriter.WriteLine(filePath + " : " + message1);
+                    logWriter.WriteLine(filePath + " : " + conditionText);
 
                     for ( int methodIndex = 0; methodIndex < 4; methodIndex++) {
                     composer.isModified               = false;
@@ -1374,14 +1373,14 @@ namespace TolAnal
                                        new TempProtocol(true, tempData.getBeta(), true,
 									   tempData.getTemp(0), tempData.getTemp(tempData.getMeasureTime())),
 			                           out isDefinedBeta, out isCase3, isDefinedTemp);
-                    glowData.Tag          = message1;
+                    glowData.Tag          = conditionText;
                     composer.addData( glowData );
                     composerUC.allAdjust();
                     adjustForm();
 
                     TlOslData.OTOR newOTOR    = new TlOslData.OTOR();
 
-                    string otherMessage = "Generation Condition (by FI) : " + message1;
+                    string otherMessage = "Generation Condition (by FI) : " + conditionText;
                     string modelMessage = "";
                     // f is n0/m0, which is alpha, clamped to [0.01, 0.99] as in Auto Generate.
                     double f = Math.Max(0.01, Math.Min(0.99, n0.val / trueOTOR.param[6].val));
@@ -1450,55 +1449,55 @@ namespace TolAnal
                     logWriter.WriteLine("Result of Deconvolution");
                     double fomValue       = composer.getFOMvalue();
                     logWriter.WriteLine("% FOM = " + fomValue);
-                    double tmpN0          = composer.exposureList[0].n0List[0].val;
-                    logWriter.WriteLine("n0 = " + tmpN0);
+                    double fittedN0       = composer.exposureList[0].n0List[0].val;
+                    logWriter.WriteLine("n0 = " + fittedN0);
                     logWriter.WriteLine( newOTOR );
 
-                    // message3 is a format string here, unlike the other routine where it holds
-                    // formatted text. Its nine slots must match the nine arguments that follow.
-                    String message3       = "{0:E}\t{1:G}\t{2:E}\t{3:G}\t{4:E}\t{5:E}\t{6:E}\t{7:G}\t{8:E}\t\t";
-                    String message = String.Format(
-                        message3,
+                    // trueParamFormat lays out the generating half of each result row. Its nine
+                    // slots must match the nine arguments that follow.
+                    String trueParamFormat = "{0:E}\t{1:G}\t{2:E}\t{3:G}\t{4:E}\t{5:E}\t{6:E}\t{7:G}\t{8:E}\t\t";
+                    String trueParamText = String.Format(
+                        trueParamFormat,
                         n0.val, trueOTOR.param[0].val, trueOTOR.param[1].val,
                         trueOTOR.param[2].val, trueOTOR.param[3].val, trueOTOR.param[4].val,
                         trueOTOR.param[5].val, (n0.val / trueOTOR.param[6].val), trueOTOR.param[6].val );
-                    String message4       = "";
+                    String fittedParamText = "";
                     switch( methodIndex ) {
                         case 0 : 
-                            StreamWriter writer31  = new StreamWriter(resultGA2FileName, true);
-                             message4 = String.Format(
+                            StreamWriter rowGA2Writer = new StreamWriter(resultGA2FileName, true);
+                             fittedParamText = String.Format(
                                 "{0:E}\t{1:G}\t{2:E}\t{3:G}\t{4:E}\t{5:G}\t{6:G}\t{7}",
-                                 tmpN0, newOTOR.param[0].val, newOTOR.param[1].val, newOTOR.param[2].val,
+                                 fittedN0, newOTOR.param[0].val, newOTOR.param[1].val, newOTOR.param[2].val,
                                  newOTOR.param[3].val, newOTOR.param[4].val, fomValue, modelMessage );
-                             writer31.WriteLine( message + message4 );
-                            writer31.Close();
+                             rowGA2Writer.WriteLine( trueParamText + fittedParamText );
+                            rowGA2Writer.Close();
                         break;
                         case 1 : 
-                            StreamWriter writer32  = new StreamWriter(resultGAFileName, true);
-                             message4 = String.Format(
+                            StreamWriter rowGAWriter = new StreamWriter(resultGAFileName, true);
+                             fittedParamText = String.Format(
                                  "{0:E}\t{1:G}\t{2:E}\t{3:G}\t{4:E}\t{5:G}\t{6}",
-                                 tmpN0, newOTOR.param[0].val, newOTOR.param[1].val, newOTOR.param[2].val,
+                                 fittedN0, newOTOR.param[0].val, newOTOR.param[1].val, newOTOR.param[2].val,
                                  newOTOR.param[3].val, fomValue, modelMessage );
-                             writer32.WriteLine( message + message4 );
-                            writer32.Close();
+                             rowGAWriter.WriteLine( trueParamText + fittedParamText );
+                            rowGAWriter.Close();
                         break;
                         case 2 :
-                            StreamWriter writer33  = new StreamWriter(resultMOKFileName, true);
-                             message4 = String.Format(
+                            StreamWriter rowMOKWriter = new StreamWriter(resultMOKFileName, true);
+                             fittedParamText = String.Format(
                                  "{0:E}\t{1:G}\t{2:E}\t{3:G}\t{4:G}\t{5}",
-                                 tmpN0, newOTOR.param[0].val, newOTOR.param[1].val, newOTOR.param[2].val,
+                                 fittedN0, newOTOR.param[0].val, newOTOR.param[1].val, newOTOR.param[2].val,
                                  fomValue, modelMessage );
-                             writer33.WriteLine( message + message4 );
-                            writer33.Close();
+                             rowMOKWriter.WriteLine( trueParamText + fittedParamText );
+                            rowMOKWriter.Close();
                         break;
                         case 3 :
-                            StreamWriter writer34  = new StreamWriter(resultGOKFileName, true);
-                             message4 = String.Format(
+                            StreamWriter rowGOKWriter = new StreamWriter(resultGOKFileName, true);
+                             fittedParamText = String.Format(
                                  "{0:E}\t{1:G}\t{2:E}\t{3:G}\t{4:G}\t{5}",
-                                 tmpN0, newOTOR.param[0].val, newOTOR.param[1].val, newOTOR.param[2].val,
+                                 fittedN0, newOTOR.param[0].val, newOTOR.param[1].val, newOTOR.param[2].val,
                                  fomValue, modelMessage );
-                             writer34.WriteLine( message + message4 );
-                            writer34.Close();
+                             rowGOKWriter.WriteLine( trueParamText + fittedParamText );
+                            rowGOKWriter.Close();
                         break;
                     }
                     } // methodIndex
