@@ -94,18 +94,17 @@ namespace Optimize
 		private void pnlGraph_Resize(object sender, System.EventArgs e)
 		{
 			int num = gdGraph.Length;
-			// Near-square grid with at least as many cells as curves, e.g. 5 curves give row=3,
-			// col=2, filled left to right then down.
-			int row = (int)Math.Ceiling(Math.Sqrt((double)num));
-			int col = (int)Math.Ceiling(1.0*num/row);
-			// Here row counts columns across and col counts rows down, so width divides by row.
-			int w = pnlGraph.Width/row;
-			int h = pnlGraph.Height/col;
+			// Near-square grid with at least as many cells as curves, e.g. 5 curves give cols=3,
+			// rows=2, filled left to right then down.
+			int cols = (int)Math.Ceiling(Math.Sqrt((double)num));
+			int rows = (int)Math.Ceiling(1.0*num/cols);
+			int w = pnlGraph.Width/cols;
+			int h = pnlGraph.Height/rows;
 			for(int i=0; i<gdGraph.Length; i++)
 			{
-				int rowIndex = i%row;
-				int colIndex = i/row;
-				gdGraph[i].Location = new Point(rowIndex*w, colIndex*h);
+				int colIndex = i%cols;
+				int rowIndex = i/cols;
+				gdGraph[i].Location = new Point(colIndex*w, rowIndex*h);
 				gdGraph[i].Size = new Size(w,h);
 			}
 		}
