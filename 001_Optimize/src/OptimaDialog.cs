@@ -96,7 +96,7 @@ namespace Optimize
 			int num = gdGraph.Length;
 			// Near-square grid with at least as many cells as curves, e.g. 5 curves give cols=3,
 			// rows=2, filled left to right then down.
-			int cols = (int)Math.Ceiling(Math.Sqrt((double)num));
+			int cols = (int)Math.Ceiling(Math.Sqrt(num));
 			int rows = (int)Math.Ceiling(1.0*num/cols);
 			int w = pnlGraph.Width/cols;
 			int h = pnlGraph.Height/rows;
@@ -586,8 +586,6 @@ namespace Optimize
 		{
             double err;
             int numAllInstParams = composer.instrument.paramArray.Length;
-            // Computed but not read in this method.
-            double randomThreshold = 5.0 / composer.unknowns.Length;
             for (int numTargetPeak = 0; numTargetPeak < numTrap + 1; numTargetPeak++)
             {
                 if (composer.material.materialModel == MaterialModel.Otor)
@@ -719,10 +717,9 @@ namespace Optimize
 				}
 			}
 
-			double temp = 1.0 + 16.0*(penalty)*(penalty);
 			// Also loads ukn into the composer, which is why callers use it to set the final state
 			// and not only to measure.
-			return temp * composer.getErrWithSetPrm(ukn);
+			return (1.0 + 16.0*penalty*penalty) * composer.getErrWithSetPrm(ukn);
         }
 
 		private void gdGraph_Load(object sender, System.EventArgs e)
