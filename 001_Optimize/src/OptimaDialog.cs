@@ -230,9 +230,9 @@ namespace Optimize
         private double Iterate()
 		{
 			int numUnknowns = composer.unknowns.Length;
-			double[] nunknowns = new double[numUnknowns];
-			double[] runknowns = new double[numUnknowns];
-			Array.Copy(bestUnknowns, nunknowns, numUnknowns);
+			double[] centerUnknowns = new double[numUnknowns];
+			double[] trialUnknowns = new double[numUnknowns];
+			Array.Copy(bestUnknowns, centerUnknowns, numUnknowns);
 			int[] gridNo4Direction = new int[numUnknowns];
 			int randomCounter = 0;
 
@@ -247,22 +247,22 @@ namespace Optimize
 					{
 						gridNo4Direction[i] = 0;
 					}
-					int remainder;
-					bool isAllChanged;
+					int stepCount;
+					bool isAdvanced;
 					int count = 0;
 					do{
 						for(int i=0; i<numUnknowns; i++) 
 						{
 							// Maps grid index k to an offset that alternates side and widens: 0,
 							// -1, +1, -2, +2 steps for k=0..4.
-							remainder = gridNo4Direction[i]/2;
+							stepCount = gridNo4Direction[i]/2;
 							if(gridNo4Direction[i]%2 == 0) 
 							{
-								runknowns[i] = nunknowns[i]+remainder*optimaProtocol.StepSize;
+								trialUnknowns[i] = centerUnknowns[i]+stepCount*optimaProtocol.StepSize;
 							}
 							else
 							{
-								runknowns[i] = nunknowns[i]-(remainder+1)*optimaProtocol.StepSize;
+								trialUnknowns[i] = centerUnknowns[i]-(stepCount+1)*optimaProtocol.StepSize;
 						
 							}
 						}
@@ -270,21 +270,21 @@ namespace Optimize
 						switch(optimaProtocol.optimaMethod)
 						{
 							case OptimaMethod.Simplex:
-							err = simplexOptima.Iterate(runknowns);
+							err = simplexOptima.Iterate(trialUnknowns);
 							break;
 							case OptimaMethod.Hessian:
-							err = hessianOptima.Iterate(runknowns);
+							err = hessianOptima.Iterate(trialUnknowns);
 							break;
 							case OptimaMethod.Both:
-							simplexOptima.Iterate(runknowns);
-							err = hessianOptima.Iterate(runknowns);
+							simplexOptima.Iterate(trialUnknowns);
+							err = hessianOptima.Iterate(trialUnknowns);
 							break;
 						}
 
 						if(err<minErr)
 						{
 							minErr = err;
-							Array.Copy(runknowns, bestUnknowns, numUnknowns);
+							Array.Copy(trialUnknowns, bestUnknowns, numUnknowns);
 							// Re-evaluating at the best point leaves the composer's curves on it
 							// before FOM is read and the graphs redrawn.
 							ErrorF(bestUnknowns);
@@ -294,7 +294,7 @@ namespace Optimize
 							plotGraph();
 						}
 
-						isAllChanged = false;
+						isAdvanced = false;
 						count = 0;
 						// Advances the per-unknown indices like an odometer, digit 0 fastest, each
 						// digit in 0..GridNumber-1. When every digit wraps, count reaches
@@ -307,9 +307,9 @@ namespace Optimize
 							else
 							{
 								gridNo4Direction[count] = gridNo4Direction[count]+1;
-								isAllChanged = true;
+								isAdvanced = true;
 							}
-						}while(!isAllChanged && count<numUnknowns);
+						}while(!isAdvanced && count<numUnknowns);
 					}while(count<numUnknowns && minErr>optimaProtocol.Tolerance);
 				}
                 randomCounter++;
@@ -323,7 +323,7 @@ namespace Optimize
 						Set_lbTolerate_Text("Dev=" + minErr.ToString("F7") + 
 							",   FOM=" + Math.Round(composer.getFOMvalue()*1000)/1000 + "%");
 						// These refinements leave the composer on their best point, so its
-						// unknowns are copied rather than the grid's runknowns.
+						// unknowns are copied rather than the grid's trialUnknowns.
 						Array.Copy(composer.unknowns, bestUnknowns, numUnknowns);
 					}
 				}
@@ -344,22 +344,22 @@ namespace Optimize
 				// minimum. The rest jitter around the best point.
 				if(randomCounter/9*9 == randomCounter)
 				{
-					Array.Copy(bestUnknowns, nunknowns, numUnknowns);
+					Array.Copy(bestUnknowns, centerUnknowns, numUnknowns);
 				}
 				else if(randomCounter/47*47 == randomCounter)
 				{
 					//Data collects around the initial value.
-					nunknowns = makeRandomUnknowns(originalUnknowns);
+					centerUnknowns = makeRandomUnknowns(originalUnknowns);
 				}
 				else
 				{
 					//Data collects around the optimal value.
-					nunknowns = makeRandomUnknowns(bestUnknowns);
+					centerUnknowns = makeRandomUnknowns(bestUnknowns);
 				}
 				// Integer percent, e.g. round 30 of 200 gives 15.
-				int loop = 100*randomCounter/optimaProtocol.RandomLoop;
-				Set_pbProgress_Value(loop);
-				Set_lbProgress_Text(loop + "%");
+				int percent = 100*randomCounter/optimaProtocol.RandomLoop;
+				Set_pbProgress_Value(percent);
+				Set_lbProgress_Text(percent + "%");
 			}while(randomCounter<optimaProtocol.RandomLoop && minErr>optimaProtocol.Tolerance);
 
 			Set_pbProgress_Value(100);
@@ -556,9 +556,9 @@ namespace Optimize
                     Array.Copy(composer.unknowns, baseUnknowns, numberOfUnknowns);
                     double[] sourceUnknowns = new double[numberOfUnknowns];
                     Array.Copy(composer.unknowns, sourceUnknowns, numberOfUnknowns);
-                    for (int loopInString = 0; loopInString < 3; loopInString++)
+                    for (int attempt = 0; attempt < 3; attempt++)
                     {
-                        if (loopInString != 0)
+                        if (attempt != 0)
                             sourceUnknowns = makeRandomUnknowns(baseUnknowns);//Data collects around the initial value.
                         err = simplexOptima.Iterate(sourceUnknowns);
                         if (err < minErr)
@@ -649,9 +649,9 @@ namespace Optimize
                     Array.Copy(composer.unknowns, baseUnknowns, numberOfUnknowns);
                     double[] sourceUnknowns = new double[numberOfUnknowns];
                     Array.Copy(composer.unknowns, sourceUnknowns, numberOfUnknowns);
-                    for (int loopInString = 0; loopInString < 3; loopInString++)
+                    for (int attempt = 0; attempt < 3; attempt++)
                     {
-                        if (loopInString != 0)
+                        if (attempt != 0)
                         {
 
                             //Data collects around the initial value.
