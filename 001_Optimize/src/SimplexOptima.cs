@@ -36,11 +36,11 @@ namespace Optimize {
 				// A new best point suggests the downhill direction continues, so a longer step is
 				// tried.
 				if (reflected.error < simplex.s[best].error) {
-					Vertex expand = new Vertex(reflected);
-					Coord.expand(mid, expand.coord, simplexProtocol.ExpFactor);
-					expand.error = optima.ErrorF(expand.coord);
-					if (expand.error <= reflected.error)
-						simplex.s[worst] = expand;
+					Vertex expanded = new Vertex(reflected);
+					Coord.expand(mid, expanded.coord, simplexProtocol.ExpFactor);
+					expanded.error = optima.ErrorF(expanded.coord);
+					if (expanded.error <= reflected.error)
+						simplex.s[worst] = expanded;
 					else
 						simplex.s[worst] = reflected;
 				}
@@ -51,11 +51,11 @@ namespace Optimize {
 				else {
 					// Reflection was worse than the worst vertex, so the worst vertex is moved
 					// toward the centroid instead.
-					Vertex Con = new Vertex(simplex.s[worst]);
-					Coord.contract(mid, Con.coord, simplexProtocol.ConFactor);
-					Con.error = optima.ErrorF(Con.coord);
-					if (Con.error <= simplex.s[worst].error)
-						simplex.s[worst] = Con;
+					Vertex contracted = new Vertex(simplex.s[worst]);
+					Coord.contract(mid, contracted.coord, simplexProtocol.ConFactor);
+					contracted.error = optima.ErrorF(contracted.coord);
+					if (contracted.error <= simplex.s[worst].error)
+						simplex.s[worst] = contracted;
 					else {
 						// After shrinking the whole simplex toward the best vertex, every error
 						// must be recomputed.
